@@ -1,0 +1,252 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Rune browser: shows every rune of element 1–4, marks the owned ones, and each element button
+/// shows or hides its group.
+/// </summary>
+public class Menu_Runes : MonoBehaviour
+{
+    public GameObject m_objElementPrefab;
+    public UIGrid m_objGrids;
+    public UISprite m_uiSpriteBackground1;
+    public UISprite m_uiSpriteBackground2;
+    public UISprite m_uiSpriteBackground3;
+    public UISprite m_uiSpriteBackground4;
+    private bool m_bChangeColor1 = false;
+    private bool m_bChangeColor2 = false;
+    private bool m_bChangeColor3 = false;
+    private bool m_bChangeColor4 = false;
+    List<GameObject> m_objWater = new List<GameObject>();
+    List<GameObject> m_objHot = new List<GameObject>();
+    List<GameObject> m_objWind = new List<GameObject>();
+    List<GameObject> m_objGround = new List<GameObject>();
+    /// <summary>
+    /// Slot order follows Property - 1: 1 ground, 2 water, 3 wind, 4 hot.
+    /// </summary>
+    List<GameObject>[] m_objRunes = new List<GameObject>[4];
+    void OnLoad( UISystem.LoadOperation op )
+    {
+        m_objRunes[0] = m_objGround;
+        m_objRunes[1] = m_objWater;
+        m_objRunes[2] = m_objWind;
+        m_objRunes[3] = m_objHot;
+
+
+        op.bInLoading = true;
+        HttpClient.Instance.Request( "rune.php?do=GetUserRuneIds", null, OnAckGetUserRuneIds );
+    }
+    void OnAckGetUserRuneIds( Response res )
+    {
+        UISystem.Instance.OnLoadOK( this.gameObject );
+        if ( res.NetError || !res.Success )
+        {
+            UISystem.Instance.Backward( this.gameObject );
+            return;
+        }
+
+        RuneInfo[] arry = RuneDataBase.Instance.GetRunes( RuneMask.All );
+        for ( int i = 0 ; i < arry.Length ; i++ )
+        {
+            // Runes whose Property is not 1–4 are left out; a value that isn't a number makes
+            // int.Parse throw.
+            if ( ( int.Parse( arry[i].Property ) >= 1 && int.Parse( arry[i].Property ) <= 4 ) == false )
+            {
+                continue;
+            }
+            GameObject tempObject = GameObject.Instantiate( m_objElementPrefab ) as GameObject;
+            tempObject.transform.parent = m_objGrids.gameObject.transform;
+            tempObject.transform.localPosition = new Vector3( 0, 0, 0 );
+            tempObject.transform.localScale = Vector3.one;
+            // The ten-digit padded id makes names unique and sortable; the owned pass below builds
+            // the same name to find each row.
+            string num = int.Parse( arry[i].RuneId ).ToString( "0000000000" );
+            tempObject.name = arry[i].Property + "_" + arry[i].Star + "_" + num;
+            RuneElement tempCtrl = tempObject.GetComponent<RuneElement>();
+            // Every rune first gets the ActiveEx look, which cannot be clicked; only owned runes
+            // are then switched by Active.
+            tempCtrl.ActiveEx( arry[i] );
+            m_objRunes[int.Parse( arry[i].Property ) - 1].Add( tempObject );
+        }
+
+        for ( int i = 0 ; i < res.Data["RuneIds"].Count ; ++i )
+        {
+            RuneInfo runeInfo = RuneDataBase.Instance.GetRuneForID( res.Data["RuneIds"][i].ToString() );
+            if ( runeInfo == null )
+            {
+                DebugLog.Log( "don't find cardid " + res.Data["RuneIds"][i].ToString() );
+                continue;
+            }
+            string num = int.Parse( runeInfo.RuneId ).ToString( "0000000000" );
+            string Name = runeInfo.Property + "_" + runeInfo.Star + "_" + num;
+            Transform tempObject = m_objGrids.gameObject.transform.FindChild( Name );
+            // Owned ids with no row, such as an element outside 1–4, are skipped.
+            if ( tempObject )
+            {
+                RuneElement tempCtrl = tempObject.gameObject.GetComponent<RuneElement>();
+                tempCtrl.Active( runeInfo );
+            }
+        }
+        m_objGrids.Reposition();
+    }
+
+    void Back()
+    {
+        (m_objGrids.transform.parent).GetComponent<UIDraggablePanel>().ResetPosition();
+    }
+    void Update()
+    {
+        // A dimmed button (0.5 grey) means its element is hidden, since each click flips the flag
+        // and every row's visibility together.
+        if ( m_bChangeColor1 == true )
+        {
+            m_uiSpriteBackground1.color = new Color( 0.5f, 0.5f, 0.5f );
+        }
+        else
+        {
+            m_uiSpriteBackground1.color = new Color( 1f, 1f, 1f );
+        }
+        if ( m_bChangeColor2 == true )
+        {
+            m_uiSpriteBackground2.color = new Color( 0.5f, 0.5f, 0.5f );
+        }
+        else
+        {
+            m_uiSpriteBackground2.color = new Color( 1f, 1f, 1f );
+        }
+        if ( m_bChangeColor3 == true )
+        {
+            m_uiSpriteBackground3.color = new Color( 0.5f, 0.5f, 0.5f );
+        }
+        else
+        {
+            m_uiSpriteBackground3.color = new Color( 1f, 1f, 1f );
+        }
+        if ( m_bChangeColor4 == true )
+        {
+            m_uiSpriteBackground4.color = new Color( 0.5f, 0.5f, 0.5f );
+        }
+        else
+        {
+            m_uiSpriteBackground4.color = new Color( 1f, 1f, 1f );
+        }
+    } 
+
+    void OnBackButton()
+    {
+        // Rows are destroyed before going back, so a reload starts with an empty grid.
+        for ( int j = 0 ; j < m_objRunes.Length ; j++ )
+        {
+            for ( int i = 0 ; i < m_objRunes[j].Count ; i++ )
+            {
+                Destroy( m_objRunes[j][i] );
+            }
+        }
+        
+
+        UISystem.Instance.Backward( this.gameObject );
+    }
+
+    void OnClickHot()
+    {
+        if ( m_bChangeColor4 == true )
+        {
+            m_bChangeColor4 = false;
+        }
+        else
+        {
+            m_bChangeColor4 = true;
+        }
+        for ( int i = 0 ; i < m_objHot.Count ; i++ )
+        {
+            if ( m_objHot[i].activeSelf )
+            {
+                m_objHot[i].SetActive( false );
+            }
+            else
+            {
+                m_objHot[i].SetActive( true );
+            }
+        }
+        
+        m_objGrids.Reposition();
+        // The scroll reset waits a tick so it runs after the grid has repositioned.
+        GameClient.Instance.NextTick( Back );
+    }
+
+    void OnClickGround()
+    {
+        if ( m_bChangeColor1 == true )
+        {
+            m_bChangeColor1 = false;
+        }
+        else
+        {
+            m_bChangeColor1 = true;
+        }
+        for ( int i = 0 ; i < m_objGround.Count ; i++ )
+        {
+            if ( m_objGround[i].activeSelf )
+            {
+                m_objGround[i].SetActive( false );
+            }
+            else
+            {
+                m_objGround[i].SetActive( true );
+            }
+        }
+        
+        m_objGrids.Reposition();
+        GameClient.Instance.NextTick( Back );
+    }
+    void OnClickWind()
+    {
+        if ( m_bChangeColor3 == true )
+        {
+            m_bChangeColor3 = false;
+        }
+        else
+        {
+            m_bChangeColor3 = true;
+        }
+        for ( int i = 0 ; i < m_objWind.Count ; i++ )
+        {
+            if ( m_objWind[i].activeSelf )
+            {
+                m_objWind[i].SetActive( false );
+            }
+            else
+            {
+                m_objWind[i].SetActive( true );
+            }
+        }
+        
+        m_objGrids.Reposition();
+        GameClient.Instance.NextTick( Back );
+    }
+    void OnClickWater()
+    {
+        if ( m_bChangeColor2 == true )
+        {
+            m_bChangeColor2 = false;
+        }
+        else
+        {
+            m_bChangeColor2 = true;
+        }
+        for ( int i = 0 ; i < m_objWater.Count ; i++ )
+        {
+            if ( m_objWater[i].activeSelf )
+            {
+                m_objWater[i].SetActive( false );
+            }
+            else
+            {
+                m_objWater[i].SetActive( true );
+            }
+        }
+        
+        m_objGrids.Reposition();
+        GameClient.Instance.NextTick( Back );
+    }
+}

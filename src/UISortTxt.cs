@@ -1,0 +1,31 @@
+using UnityEngine;
+using Connect;
+
+/// <summary>
+/// Receives sort-change messages; both handlers only check for a label and make no change to it.
+/// </summary>
+public class UISortTxt : MonoBehaviour
+{
+    private UILabel m_txt;
+
+    void Awake()
+    {
+        m_txt = gameObject.GetComponentInChildren<UILabel>();
+    }
+
+    void OnGUICardSortTxt(Common.UICardSortType star)
+    {
+        if (m_txt == null)
+        {
+            return;
+        }
+    }
+
+    void OnGUIRuneSortTxt(Common.UIRuneSortType star)
+    {
+        if (m_txt == null)
+        {
+            return;
+        }
+    }
+}

@@ -1,0 +1,165 @@
+// The start: does Unity's part for the game's scripts. It loads the first scene, runs the frame
+// loop, prints the log, and reads one command a line from standard input:
+//   show | tap <object path> [message] | type <object path> <text> | wait <seconds> | quit
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public static class GameHost
+{
+    /// <summary>Loads the first scene ("logo", whose LogoScene starts everything) and lets it settle.</summary>
+    public static void Start()
+    {
+        Engine.Reset();
+        PlayerPrefs.Reload();
+        Engine.LevelLoaded = LoadScene;
+        LoadScene("logo");
+        Engine.Settle();
+    }
+
+    /// <summary>A scene is a view of the same name; a scene with no view loads empty.</summary>
+    static void LoadScene(string name)
+    {
+        GameObject view = Resources.Load(name) as GameObject;
+        if (view != null)
+        {
+            GameObject scene = (GameObject)UnityEngine.Object.Instantiate(view);
+            scene.name = view.name;
+        }
+    }
+
+    /// <summary>Runs one command, then frames until the screen settles; false on quit.</summary>
+    public static bool Execute(string line, TextWriter output)
+    {
+        string[] words = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return true;
+        }
+        switch (words[0])
+        {
+            case "show":
+                output.Write(Show());
+                break;
+            case "tap":
+                Tap(words, output);
+                break;
+            case "type":
+                Type(words, output);
+                break;
+            case "wait":
+                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            case "quit":
+                PlayerPrefs.Save();
+                return false;
+            default:
+                output.WriteLine("unknown command: " + words[0]);
+                break;
+        }
+        Engine.Settle();
+        return true;
+    }
+
+    static GameObject Target(string[] words, TextWriter output)
+    {
+        GameObject go = words.Length > 1 ? GameObject.Find(words[1]) : null;
+        if (go == null)
+        {
+            output.WriteLine("no active object at " + (words.Length > 1 ? words[1] : "(none)"));
+        }
+        return go;
+    }
+
+    /// <summary>A tap reaches an object only where its collider, if it has one, is enabled.</summary>
+    static void Tap(string[] words, TextWriter output)
+    {
+        GameObject go = Target(words, output);
+        if (go == null)
+        {
+            return;
+        }
+        if (go.collider != null && !go.collider.enabled)
+        {
+            output.WriteLine("tap ignored: the collider of " + words[1] + " is disabled");
+            return;
+        }
+        go.SendMessage(words.Length > 2 ? words[2] : "OnClick", null, SendMessageOptions.DontRequireReceiver);
+    }
+
+    static void Type(string[] words, TextWriter output)
+    {
+        GameObject go = Target(words, output);
+        UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+        if (input == null)
+        {
+            output.WriteLine("no UIInput there");
+            return;
+        }
+        input.text = words.Length > 2 ? words[2] : "";
+    }
+
+    /// <summary>The screen: the tree of active objects with each label's and input's text and each
+    /// sprite's name.</summary>
+    public static string Show()
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+        {
+            if (go.transform.parent == null)
+            {
+                Show(go.transform, 0, sb);
+            }
+        }
+        return sb.ToString();
+    }
+
+    static void Show(Transform t, int depth, StringBuilder sb)
+    {
+        if (!t.gameObject.activeSelf)
+        {
+            return;
+        }
+        sb.Append(' ', depth * 2).Append(t.name);
+        UILabel label = t.GetComponent<UILabel>();
+        UIInput input = t.GetComponent<UIInput>();
+        UISprite sprite = t.GetComponent<UISprite>();
+        if (input != null)
+        {
+            sb.Append(" [input \"").Append(input.text).Append("\"]");
+        }
+        else if (label != null)
+        {
+            sb.Append(" \"").Append(label.text).Append('"');
+        }
+        if (sprite != null)
+        {
+            sb.Append(" [sprite ").Append(sprite.spriteName).Append(']');
+        }
+        sb.AppendLine();
+        foreach (Transform child in t)
+        {
+            Show(child, depth + 1, sb);
+        }
+    }
+}
+
+public static class Program
+{
+    public static void Main()
+    {
+        GameHost.Start();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            Console.WriteLine("> " + line);
+            if (!GameHost.Execute(line, Console.Out))
+            {
+                return;
+            }
+        }
+        PlayerPrefs.Save();
+    }
+}

@@ -1,0 +1,97 @@
+// Unity engine stand-in (only what the game's scripts call): WWW and WWWForm over real HTTP
+// (System.Net.Http; the standard HTTP proxy settings apply).
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        internal readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
+
+        public void AddField(string fieldName, string value)
+        {
+            m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
+        }
+
+        public void AddField(string fieldName, int i)
+        {
+            AddField(fieldName, i.ToString());
+        }
+    }
+
+    public class WWW : IDisposable
+    {
+        static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        readonly Task m_task;
+        volatile bool m_done;
+        byte[] m_bytes = new byte[0];
+        string m_error;
+
+        public WWW(string url) : this(url, (WWWForm)null)
+        {
+        }
+
+        public WWW(string url, WWWForm form)
+        {
+            this.url = url;
+            Interlocked.Increment(ref Engine.s_pendingRequests);
+            HttpContent content = form == null ? null : new FormUrlEncodedContent(form.m_fields);
+            m_task = Fetch(url, content);
+        }
+
+        async Task Fetch(string address, HttpContent content)
+        {
+            try
+            {
+                HttpResponseMessage res = content == null ? await s_http.GetAsync(address) : await s_http.PostAsync(address, content);
+                m_bytes = await res.Content.ReadAsByteArrayAsync();
+                if (!res.IsSuccessStatusCode)
+                {
+                    m_error = (int)res.StatusCode + " " + res.ReasonPhrase;
+                }
+            }
+            catch (Exception e)
+            {
+                m_error = e.Message;
+            }
+            m_done = true;
+            Interlocked.Decrement(ref Engine.s_pendingRequests);
+        }
+
+        public string url { get; private set; }
+
+        public bool isDone
+        {
+            get { return m_done; }
+        }
+
+        public string error
+        {
+            get { return m_done ? m_error : null; }
+        }
+
+        public byte[] bytes
+        {
+            get { return m_bytes; }
+        }
+
+        public string text
+        {
+            get { return m_done ? System.Text.Encoding.UTF8.GetString(m_bytes) : ""; }
+        }
+
+        /// <summary>The picture's art is not drawn here: a blank texture named after the address.</summary>
+        public Texture2D texture
+        {
+            get { return new Texture2D(2, 2) { name = url }; }
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LogoSceneTests
+    {
+        [Fact]
+        public void TapAfterFadeInLoadsLoginAndInstallIsReportedOnce()
+        {
+            StringWriter log = TestSetup.Fresh();
+            GameHost.Start();
+            GameHost.Execute("tap logo", log);
+            Assert.Equal("", Application.loadedLevelName);
+
+            GameHost.Execute("wait 1", log);
+            Assert.Contains("m_pobjVersion \"Version client: " + GameClient.Instance.m_strGameVersion + "\"", GameHost.Show());
+            GameHost.Execute("tap logo", log);
+            Assert.Equal("login", Application.loadedLevelName);
+            Assert.Contains("102_Button_TapScreen", log.ToString());
+
+            GameHost.Start();
+            Assert.Single(Regex.Matches(log.ToString(), "Installed"));
+        }
+    }
+}

@@ -14,20 +14,9 @@ public static class GameHost
     {
         Engine.Reset();
         PlayerPrefs.Reload();
-        Engine.LevelLoaded = LoadScene;
-        LoadScene("logo");
+        GameObject scene = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("logo"));
+        scene.name = "logo";
         Engine.Settle();
-    }
-
-    /// <summary>A scene is a view of the same name; a scene with no view loads empty.</summary>
-    static void LoadScene(string name)
-    {
-        GameObject view = Resources.Load(name) as GameObject;
-        if (view != null)
-        {
-            GameObject scene = (GameObject)UnityEngine.Object.Instantiate(view);
-            scene.name = view.name;
-        }
     }
 
     /// <summary>Runs one command, then frames until the screen settles; false on quit.</summary>
@@ -150,6 +139,11 @@ public static class Program
 {
     public static void Main()
     {
+        // The game-server stand-in runs in this process unless GAME_SERVER_STANDIN=0.
+        if (Environment.GetEnvironmentVariable("GAME_SERVER_STANDIN") != "0")
+        {
+            GameServerStandIn.StandInServer.StartFromSettings();
+        }
         GameHost.Start();
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -57,9 +57,6 @@ namespace UnityEngine
         /// <summary>True while views are being built as assets: their objects are not in the scene.</summary>
         public static bool BuildingAssets;
 
-        /// <summary>Called after a level has been loaded, with its name (the host builds the scene there).</summary>
-        public static Action<string> LevelLoaded;
-
         /// <summary>A web request is pending or a level is about to load.</summary>
         public static bool Busy
         {
@@ -144,9 +141,10 @@ namespace UnityEngine
                     }
                 }
                 Application.loadedLevelName = level;
-                if (LevelLoaded != null)
+                Application.loadedLevel++;
+                foreach (MonoBehaviour mb in Behaviours())
                 {
-                    LevelLoaded(level);
+                    Call(mb, "OnLevelWasLoaded", Application.loadedLevel, false);
                 }
             }
         }
@@ -199,8 +197,8 @@ namespace UnityEngine
             s_destroys.Clear();
             s_pendingLevel = null;
             s_pendingRequests = 0;
-            LevelLoaded = null;
             Application.loadedLevelName = "";
+            Application.loadedLevel = 0;
             Time.Reset();
         }
 

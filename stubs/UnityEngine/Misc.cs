@@ -69,9 +69,10 @@ namespace UnityEngine
     public static class Application
     {
         public static string loadedLevelName = "";
+        public static int loadedLevel;
 
         /// <summary>Loads the level at the end of the frame: every object not kept by
-        /// DontDestroyOnLoad goes, and Engine.LevelLoaded builds the new one.</summary>
+        /// DontDestroyOnLoad goes, then each script left gets OnLevelWasLoaded(level).</summary>
         public static void LoadLevel(string name)
         {
             Debug.Log("Application.LoadLevel " + name);

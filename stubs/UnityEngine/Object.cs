@@ -241,6 +241,18 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>AddComponent adds the required component first, where the object lacks it.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class RequireComponent : Attribute
+    {
+        public Type m_Type0;
+
+        public RequireComponent(Type requiredComponent)
+        {
+            m_Type0 = requiredComponent;
+        }
+    }
+
     [AttributeUsage(AttributeTargets.Class)]
     public class ExecuteInEditMode : Attribute
     {

@@ -3,7 +3,7 @@
 // missing. Prefabs are not written: a view is one line of Views.txt there,
 //   <path> : <root scripts> | <children (a/b, or a/b:Script,Script)> | <[child.]member=value ...>
 // where a value is @<view path> (a template), a child path (. for the root), a list a,b,c, null,
-// or a plain value.
+// or a plain value; active=false leaves that object inactive.
 // Each public GameObject or Component field of the view's scripts left unset gets a child named
 // after it carrying that component, as the editor's wiring would.
 using System;
@@ -184,6 +184,11 @@ namespace UnityEngine
                     p.SetValue(c, Value(prefab, p.PropertyType, value));
                     return;
                 }
+            }
+            if (fieldName == "active")
+            {
+                holder.m_activeSelf = bool.Parse(value);
+                return;
             }
             throw new ArgumentException("Views.txt sets an unknown field: " + assignment);
         }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Which runes RuneDataBase.GetRunes hands out.
+/// </summary>
+public enum RuneMask
+{
+    All = 0,
+}

@@ -67,4 +67,10 @@ public class GameClient : MonoBehaviour
     {
         Application.LoadLevel(name);
     }
+
+    /// <summary>A scene's screen is the view of its name, opened as the root layer.</summary>
+    void OnLevelWasLoaded(int level)
+    {
+        UISystem.Instance.CreateLayer(Application.loadedLevelName);
+    }
 }

@@ -1007,9 +1007,9 @@ public class UserStages
             return;
 
         for (int i = 0; i < m_pobjData.Count; ++i) {
-            JsonData data = m_pobjData [i];
+            JsonData stageData = m_pobjData [i];
             
-            UserStage s = new UserStage (data);
+            UserStage s = new UserStage (stageData);
             // A duplicate MapStageDetailId makes Dictionary.Add throw.
             m_pobjUserStages.Add (s.ID, s);
             

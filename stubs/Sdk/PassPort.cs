@@ -5,10 +5,12 @@
 // login created the account), and the chosen game server: GS_ID, GS_NAME, GS_DESC, GS_IP, GS_PORT,
 // GS_CHAT_IP, GS_CHAT_PORT. The server list points at the settings GAME_SERVER_HOST (127.0.0.1),
 // GAME_SERVER_PORT (8090) and GAME_CHAT_PORT (the port + 1): two servers at that address.
-// Codes: 0 done; 60021 no captcha challenge; 60022 empty captcha answer; 90101 empty name or
-// password; 90102 name taken; 90203 wrong password; 90204 name not registered; 90405 this device has
-// already registered an account (asks to register another). A captcha is asked for (NEED_CAPTCHA
-// "Y") once this device has registered an account by name in this run.
+// Codes (the string table's passport_<code>): 0 done; 1 empty name or password; 2 wrong password;
+// 3 name taken (registering); 4 no such account; 5 no captcha challenge; 60022 empty captcha
+// answer; and for the check before registering: 0 the name is registered (the screen shows 90102),
+// 90204 it is free, 90405 it is free but this device has already registered an account.
+// A captcha is asked for (NEED_CAPTCHA "Y") once this device has registered an account by name in
+// this run.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -67,7 +69,7 @@ namespace Ifree
         {
             Account account;
             s_accounts.TryGetValue(user ?? "", out account);
-            string code = account == null ? "90204" : account.Password != pwd ? "90203" : "0";
+            string code = account == null ? "4" : account.Password != pwd ? "2" : "0";
             Debug.Log("[PassPort] LoginByUserName " + user + ": " + code);
             Answer(cb, code, code == "0" ? LoginObjs(account, false) : null);
         }
@@ -77,7 +79,7 @@ namespace Ifree
             string code = "0";
             if (string.IsNullOrEmpty(user) || string.IsNullOrEmpty(pwd))
             {
-                code = "90101";
+                code = "1";
             }
             else if (s_deviceRegistered && string.IsNullOrEmpty(captcha))
             {
@@ -85,7 +87,7 @@ namespace Ifree
             }
             else if (s_accounts.ContainsKey(user))
             {
-                code = "90102";
+                code = "3";
             }
             Debug.Log("[PassPort] RegistUserName " + user + " server " + serverId + ": " + code);
             if (code != "0")
@@ -110,7 +112,7 @@ namespace Ifree
 
         public static void ForgetPwd(string user, Action<CallbackData> cb)
         {
-            string code = string.IsNullOrEmpty(user) ? "90101" : s_accounts.ContainsKey(user) ? "0" : "90204";
+            string code = string.IsNullOrEmpty(user) ? "1" : s_accounts.ContainsKey(user) ? "0" : "4";
             Debug.Log("[PassPort] ForgetPwd " + user + ": " + (code == "0" ? "a reset mail is sent" : code));
             Answer(cb, code, null);
         }
@@ -128,7 +130,7 @@ namespace Ifree
         /// <summary>Any answer to a challenge passes, except an empty one.</summary>
         public static void CheckCaptcha(string challenge, string answer, Action<CallbackData> cb)
         {
-            string code = string.IsNullOrEmpty(challenge) ? "60021" : string.IsNullOrEmpty(answer) ? "60022" : "0";
+            string code = string.IsNullOrEmpty(challenge) ? "5" : string.IsNullOrEmpty(answer) ? "60022" : "0";
             Debug.Log("[PassPort] CheckCaptcha " + answer + ": " + code);
             Answer(cb, code, null);
         }

@@ -16,14 +16,16 @@ namespace Game.Tests
     {
         readonly StringWriter m_log = TestSetup.Fresh();
         StandInServer m_server;
+        string m_stateFile;
 
         /// <summary>The server stand-in on a free port with this state; the device's passport points at it.</summary>
         void StartServer(string state)
         {
-            string file = Path.Combine(Path.GetTempPath(), "state-" + Guid.NewGuid().ToString("N") + ".json");
+            string file = m_stateFile = Path.Combine(Path.GetTempPath(), "state-" + Guid.NewGuid().ToString("N") + ".json");
             File.WriteAllText(file, state);
             Environment.SetEnvironmentVariable("GAME_SERVER_PORT", FreePort().ToString());
             Environment.SetEnvironmentVariable("GAME_CHAT_PORT", FreePort().ToString());
+            Common.AuthSerial = 0;
             m_server = StandInServer.Start(int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT")), file);
             Ifree.PassPort.LoginByUdid(cb => UserPassportData.writePassPort(cb.data["returnObjs"].ToJson()));
         }
@@ -64,6 +66,8 @@ namespace Game.Tests
             if (m_server != null)
             {
                 m_server.Stop();
+                File.Delete(m_stateFile);
+                File.Delete(Path.ChangeExtension(m_stateFile, ".players.json"));
             }
             Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
             Environment.SetEnvironmentVariable("GAME_CHAT_PORT", null);
@@ -157,11 +161,11 @@ namespace Game.Tests
             Assert.Equal("S2 Dusk", made["returnObjs"]["GS_DESC"].ToString());
             Assert.True(made["returnObjs"].Contains("key"));
 
-            Assert.Equal("90102", Passport(cb => Ifree.PassPort.RegistUserName(name, "other", null, "c", "x", cb)).data["returnCode"].ToString());
+            Assert.Equal("3", Passport(cb => Ifree.PassPort.RegistUserName(name, "other", null, "c", "x", cb)).data["returnCode"].ToString());
             Assert.Equal("0", Passport(cb => Ifree.PassPort.CheckGameActivatedByUdid(name, cb)).data["returnCode"].ToString());
-            Assert.Equal("90203", Passport(cb => Ifree.PassPort.LoginByUserName(name, "wrong", cb)).data["returnCode"].ToString());
+            Assert.Equal("2", Passport(cb => Ifree.PassPort.LoginByUserName(name, "wrong", cb)).data["returnCode"].ToString());
             Assert.Equal("0", Passport(cb => Ifree.PassPort.LoginByUserName(name, "pw1234", cb)).data["returnCode"].ToString());
-            Assert.Equal("90204", Passport(cb => Ifree.PassPort.LoginByUserName(name + "x", "pw1234", cb)).data["returnCode"].ToString());
+            Assert.Equal("4", Passport(cb => Ifree.PassPort.LoginByUserName(name + "x", "pw1234", cb)).data["returnCode"].ToString());
             Assert.Equal("0", Passport(cb => Ifree.PassPort.ForgetPwd(name, cb)).data["returnCode"].ToString());
 
             JsonData list = Passport(Ifree.PassPort.GetServerList).data["returnObjs"];

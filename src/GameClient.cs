@@ -40,6 +40,22 @@ public class GameClient : MonoBehaviour
         }
     }
 
+    /// <summary>This device's id, as the passport knows it.</summary>
+    public string UDID
+    {
+        get { return Ifree.PassPort.DeviceId; }
+    }
+
+    /// <summary>The LOGIN_TYPE setting (Passpot, Arc or Mobote) picks the login path.</summary>
+    void Awake()
+    {
+        string type = Environment.GetEnvironmentVariable("LOGIN_TYPE");
+        if (!string.IsNullOrEmpty(type))
+        {
+            m_LoginType = (LoginType)Enum.Parse(typeof(LoginType), "Login_" + type);
+        }
+    }
+
     public static void IniMuheAD()
     {
         Debug.Log("muhe_adv_lib: advert service ready");

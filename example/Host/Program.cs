@@ -1,6 +1,7 @@
 // The start: does Unity's part for the game's scripts. It loads the first scene, runs the frame
 // loop, prints the log, and reads one command a line from standard input:
-//   show | tap <object path> [message] | type <object path> <text> | wait <seconds> | quit
+//   show | tap <object path> [message] | type <object path> <text> | open <view path> |
+//   wait <seconds> | quit
 using System;
 using System.Globalization;
 using System.IO;
@@ -38,6 +39,9 @@ public static class GameHost
             case "type":
                 Type(words, output);
                 break;
+            case "open":
+                UISystem.Instance.CreateLayer(words[1]);
+                break;
             case "wait":
                 Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
@@ -68,6 +72,11 @@ public static class GameHost
         GameObject go = Target(words, output);
         if (go == null)
         {
+            return;
+        }
+        if (!UISystem.Instance.ControlEnabled)
+        {
+            output.WriteLine("tap ignored: the controls are locked");
             return;
         }
         if (go.collider != null && !go.collider.enabled)

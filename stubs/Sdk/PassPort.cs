@@ -1,5 +1,5 @@
 // The Ifree passport (sign-in service) stand-in: plain, not a rebuilt service. It keeps the accounts
-// registered in it in memory for the run, answers at once (callbacks run synchronously) and in the
+// registered in it in memory for the run, answers in the next frame, as over the network, and in the
 // shapes the screens read: data = {"returnCode":"<code>","returnObjs":{...}}.
 // A login's returnObjs: key (a fresh session key), USER_ID, USER_NAME, NEW_ACCOUNT ("Y" when the
 // login created the account), and the chosen game server: GS_ID, GS_NAME, GS_DESC, GS_IP, GS_PORT,
@@ -143,7 +143,30 @@ namespace Ifree
             {
                 data["returnObjs"] = objs;
             }
-            cb(new CallbackData { Success = true, res = 0, data = data });
+            CallbackData answer = new CallbackData { Success = true, res = 0, data = data };
+            if (s_answers == null)
+            {
+                GameObject go = new GameObject("PassPort");
+                UnityEngine.Object.DontDestroyOnLoad(go);
+                s_answers = go.AddComponent<Answers>();
+            }
+            s_answers.m_queue.Enqueue(() => cb(answer));
+        }
+
+        static Answers s_answers;
+
+        /// <summary>The service answers in a later frame, as over the network.</summary>
+        class Answers : MonoBehaviour
+        {
+            public readonly Queue<Action> m_queue = new Queue<Action>();
+
+            void Update()
+            {
+                while (m_queue.Count > 0)
+                {
+                    m_queue.Dequeue()();
+                }
+            }
         }
 
         static JsonData LoginObjs(Account account, bool created)

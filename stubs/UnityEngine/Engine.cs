@@ -262,7 +262,7 @@ namespace UnityEngine
                         mb.m_awoken = true;
                         Invoke(mb, "Awake", null);
                     }
-                    bool run = active && mb.m_enabled && !mb.m_destroyed;
+                    bool run = go.activeInHierarchy && !go.m_destroyed && mb.m_enabled && !mb.m_destroyed;
                     if (run && !mb.m_onEnabled)
                     {
                         mb.m_onEnabled = true;

@@ -249,7 +249,7 @@ namespace UnityEngine
                 }
                 else if ((type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) && depth < 3)
                 {
-                    Transform found = FindDeep(prefab.transform, f.Name);
+                    Transform found = FindDeep(mb.transform, f.Name) ?? FindDeep(prefab.transform, f.Name);
                     GameObject go = found != null ? found.gameObject : Child(mb.transform, f.Name);
                     if (type == typeof(GameObject))
                     {

@@ -27,7 +27,7 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_CHAT_PORT", FreePort().ToString());
             Common.AuthSerial = 0;
             m_server = StandInServer.Start(int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT")), file);
-            Ifree.PassPort.LoginByUdid(cb => UserPassportData.writePassPort(cb.data["returnObjs"].ToJson()));
+            UserPassportData.writePassPort(Passport(Ifree.PassPort.LoginByUdid).data["returnObjs"].ToJson());
         }
 
         static int FreePort()
@@ -58,6 +58,8 @@ namespace Game.Tests
         {
             Ifree.CallbackData got = null;
             call(cb => got = cb);
+            Engine.Step(0.02f);
+            Engine.Step(0.02f);
             return got;
         }
 

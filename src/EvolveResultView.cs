@@ -17,6 +17,7 @@ public class EvolveResultView : MonoBehaviour
     public UILabel m_detail;
     private OnEvolveResultBack m_OnOnEvolveResultBack;
     private bool evolveOrPreview = false;
+    private int m_n32SkillBefore;
     public delegate void OnEvolveResultBack(bool b);
     public string time;
     public string newskill;
@@ -85,6 +86,9 @@ public class EvolveResultView : MonoBehaviour
                 msgBox.Init("EvoloveResultCost", "dialog_sclose");
             });
         }
+        // Mended: the skill before is kept, so that a preview's roll-back restores it rather than
+        // writing the previewed skill back.
+        m_n32SkillBefore = usercardInfo.SkillNew;
         // The evolution count written to user data is capped at 5, e.g. times "7" stores 5 while
         // WashTime still goes up by one.
         if (int.Parse(times) <=5)
@@ -136,11 +140,11 @@ public class EvolveResultView : MonoBehaviour
         {
             if ((usercardInfo.WashTime - 1) >= 5)
             {
-                UserData.Instance.UpdateCardEvolve(usercardInfo.UserCardId, 5, int.Parse(newskill), (usercardInfo.WashTime - 1));
+                UserData.Instance.UpdateCardEvolve(usercardInfo.UserCardId, 5, m_n32SkillBefore, (usercardInfo.WashTime - 1));
             }
             else
             {
-                UserData.Instance.UpdateCardEvolve(usercardInfo.UserCardId, (usercardInfo.Evolution - 1), int.Parse(newskill), (usercardInfo.WashTime - 1));
+                UserData.Instance.UpdateCardEvolve(usercardInfo.UserCardId, (usercardInfo.Evolution - 1), m_n32SkillBefore, (usercardInfo.WashTime - 1));
             }
         }
         // The callback runs before the layer is closed, with the same flag the view was opened

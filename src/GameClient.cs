@@ -79,6 +79,15 @@ public class GameClient : MonoBehaviour
         cb();
     }
 
+    /// <summary>
+    /// The settings' "clear": drops the cached version of downloaded resources so that the next
+    /// start fetches them again. Here the art and data ship with the build and nothing is
+    /// downloaded, so there is no cached version to drop.
+    /// </summary>
+    public void clearVersion()
+    {
+    }
+
     public void LoadScene(string name)
     {
         Application.LoadLevel(name);

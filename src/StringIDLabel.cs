@@ -34,7 +34,7 @@ public class StringIDLabel : MonoBehaviour
 
     void Start()
     {
-        if (m_strStringID.Length > 0 && text.Length == 0)
+        if (!string.IsNullOrEmpty(m_strStringID) && text.Length == 0)
         {
             stringID = m_strStringID;
         }

@@ -126,7 +126,16 @@ public class UISystem : MonoBehaviour
         int index = m_objLayers.FindIndex(l => l.m_pobjLayer == layer);
         if (index < 0)
         {
-            DestroyMessageBox(layer);
+            // A panel inside a layer is not a layer: it stays, and its own code destroys it.
+            Transform root = layer.transform;
+            while (root.parent != null && root.parent != transform)
+            {
+                root = root.parent;
+            }
+            if (m_objLayers.FindIndex(l => l.m_pobjLayer == root.gameObject) < 0)
+            {
+                DestroyMessageBox(layer);
+            }
             return Top;
         }
         if (index == 0)
@@ -226,11 +235,16 @@ public class UISystem : MonoBehaviour
         {
             box = box.parent;
         }
+        bool bBox = false;
         foreach (List<GameObject> boxes in m_objMessageBoxes)
         {
-            boxes.Remove(box.gameObject);
+            bBox |= boxes.Remove(box.gameObject);
         }
-        Destroy(box.gameObject);
+        // An object in no box (a panel or row of a layer, e.g. the daily-task panel) closes nothing.
+        if (bBox)
+        {
+            Destroy(box.gameObject);
+        }
     }
 
     public GameObject CreateDialogGuideBox(string path, OnLoadFinish cb)

@@ -129,11 +129,13 @@ public class UpgradeBadgeInterface : MonoBehaviour
         StringIDLabel label1 = m_objLine1.GetComponent<StringIDLabel>();
         label1.Format(paramList);
 
+        // The cost of the level reached, as in Init (the emblem levels' costs are keyed by the level
+        // they leave; the top level has none).
         string[] paramList1 = new string[4];
-        paramList1[0] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][(level + 1).ToString()]["Cash"].ToString();
-        paramList1[1] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][(level + 1).ToString()]["Member"].ToString();
-        paramList1[2] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][(level + 1).ToString()]["Contribute"].ToString();
-        paramList1[3] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][(level + 1).ToString()]["Honor"].ToString();
+        paramList1[0] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Cash"].ToString();
+        paramList1[1] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Member"].ToString();
+        paramList1[2] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Contribute"].ToString();
+        paramList1[3] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Honor"].ToString();
 
         StringIDLabel label2 = m_objLine2.GetComponent<StringIDLabel>();
         label2.Format(paramList1);
@@ -164,6 +166,8 @@ public class UpgradeBadgeInterface : MonoBehaviour
             UISystem.Instance.OnLoadOK(m_objTabControl);
             return;
         }
+        // The loading shown by OnClickUpgrade closes on success too.
+        UISystem.Instance.OnLoadOK(m_objTabControl);
 
         change();
         UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 /// <summary>
@@ -29,6 +30,12 @@ public class UserRunes
             return info;
         }
         return null;
+    }
+
+    /// <summary>The ids of all owned runes, the oldest first (the strengthen room's picker lists them).</summary>
+    public string[] GetUserRuneIDs()
+    {
+        return m_objRunes.Keys.OrderBy(UserCards.IdNumber).ToArray();
     }
 
     /// <summary>

@@ -10,13 +10,17 @@ using UnityEngine;
 
 public static class GameHost
 {
-    /// <summary>Loads the first scene ("logo", whose LogoScene starts everything) and lets it settle.</summary>
+    /// <summary>Loads the first scene: its objects, the receiver of the platform SDK's messages
+    /// and "logo", whose LogoScene starts everything; then lets it settle.</summary>
     public static void Start()
     {
         Engine.Reset();
         PlayerPrefs.Reload();
-        GameObject scene = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("logo"));
-        scene.name = "logo";
+        foreach (string name in new string[] { "ArcInterface", "logo" })
+        {
+            GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(name));
+            go.name = name;
+        }
         Engine.Settle();
     }
 

@@ -7,7 +7,9 @@
 // each request, so it can be edited while the server runs. Besides that it keeps its players: a
 // login gets a fresh AuthSerial (the client sends it back with every request), a player who has set
 // a nickname logs in with isSetNick 0 and finds that name in GetUserinfo, and an empty nickname is
-// refused; the players are kept in "<state file name>.players.json" beside the state file.
+// refused; the players are kept in "<state file name>.players.json" beside the state file. A ticket
+// with an empty title or text and a player search with an empty nickname are refused; a search
+// answers the entries whose NickName holds the text. A legion with an empty name is refused.
 // Requests that reach it as an HTTP proxy (HTTP_PROXY pointing here) get the reCAPTCHA v1 challenge
 // script with a fresh token; any other picture (captcha image, ad, banner) is a blank PNG; CONNECT
 // (https) is refused. The chat port accepts connections and discards what they send.
@@ -344,6 +346,33 @@ namespace GameServerStandIn
                     File.WriteAllText(m_playersFile, m_players.ToJsonString());
                 }
             }
+            else if (endpoint == "ticket.php?do=SetTicket" && (Field(fields, "Title").Trim().Length == 0 || Field(fields, "Content").Trim().Length == 0))
+            {
+                Refuse(reply, "the title or the text is empty");
+            }
+            else if (endpoint == "friend.php?do=Search" && data != null)
+            {
+                string nick = Field(fields, "NickName").Trim();
+                JsonArray found = data["Friends"] as JsonArray;
+                if (nick.Length == 0)
+                {
+                    Refuse(reply, "the nickname is empty");
+                }
+                else if (found != null)
+                {
+                    for (int i = found.Count - 1; i >= 0; i--)
+                    {
+                        if (Text(found[i]["NickName"]).IndexOf(nick, StringComparison.OrdinalIgnoreCase) < 0)
+                        {
+                            found.RemoveAt(i);
+                        }
+                    }
+                }
+            }
+            else if (endpoint == "legion.php?do=Create" && Field(fields, "Name").Trim().Length == 0)
+            {
+                Refuse(reply, "the legion name is empty");
+            }
             else if (endpoint == "user.php?do=GetUserinfo" && data != null && uid != null)
             {
                 data["Uid"] = uid;
@@ -354,6 +383,14 @@ namespace GameServerStandIn
                     data["Sex"] = Text(player["Sex"]) == "1" ? 1 : 0;
                 }
             }
+        }
+
+        static void Refuse(JsonObject reply, string message)
+        {
+            reply.Remove("Data");
+            reply["Status"] = 0;
+            reply["ErrorType"] = "1";
+            reply["Message"] = message;
         }
     }
 

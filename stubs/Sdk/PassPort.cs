@@ -135,6 +135,15 @@ namespace Ifree
             Answer(cb, code, null);
         }
 
+        /// <summary>A prepaid-card payment, through the payment stand-in: "70001" not paid (or "0"
+        /// when a test has set it paid).</summary>
+        public static void YiBaoPay(string cardNo, string pwd, string value, string productId, string productName, Action<CallbackData> cb)
+        {
+            string code = IfreePaymentService.PayAnswer().ToString();
+            Debug.Log("[PassPort] YiBaoPay " + productId + " card value " + value + ": " + code);
+            Answer(cb, code, null);
+        }
+
         static void Answer(Action<CallbackData> cb, string code, JsonData objs)
         {
             JsonData data = new JsonData(JsonType.Object);

@@ -181,14 +181,18 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys every object and clears the loop's state (tests start from here).</summary>
+        /// <summary>Destroys every object (and what their OnDestroy makes) and clears the loop's state
+        /// (tests start from here).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in Objects())
+            for (int round = 0; round < 10 && Objects().Count > 0; round++)
             {
-                if (go.transform.parent == null)
+                foreach (GameObject go in Objects())
                 {
-                    DestroyNow(go);
+                    if (go.transform.parent == null)
+                    {
+                        DestroyNow(go);
+                    }
                 }
             }
             s_objects.Clear();

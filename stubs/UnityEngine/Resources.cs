@@ -19,6 +19,8 @@ namespace UnityEngine
         static Dictionary<string, string> s_views;
         static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
         static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+        /// <summary>The fields a view sets to null: the wiring leaves them null.</summary>
+        static readonly HashSet<KeyValuePair<Component, FieldInfo>> s_nulled = new HashSet<KeyValuePair<Component, FieldInfo>>();
 
         public static string Root
         {
@@ -173,6 +175,10 @@ namespace UnityEngine
                 if (f != null)
                 {
                     f.SetValue(c, value == "null" ? null : Value(prefab, f.FieldType, value));
+                    if (value == "null")
+                    {
+                        s_nulled.Add(new KeyValuePair<Component, FieldInfo>(c, f));
+                    }
                     return;
                 }
             }
@@ -226,7 +232,9 @@ namespace UnityEngine
             }
             foreach (FieldInfo f in mb.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                if (!Object.Serialized(f, f.DeclaringType) || f.GetValue(mb) != null)
+                // A [HideInInspector] field is not wired in the editor: the code sets it.
+                if (!Object.Serialized(f, f.DeclaringType) || f.GetValue(mb) != null || f.IsDefined(typeof(HideInInspector), false)
+                    || s_nulled.Contains(new KeyValuePair<Component, FieldInfo>(mb, f)))
                 {
                     continue;
                 }
@@ -250,6 +258,11 @@ namespace UnityEngine
                 else if ((type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) && depth < 3)
                 {
                     Transform found = FindDeep(mb.transform, f.Name) ?? FindDeep(prefab.transform, f.Name);
+                    // A child inside another script's part (another slot of a row) is that one's own.
+                    if (found != null && OwnedByOther(found, mb, prefab))
+                    {
+                        found = null;
+                    }
                     GameObject go = found != null ? found.gameObject : Child(mb.transform, f.Name);
                     if (type == typeof(GameObject))
                     {
@@ -268,6 +281,34 @@ namespace UnityEngine
                     f.SetValue(mb, c);
                 }
             }
+        }
+
+        /// <summary>For a script below the root: whether the found child sits inside another
+        /// script's part of the view (another slot of a row, a sibling panel).</summary>
+        static bool OwnedByOther(Transform found, MonoBehaviour mb, GameObject prefab)
+        {
+            if (mb.transform == prefab.transform)
+            {
+                return false;
+            }
+            for (Transform t = found.parent; t != null; t = t.parent)
+            {
+                for (Transform a = mb.transform; a != null; a = a.parent)
+                {
+                    if (a == t)
+                    {
+                        return false;
+                    }
+                }
+                foreach (Component c in t.gameObject.m_components)
+                {
+                    if (c is MonoBehaviour && c.GetType().Assembly != typeof(Object).Assembly)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         static Transform FindDeep(Transform t, string name)

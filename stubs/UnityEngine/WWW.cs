@@ -1,7 +1,8 @@
 // Unity engine stand-in (only what the game's scripts call): WWW and WWWForm over real HTTP
-// (System.Net.Http; the standard HTTP proxy settings apply).
+// (System.Net.Http; the HTTP_PROXY setting applies, requests to this machine going direct).
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -25,7 +26,8 @@ namespace UnityEngine
 
     public class WWW : IDisposable
     {
-        static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        static HttpClient s_http;
+        static string s_proxy;
         readonly Task m_task;
         volatile bool m_done;
         byte[] m_bytes = new byte[0];
@@ -43,11 +45,25 @@ namespace UnityEngine
             m_task = Fetch(url, content);
         }
 
+        /// <summary>The HTTP_PROXY setting, read at each request: requests to this machine go direct.</summary>
+        static HttpClient Http()
+        {
+            string proxy = Environment.GetEnvironmentVariable("HTTP_PROXY") ?? Environment.GetEnvironmentVariable("http_proxy");
+            if (s_http == null || proxy != s_proxy)
+            {
+                s_proxy = proxy;
+                HttpClientHandler handler = new HttpClientHandler { UseProxy = proxy != null, Proxy = proxy == null ? null : new WebProxy(proxy, true) };
+                s_http = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(20) };
+            }
+            return s_http;
+        }
+
         async Task Fetch(string address, HttpContent content)
         {
             try
             {
-                HttpResponseMessage res = content == null ? await s_http.GetAsync(address) : await s_http.PostAsync(address, content);
+                HttpClient http = Http();
+                HttpResponseMessage res = content == null ? await http.GetAsync(address) : await http.PostAsync(address, content);
                 m_bytes = await res.Content.ReadAsByteArrayAsync();
                 if (!res.IsSuccessStatusCode)
                 {

@@ -21,6 +21,7 @@ namespace Game.Tests
         {
             string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
             Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+            Environment.SetEnvironmentVariable("HTTP_PROXY", null);
             PlayerPrefs.Reload();
             Engine.Reset();
             StringWriter log = new StringWriter();
@@ -28,10 +29,9 @@ namespace Game.Tests
             return log;
         }
 
-        /// <summary>A fresh start with the game-server stand-in on a free port, serving the sample
-        /// state (changed by edit first, if given); the device logged in through the passport and
-        /// the game server, and the user info loaded.</summary>
-        public static StringWriter LoggedIn(Action<JsonData> edit = null)
+        /// <summary>A fresh start with the game-server stand-in on a free port serving the sample
+        /// state (changed by edit first, if given), also as the HTTP proxy.</summary>
+        public static StringWriter WithServer(Action<JsonData> edit = null)
         {
             StringWriter log = Fresh();
             if (s_server != null)
@@ -49,7 +49,15 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
             Environment.SetEnvironmentVariable("GAME_CHAT_PORT", FreePort().ToString());
             s_server = StandInServer.Start(port, file);
+            Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + port);
+            return log;
+        }
 
+        /// <summary>WithServer, then the device logged in through the passport and the game
+        /// server, and the user info loaded.</summary>
+        public static StringWriter LoggedIn(Action<JsonData> edit = null)
+        {
+            StringWriter log = WithServer(edit);
             Ifree.CallbackData login = null;
             Ifree.PassPort.LoginByUdid(cb => login = cb);
             Engine.Settle();

@@ -102,6 +102,7 @@ public class UISystem : MonoBehaviour
         if (below != null)
         {
             below.SetActive(false);
+            UpdateLoading();
         }
         LayerInfo info = new LayerInfo();
         info.m_strPath = path;
@@ -190,6 +191,7 @@ public class UISystem : MonoBehaviour
         if (top != null && !top.activeSelf)
         {
             top.SetActive(true);
+            UpdateLoading();
             top.SendMessage("OnRefresh", new LoadOperation(), SendMessageOptions.DontRequireReceiver);
         }
         return top;
@@ -295,14 +297,18 @@ public class UISystem : MonoBehaviour
         UpdateLoading();
     }
 
+    /// <summary>The overlay shows while an owner that is on screen (not a layer hidden below
+    /// the top) waits.</summary>
     void UpdateLoading()
     {
-        if (m_objLoadingOwners.Count > 0 && m_pobjLoading == null)
+        m_objLoadingOwners.RemoveAll(owner => owner == null);
+        bool waiting = m_objLoadingOwners.Exists(owner => owner == gameObject || owner.activeInHierarchy);
+        if (waiting && m_pobjLoading == null)
         {
             m_pobjLoading = Open(LOADING_PATH);
             m_pobjLoading.transform.localPosition = new Vector3(0, 0, -400);
         }
-        else if (m_objLoadingOwners.Count == 0 && m_pobjLoading != null)
+        else if (!waiting && m_pobjLoading != null)
         {
             Destroy(m_pobjLoading);
             m_pobjLoading = null;

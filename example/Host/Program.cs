@@ -152,10 +152,15 @@ public static class Program
 {
     public static void Main()
     {
-        // The game-server stand-in runs in this process unless GAME_SERVER_STANDIN=0.
+        // The game-server stand-in runs in this process unless GAME_SERVER_STANDIN=0; the game's
+        // requests to other machines then go to it as the HTTP proxy, unless HTTP_PROXY says else.
         if (Environment.GetEnvironmentVariable("GAME_SERVER_STANDIN") != "0")
         {
-            GameServerStandIn.StandInServer.StartFromSettings();
+            int port = GameServerStandIn.StandInServer.StartFromSettings().Port;
+            if (Environment.GetEnvironmentVariable("HTTP_PROXY") == null)
+            {
+                Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + port);
+            }
         }
         GameHost.Start();
         string line;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -86,7 +87,7 @@ public class CardRuneMsg : MonoBehaviour
             Destroy(m_MaterialGrid.transform.GetChild(i).gameObject);
         }
         m_MaterialGrid.transform.DetachChildren();
-        foreach (string id in Materials().ToArray())
+        foreach (string id in Materials())
         {
             GameObject tile = Instantiate(m_objMaterialCard) as GameObject;
             tile.name = "Material_" + id;
@@ -109,7 +110,7 @@ public class CardRuneMsg : MonoBehaviour
         return m_eType == MsgType.eCard ? m_StrengthenOpData.m_strSelectCard : m_StrengthenOpData.m_strSelectRune;
     }
 
-    System.Collections.Generic.List<string> Materials()
+    List<string> Materials()
     {
         return m_eType == MsgType.eCard ? m_StrengthenOpData.m_strCardMaterial : m_StrengthenOpData.m_strRuneMaterial;
     }

@@ -10,4 +10,14 @@ public class MainInterface : MonoBehaviour
     {
         UserData.Instance.RequestUserInfo();
     }
+
+    /// <summary>The tutorials that start on the main interface, once its user info is in (they are
+    /// set up with the first one).</summary>
+    void OnGetUserInfo(Response res)
+    {
+        if (res.Success && UISystem.Instance.Top == gameObject)
+        {
+            GuideSystem.Instance.OnEvent(GuideCondition.EnterMainUI);
+        }
+    }
 }

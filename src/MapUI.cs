@@ -38,6 +38,7 @@ public class MapUI : MonoBehaviour
         op.bInLoading = true;
         m_pobjStagePanel.SetActive(false);
         UserData.Instance.RequestUserInfo();
+        GuideSystem.Instance.OnEvent(GuideCondition.EnterMapUI);
     }
 
     /// <summary>Every user info reply (broadcast) refreshes the maps; the first one builds them.</summary>

@@ -2,7 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// A story or tutorial dialog: the speaker's portrait and name on its side, and the text (the
-/// dialogue's own, else the text of its string id). A tap calls back 1.
+/// dialogue's own, else the text of its string id, if any). A tap calls back 1. A tutorial step
+/// locks the controls when it ends (GuideSystem.Step.Stop); the next step's dialog, once shown,
+/// takes taps again.
 /// </summary>
 public class StepDialog : MessageBox
 {
@@ -23,7 +25,8 @@ public class StepDialog : MessageBox
         m_pobjLeftName.text = dialog.leftName;
         m_pobjRightPerson.spriteName = dialog.rightPerson;
         m_pobjRightName.text = dialog.rightName;
-        m_pobjContent.text = !string.IsNullOrEmpty(dialog.content) ? dialog.content : LanguageSystem.Instance.IDTable.GetUIString(dialog.strId);
+        m_pobjContent.text = !string.IsNullOrEmpty(dialog.content) ? dialog.content : dialog.strId != null ? LanguageSystem.Instance.IDTable.GetUIString(dialog.strId) : "";
+        UISystem.Instance.EnableControl(true);
     }
 
     void OnClick()

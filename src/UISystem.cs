@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The screen manager: opens views as a stack of layers (the first is the root layer), message
+/// The screen manager, on the UI root with its camera: opens views as a stack of layers (the first is the root layer), message
 /// boxes and guide dialogs above them, and the loading overlay above all.
 /// </summary>
 public class UISystem : MonoBehaviour
@@ -45,6 +45,7 @@ public class UISystem : MonoBehaviour
             if (s_instance == null)
             {
                 s_instance = new GameObject("UIRoot").AddComponent<UISystem>();
+                new GameObject("Camera").AddComponent<Camera>().transform.parent = s_instance.transform;
             }
             return s_instance;
         }

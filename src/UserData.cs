@@ -142,6 +142,9 @@ public class UserData : Singleton<UserData>
             {
                 m_n32TagLevel_Card = level;
             }
+            // The tutorials of the player who just logged in, from the progress in his user info.
+            GuideSystem.Instance.Clear();
+            GuideSystem.Instance.InitGuideData();
         }
         else if (Info.m_pobjData.ToJson() != data.ToJson())
         {

@@ -52,7 +52,8 @@ public class friendList : MonoBehaviour
             obj.name = i.ToString("000");
             obj.GetComponent<friendPanelControl_blue>().Init(res.Data["Friends"][i]["Uid"].ToString(), gameObject);
         }
-        m_objGrids.Reposition();
+        // Laid out in the next frame, when the old rows are gone.
+        m_objGrids.repositionNow = true;
     }
 
     void OnClickAddFriend()

@@ -160,8 +160,8 @@ namespace Game.Tests
         public void WebViewLoadsThePageInsideTheCameraAndCloses()
         {
             TestSetup.Fresh();
-            new GameObject("Camera").AddComponent<Camera>().rect = new Rect(0.125f, 0.125f, 0.75f, 0.75f);
             Root();
+            Find("UIRoot/Camera").GetComponent<Camera>().rect = new Rect(0.125f, 0.125f, 0.75f, 0.75f);
             UISystem.Instance.CreateLayer("Activity/WebViewBar", layer => layer.GetComponent<WebViewBar>().Enter("http://example.com/event"));
             Engine.Settle();
             WebViewObject web = Find("WebViewObject").GetComponent<WebViewObject>();
@@ -252,6 +252,32 @@ namespace Game.Tests
             Tap(SEARCH, "OnSearchButton");
             Assert.Contains("friend.php?do=Search", log.ToString());
             Assert.Equal(0, Find(SEARCH + "/m_List/m_objGrids").transform.childCount);
+        }
+
+        [Fact]
+        public void SoftBlogTabsOpenSignInActivitiesAndRechargeAndClose()
+        {
+            TestSetup.LoggedIn();
+            const string BLOG = "UIRoot/SoftBlogInterface(Clone)";
+            Open("Activity/SoftBlogInterface");
+            Assert.Equal("lanse", Sprite(BLOG + "/m_objbackground_button_SoftBlog"));
+            Tap(BLOG, "OnClickSignAward");
+            Assert.NotNull(Find("UIRoot/SignAwardInterfaceEx(Clone)"));
+            Assert.Null(Find(BLOG));
+
+            Open("Activity/SoftBlogInterface");
+            Tap(BLOG, "OnClickActivity");
+            Assert.NotNull(Find("UIRoot/ActivityInterfaceEx(Clone)"));
+
+            Open("Activity/SoftBlogInterface");
+            Tap(BLOG, "OnClickBuy");
+            Assert.NotNull(Find("UIRoot/NewRecharge(Clone)"));
+            Assert.Equal(2, UserData.Instance.ShowMenuVip);
+
+            Open("Activity/SoftBlogInterface");
+            Tap(BLOG, "OnClickClose");
+            Assert.Null(Find(BLOG));
+            Assert.NotNull(Find("UIRoot/NewRecharge(Clone)"));
         }
 
         [Theory]

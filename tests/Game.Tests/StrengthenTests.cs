@@ -19,9 +19,9 @@ namespace Game.Tests
         const string EPICK = "UIRoot/EvolveSelectInterface(Clone)";
         const string ERESULT = "UIRoot/EvolveResultView(Clone)";
 
-        static void Tap(string path, string message = "OnClick")
+        static void Tap(string path, string message = "OnClick", object value = null)
         {
-            GameObject.Find(path).SendMessage(message);
+            GameObject.Find(path).SendMessage(message, value);
             Engine.Settle();
         }
 
@@ -35,10 +35,10 @@ namespace Game.Tests
             return Common.FillString(LanguageSystem.Instance.IDTable.GetUIString(id), args);
         }
 
-        /// <summary>The text of the message box of that path (its "info" label), which is then closed.</summary>
-        static string TakeBox(string box = "Alpha_MsgBox")
+        /// <summary>The text of the info box on top, which is then closed.</summary>
+        static string TakeBox()
         {
-            GameObject go = GameObject.Find("UIRoot/" + box + "(Clone)");
+            GameObject go = GameObject.Find("UIRoot/Alpha_MsgBox(Clone)");
             if (go == null)
             {
                 return null;
@@ -50,7 +50,7 @@ namespace Game.Tests
         }
 
         /// <summary>The ids of the card (or rune) tiles under a list.</summary>
-        static string[] Tiles(string list)
+        static string[] Tiles(string list, bool sorted = true)
         {
             Transform t = GameObject.Find(list).transform;
             string[] ids = new string[t.childCount];
@@ -59,7 +59,10 @@ namespace Game.Tests
                 UICardElement card = t.GetChild(i).GetComponent<UICardElement>();
                 ids[i] = card != null ? card.ID : t.GetChild(i).GetComponent<UIRuneElement>().ID;
             }
-            Array.Sort(ids, (a, b) => UserCards.IdNumber(a).CompareTo(UserCards.IdNumber(b)));
+            if (sorted)
+            {
+                Array.Sort(ids, (a, b) => UserCards.IdNumber(a).CompareTo(UserCards.IdNumber(b)));
+            }
             return ids;
         }
 
@@ -161,7 +164,8 @@ namespace Game.Tests
             Assert.Equal("2", GameObject.Find(MSG + "/m_Point_Target").GetComponentInChildren<UICardElement>().ID);
             Tap(MSG, "OnStrengthen");
             Assert.Equal(Say("StrengthenNoMaterial"), TakeBox());
-            Pick(MSG, "OnSelectMaterial", "5", "7");
+            Pick(MSG, "OnSelectMaterial", "5", "7", "8");
+            Tap(MSG + "/m_MaterialGrid/Material_8");
             Assert.Equal(new[] { "Ember Imp", "Kingdom Footman" }, new[] { Text(MSG + "/m_MaterialGrid/Material_5/m_labelName"), Text(MSG + "/m_MaterialGrid/Material_7/m_labelName") });
 
             Tap(MSG, "OnStrengthen");
@@ -323,6 +327,41 @@ namespace Game.Tests
             Tap(EVOLVE, message);
             TapTiles(EPICK + "/m_parentGrid", ids);
             Tap(EPICK, "OnGUIClickOk");
+        }
+
+        /// <summary>Picks the entry of that value in the drop-down list the tap opens.</summary>
+        static void Choose(string message, int value)
+        {
+            Tap(EPICK, message);
+            Tap("UIRoot/SelectGroup(Clone)", "OnSelectGroupClickElement", value);
+        }
+
+        [Fact]
+        public void EvolveTargetPickerFiltersSortsAndShowsOnlyDeckCardsOnDemand()
+        {
+            // Card 3 (in a deck) becomes a Thunder Chieftain of level 10: savage, five stars, more attack.
+            OpenEvolve(state =>
+            {
+                JsonData card = state["card.php?do=GetUserCards"]["Data"]["Cards"][2];
+                card["CardId"] = "304";
+                card["Level"] = 10;
+            });
+            Tap(EVOLVE, "OnSelectedCard");
+            string grid = EPICK + "/m_parentGrid";
+            Assert.Equal(new[] { "3", "4" }, Tiles(grid));
+            Choose("OnGUIClickRaceProperty", 3);
+            Assert.Equal(new[] { "3" }, Tiles(grid));
+            Assert.Equal(Say("manghuan"), Text(EPICK + "/m_Button_Element/txt"));
+            Choose("OnGUIClickRaceProperty", 0);
+            Choose("OnGUIClickStar", 4);
+            Assert.Empty(Tiles(grid));
+            Choose("OnGUIClickStar", 5);
+            Choose("OnGUIClickSoft", (int)Common.UICardSortType.OrderByAttackDown);
+            Assert.Equal(new[] { "3", "4" }, Tiles(grid, false));
+            Choose("OnGUIClickSoft", (int)Common.UICardSortType.OrderByAttackUp);
+            Assert.Equal(new[] { "4", "3" }, Tiles(grid, false));
+            Tap(EPICK + "/m_objCheckBox");
+            Assert.Equal(new[] { "3" }, Tiles(grid));
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace Game.Tests
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             string state = Path.Combine(Path.GetTempPath(), "userdata-" + port + ".json");
-            File.WriteAllText(state, "{\"user.php?do=GetUserinfo\":{\"Data\":{\"Uid\":\"9\",\"NickName\":\"Ayla\",\"Level\":5,\"Cash\":300,"
+            File.WriteAllText(state, "{\"user.php?do=GetUserinfo\":{\"Data\":{\"Uid\":\"9\",\"NickName\":\"Ayla\",\"Level\":5,\"Cash\":300,\"FreshStep\":{},\"Sex\":0,\"Exp\":0,"
                 + "\"DefaultGroupId\":\"1\",\"UserMapStages\":[]}},"
                 + "\"user.php?do=GetThieves\":{\"Data\":{\"Thieves\":[{\"HPCurrent\":10,\"FleeTime\":60}]}},"
                 + "\"legion.php?do=GetUserLegion\":{\"Data\":{\"LegionId\":\"7\",\"Duty\":1}},"

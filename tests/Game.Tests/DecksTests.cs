@@ -1,0 +1,295 @@
+// Issue 8: the deck screen (UICardGroup), the card and rune set editor (UICardsRunesSet) and the picker (SelectGroup).
+using System.IO;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class DecksTests
+    {
+        const string DECK = "UIRoot/NewOneCardGroup(Clone)";
+        const string SET = "UIRoot/CardsRunesSet(Clone)";
+        const string TIP = "UIRoot/TiptopCardDetails(Clone)";
+
+        /// <summary>
+        /// The sample state with the player at that level, two more copies of the special card
+        /// (deck limit 1, user cards 21 and 22), a second Granite rune (user rune 21), and the decks:
+        /// group 1 (cards 1-3, rune 1) and group 2 (card 4), then the given extra groups.
+        /// </summary>
+        static void Decks(JsonData state, int level, int extraGroups = 0, int cash = 100)
+        {
+            state["user.php?do=GetUserinfo"]["Data"]["Level"] = level;
+            Append(state["card.php?do=GetUserCards"]["Data"], "Cards",
+                "{\"UserCardId\":\"21\",\"CardId\":\"9901\",\"Level\":0,\"Exp\":0,\"Evolution\":0,\"WashTime\":0,\"SkillNew\":0,\"Lock\":0},"
+                + "{\"UserCardId\":\"22\",\"CardId\":\"9901\",\"Level\":0,\"Exp\":0,\"Evolution\":0,\"WashTime\":0,\"SkillNew\":0,\"Lock\":0}");
+            Append(state["rune.php?do=GetUserRunes"]["Data"], "Runes", "{\"UserRuneId\":\"21\",\"RuneId\":\"1\",\"Level\":0,\"Exp\":0}");
+            JsonData reply = state["card.php?do=GetNewCardGroup"]["Data"];
+            string groups = reply["Groups"].ToJson().TrimEnd(']')
+                + ",{\"GroupId\":\"2\",\"UserCardInfo\":[{\"UserCardId\":\"4\",\"CardId\":\"104\",\"Level\":10,\"Exp\":2900,\"Evolution\":1}],\"UserRuneInfo\":[]}";
+            for (int i = 0; i < extraGroups; i++)
+            {
+                groups += ",{\"GroupId\":\"" + (3 + i) + "\",\"UserCardInfo\":[],\"UserRuneInfo\":[]}";
+            }
+            reply["Groups"] = JsonMapper.ToObject(groups + "]");
+            reply["RmbGroupCash"] = cash;
+        }
+
+        static void Append(JsonData holder, string key, string items)
+        {
+            holder[key] = JsonMapper.ToObject(holder[key].ToJson().TrimEnd(']') + "," + items + "]");
+        }
+
+        static void OpenDeck()
+        {
+            if (UISystem.Instance.Top == null)
+            {
+                UISystem.Instance.CreateLayer("MainInterface/MainInterface");
+            }
+            new GameObject("button").AddComponent<ButtonCardGroup>().SendMessage("OnClick");
+            Engine.Settle();
+        }
+
+        static GameObject Find(string path)
+        {
+            return GameObject.Find(path);
+        }
+
+        static string Text(string path)
+        {
+            return Find(path).GetComponent<UILabel>().text;
+        }
+
+        static string CardName(int slot)
+        {
+            GameObject name = Find(DECK + "/m_UICardMain/card" + slot + "/m_objCardUnLock/m_labelName");
+            return name == null ? null : name.GetComponent<UILabel>().text;
+        }
+
+        [Fact]
+        public void DeckScreenShowsTheGroupStepsThroughGroupsAndOpensTheEditorFromACard()
+        {
+            StringWriter log = TestSetup.LoggedIn(state => Decks(state, 20));
+            OpenDeck();
+            GameObject deck = Find(DECK);
+            Assert.Equal("No.0   Deck 1", Text(DECK + "/m_CardName"));
+            Assert.Equal(new[] { "Kingdom Footman", "Forest Archer", "Tusk Raider", null }, new[] { CardName(1), CardName(2), CardName(3), CardName(4) });
+            Assert.NotNull(Find(DECK + "/m_UICardMain/card7/m_objCardLock")); // 7 slots at level 20
+            Assert.Null(Find(DECK + "/m_UICardMain/card7/m_objCardLock/m_objCardLock_sprite"));
+            Assert.NotNull(Find(DECK + "/m_UICardMain/card8/m_objCardLock/m_objCardLock_sprite"));
+            Assert.NotNull(Find(DECK + "/m_UIRuneMain/rune1/icon")); // 2 rune slots, rune 1 in
+            Assert.Null(Find(DECK + "/m_UIRuneMain/rune2/lock"));
+            Assert.NotNull(Find(DECK + "/m_UIRuneMain/rune3/lock"));
+            Assert.Equal("13/25", Text(DECK + "/m_UICardUserInfo/m_uilabCost"));
+
+            deck.SendMessage("OnCardGroupRightBtn");
+            Engine.Settle();
+            Assert.Contains("card.php?do=SetDefalutGroup", log.ToString());
+            Assert.Contains("GroupId=2", log.ToString());
+            Assert.Equal("2", UserData.Instance.Info.DefaultGroup);
+            Assert.Equal("No.1   Deck 2", Text(DECK + "/m_CardName"));
+            Assert.Equal("Crowned Paladin", CardName(1));
+            Assert.Null(Find(DECK + "/m_BtnRight"));
+
+            deck.SendMessage("OnCardGroupLeftBtn");
+            Engine.Settle();
+            deck.SendMessage("OnCardGroupLeftBtn"); // left of the first group: the defence group
+            Engine.Settle();
+            Assert.Equal("Defense Deck", Text(DECK + "/m_CardName"));
+            Assert.Equal("DF", Text(DECK + "/m_UICardUserInfo/m_uilabGroupID"));
+            Assert.Null(Find(DECK + "/m_BtnLeft"));
+            Assert.Null(CardName(1));
+
+            deck.SendMessage("OnGUIShowCardGroupChg");
+            Engine.Settle();
+            Transform list = Find("UIRoot/SelectGroup(Clone)/m_Draggablepanel/m_ParentGrid").transform;
+            Assert.Equal(new[] { "Defense Deck", "Deck 1", "Deck 2" }, new[] {
+                list.GetChild(0).Find("txt").GetComponent<UILabel>().text,
+                list.GetChild(1).Find("txt").GetComponent<UILabel>().text,
+                list.GetChild(2).Find("txt").GetComponent<UILabel>().text });
+            list.GetChild(2).Find("txt").SendMessage("OnClick");
+            Engine.Settle();
+            Assert.Null(Find("UIRoot/SelectGroup(Clone)"));
+            Assert.Equal("Crowned Paladin", CardName(1));
+
+            Find(DECK + "/m_UICardMain/card1").SendMessage("OnClick");
+            Engine.Settle();
+            Assert.Equal("round_peizhikapai", Find(TIP + "/m_uisprButton1").GetComponent<UISprite>().spriteName);
+            Find(TIP).SendMessage("OnClickButton1");
+            Engine.Settle();
+            Assert.NotNull(Find(SET + "/m_objCardPanel"));
+            Assert.Null(Find(SET + "/m_objRunePanel"));
+        }
+
+        [Fact]
+        public void ARefusedDefaultKeepsTheOldGroup()
+        {
+            TestSetup.LoggedIn(state =>
+            {
+                Decks(state, 20);
+                state["card.php?do=SetDefalutGroup"] = JsonMapper.ToObject("{\"Error\":\"no\",\"ErrorType\":\"1\"}");
+            });
+            OpenDeck();
+            Find(DECK).SendMessage("OnCardGroupRightBtn");
+            Engine.Settle();
+            Assert.Equal("1", UserData.Instance.Info.DefaultGroup);
+            Assert.Equal("Kingdom Footman", CardName(1));
+        }
+
+        [Fact]
+        public void ARenamedGroupKeepsItsNameAfterARestart()
+        {
+            TestSetup.LoggedIn();
+            OpenDeck();
+            Find(DECK).SendMessage("OnGUIShowCardGroupChangeName");
+            Engine.Settle();
+            Find(DECK + "/ChangeCardGroupName(Clone)/m_Input").GetComponent<UIInput>().text = "Vanguard";
+            Find(DECK + "/ChangeCardGroupName(Clone)").SendMessage("OnClickSure");
+            Engine.Settle();
+            Assert.Null(Find(DECK + "/ChangeCardGroupName(Clone)"));
+            Assert.Equal("No.0  Vanguard", Text(DECK + "/m_CardName"));
+
+            PlayerPrefs.Reload();
+            UISystem.Instance.Backward(Find(DECK));
+            OpenDeck();
+            Assert.Equal("No.0  Vanguard", Text(DECK + "/m_CardName"));
+        }
+
+        [Fact]
+        public void AGroupSlotIsForSaleFromLevel35AndBuyingItTakesTheCash()
+        {
+            TestSetup.LoggedIn(state => Decks(state, 20, 0));
+            OpenDeck();
+            Find(DECK).SendMessage("OnCardGroupRightBtn");
+            Engine.Settle();
+            Assert.Null(Find(DECK + "/m_BuyCardGroup")); // the last slot at level 20 is a group: nothing to buy
+
+            StringWriter log = TestSetup.LoggedIn(state => Decks(state, 35, 2));
+            OpenDeck();
+            GameObject deck = Find(DECK);
+            for (int i = 0; i < 4; i++)
+            {
+                deck.SendMessage("OnCardGroupRightBtn");
+                Engine.Settle();
+            }
+            Assert.NotNull(Find(DECK + "/m_BuyCardGroup"));
+            Assert.Null(Find(DECK + "/m_SetCard"));
+            deck.SendMessage("OnGUIShowCardGroupBuy");
+            Engine.Settle();
+            GameObject box = Find("UIRoot/Agree_Cancel_Buy_MsgBox(Clone)");
+            Assert.Equal("Buy a new deck slot for 100 gems?", box.transform.Find("m_pobjLabel").GetComponent<UILabel>().text);
+            box.SendMessage("OnSureButton");
+            Engine.Settle();
+            Assert.Contains("card.php?do=BuyCardGroup", log.ToString());
+            Assert.Equal(200, UserData.Instance.Info.Cash);
+        }
+
+        [Fact]
+        public void CardEditorEquipsAndTakesOutCardsWithinTheCopyLimitAndShowsTheCost()
+        {
+            TestSetup.LoggedIn(state => Decks(state, 20));
+            OpenDeck();
+            Find(DECK).SendMessage("OnGUIShowGroupSet");
+            Engine.Settle();
+            string grid = SET + "/m_objCardPanel/m_CardList/m_CardGrid/";
+            string slots = SET + "/m_objCardPanel/m_UICardPlaceMain/";
+            Assert.Equal("13", Text(slots + "m_uilabNowCost"));
+            Assert.Equal("25", Text(slots + "m_uilabAllCost"));
+            Assert.NotNull(Find(grid + "1/m_uisprIsSelect"));
+
+            Find(grid + "4").SendMessage("OnClick"); // Crowned Paladin +1: cost 15
+            Engine.Settle();
+            Assert.NotNull(Find(slots + "slot4/m_objCardHead/m_objCardHeadMsg"));
+            Assert.Equal("28", Text(slots + "m_uilabNowCost"));
+            Assert.Equal(Color.red, Find(slots + "m_uilabNowCost").GetComponent<UILabel>().color);
+            Find(grid + "4").SendMessage("OnClick");
+            Engine.Settle();
+            Assert.Null(Find(slots + "slot4/m_objCardHead/m_objCardHeadMsg"));
+            Assert.Equal("13", Text(slots + "m_uilabNowCost"));
+            Assert.Equal(Color.white, Find(slots + "m_uilabNowCost").GetComponent<UILabel>().color);
+
+            Find(grid + "21").SendMessage("OnClick"); // the special card: one copy a deck
+            Engine.Settle();
+            Assert.Equal("1", Text(grid + "22/m_Transform_limit/m_Label_Currentnum"));
+            Assert.Equal("/1", Text(grid + "22/m_Transform_limit/m_Label_Maxnum"));
+            Find(grid + "22").SendMessage("OnClick");
+            Engine.Settle();
+            Assert.Null(Find(grid + "22/m_uisprIsSelect"));
+            Assert.Null(Find(slots + "slot5/m_objCardHead/m_objCardHeadMsg"));
+            Assert.Equal("1", Text(grid + "22/m_Transform_limit/m_Label_Currentnum"));
+
+            Find(slots + "slot4").SendMessage("OnClick"); // the equipped copy: "take out"
+            Engine.Settle();
+            Find(TIP).SendMessage("OnClickButton1");
+            Engine.Settle();
+            Assert.Null(Find(grid + "21/m_uisprIsSelect"));
+            Assert.Null(Find(grid + "21/m_Transform_limit"));
+        }
+
+        [Fact]
+        public void RuneEditorRefusesASecondRuneOfAKindAndFollowsTheLevelsSlots()
+        {
+            TestSetup.LoggedIn(state => Decks(state, 20));
+            OpenDeck();
+            Find(DECK).SendMessage("OnGUIShowRunesSet");
+            Engine.Settle();
+            string grid = SET + "/m_objRunePanel/m_RuneList/m_RuneGrid/";
+            string slots = SET + "/m_objRunePanel/m_UIRunePlaceMain/";
+            Assert.NotNull(Find(slots + "slot1/icon"));
+            Assert.Null(Find(slots + "slot2/lock"));
+            Assert.NotNull(Find(slots + "slot3/lock"));
+
+            Find(grid + "21").SendMessage("OnClick"); // a second Granite rune
+            Engine.Settle();
+            Assert.Equal("You cannot equip the same rune twice.", Text("UIRoot/Alpha_MsgBox(Clone)/info"));
+            Assert.Null(Find(grid + "21/m_uisprIsSelect"));
+
+            Find(grid + "2").SendMessage("OnClick");
+            Engine.Settle();
+            Assert.NotNull(Find(slots + "slot2/icon"));
+            Assert.NotNull(Find(grid + "2/m_uisprIsSelect"));
+            Find(grid + "3").SendMessage("OnClick"); // no free slot
+            Engine.Settle();
+            Assert.Null(Find(grid + "3/m_uisprIsSelect"));
+
+            Find(slots + "slot2").SendMessage("OnClick");
+            Engine.Settle();
+            Find(TIP).SendMessage("OnClickButton1");
+            Engine.Settle();
+            Assert.Null(Find(slots + "slot2/icon"));
+            Assert.Null(Find(grid + "2/m_uisprIsSelect"));
+        }
+
+        [Fact]
+        public void PickerMarksTheSelectedEntryAndCallsBackWithTheTappedOne()
+        {
+            TestSetup.Fresh();
+            int picked = -1;
+            int ret = -1;
+            SelectGroup box = null;
+            UISystem.Instance.CreateMessageBox("CommonWindows/SelectGroup", layer =>
+            {
+                box = layer.GetComponent<SelectGroup>();
+                box.AddElement("startLv_1", 1);
+                box.AddElement("startLv_2", 2);
+                box.AddElement("startLv_3", 3);
+                box.setSelectElement(2);
+                box.SetCallback(r => ret = r);
+                box.ShowGroup(id => picked = id);
+            });
+            Engine.Settle();
+            Transform list = box.m_ParentGrid.transform;
+            Assert.Equal("2 Stars", list.GetChild(1).Find("txt").GetComponent<UILabel>().text);
+            Assert.Same(list.GetChild(1).gameObject, list.GetComponent<UICenterOnChild>().centeredObject);
+
+            list.GetChild(2).Find("txt").SendMessage("OnClick"); // not the centred one
+            Engine.Settle();
+            Assert.Equal(-1, picked);
+            list.GetChild(1).Find("txt").SendMessage("OnClick");
+            Engine.Settle();
+            Assert.Equal(2, picked);
+            Assert.Equal(4, ret);
+            Assert.Null(Find("UIRoot/SelectGroup(Clone)"));
+        }
+    }
+}

@@ -159,6 +159,7 @@ public class MapUI : MonoBehaviour
             battle.Init(stage, n32Star);
         }
         m_pobjBattleGrid.Reposition();
+        GuideSystem.Instance.OnEvent(GuideCondition.EnterStageUI);
 
         WWWForm form = new WWWForm();
         form.AddField("MapStageDetailId", stageID);

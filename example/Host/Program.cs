@@ -62,10 +62,34 @@ public static class GameHost
 
     static GameObject Target(string[] words, TextWriter output)
     {
-        GameObject go = words.Length > 1 ? GameObject.Find(words[1]) : null;
+        GameObject go = words.Length > 1 ? Find(words[1]) : null;
         if (go == null)
         {
             output.WriteLine("no active object at " + (words.Length > 1 ? words[1] : "(none)"));
+        }
+        return go;
+    }
+
+    /// <summary>GameObject.Find, where a part "name#n" of the path is the n-th active child of
+    /// that name (as `show` numbers siblings that share a name).</summary>
+    static GameObject Find(string path)
+    {
+        string[] parts = path.Split('/');
+        GameObject go = GameObject.Find(parts[0]);
+        for (int i = 1; i < parts.Length && go != null; i++)
+        {
+            string[] name = parts[i].Split('#');
+            int n = name.Length > 1 ? int.Parse(name[1]) : 1;
+            GameObject found = null;
+            foreach (Transform child in go.transform)
+            {
+                if (child.name == name[0] && child.gameObject.activeSelf && --n == 0)
+                {
+                    found = child.gameObject;
+                    break;
+                }
+            }
+            go = found;
         }
         return go;
     }
@@ -125,6 +149,22 @@ public static class GameHost
             return;
         }
         sb.Append(' ', depth * 2).Append(t.name);
+        if (t.parent != null)
+        {
+            int same = 0;
+            foreach (Transform sibling in t.parent)
+            {
+                same += sibling.name == t.name && sibling.gameObject.activeSelf ? 1 : 0;
+                if (sibling == t)
+                {
+                    break;
+                }
+            }
+            if (same > 1)
+            {
+                sb.Append('#').Append(same);
+            }
+        }
         UILabel label = t.GetComponent<UILabel>();
         UIInput input = t.GetComponent<UIInput>();
         UISprite sprite = t.GetComponent<UISprite>();

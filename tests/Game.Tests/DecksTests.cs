@@ -13,31 +13,20 @@ namespace Game.Tests
         const string TIP = "UIRoot/TiptopCardDetails(Clone)";
 
         /// <summary>
-        /// The sample state with the player at that level, two more copies of the special card
-        /// (deck limit 1, user cards 21 and 22), a second Granite rune (user rune 21), and the decks:
-        /// group 1 (cards 1-3, rune 1) and group 2 (card 4), then the given extra groups.
+        /// The sample state (group 1: cards 1-3, rune 1; group 2: card 4; two copies of the special
+        /// card, user cards 21 and 22; a second Granite rune, user rune 21) with the player at a
+        /// lower level than the sample's 45, then the given extra groups.
         /// </summary>
-        static void Decks(JsonData state, int level, int extraGroups = 0, int cash = 100)
+        static void Decks(JsonData state, int level, int extraGroups = 0)
         {
             state["user.php?do=GetUserinfo"]["Data"]["Level"] = level;
-            Append(state["card.php?do=GetUserCards"]["Data"], "Cards",
-                "{\"UserCardId\":\"21\",\"CardId\":\"9901\",\"Level\":0,\"Exp\":0,\"Evolution\":0,\"WashTime\":0,\"SkillNew\":0,\"Lock\":0},"
-                + "{\"UserCardId\":\"22\",\"CardId\":\"9901\",\"Level\":0,\"Exp\":0,\"Evolution\":0,\"WashTime\":0,\"SkillNew\":0,\"Lock\":0}");
-            Append(state["rune.php?do=GetUserRunes"]["Data"], "Runes", "{\"UserRuneId\":\"21\",\"RuneId\":\"1\",\"Level\":0,\"Exp\":0}");
             JsonData reply = state["card.php?do=GetNewCardGroup"]["Data"];
-            string groups = reply["Groups"].ToJson().TrimEnd(']')
-                + ",{\"GroupId\":\"2\",\"UserCardInfo\":[{\"UserCardId\":\"4\",\"CardId\":\"104\",\"Level\":10,\"Exp\":2900,\"Evolution\":1}],\"UserRuneInfo\":[]}";
+            string groups = reply["Groups"].ToJson().TrimEnd(']');
             for (int i = 0; i < extraGroups; i++)
             {
                 groups += ",{\"GroupId\":\"" + (3 + i) + "\",\"UserCardInfo\":[],\"UserRuneInfo\":[]}";
             }
             reply["Groups"] = JsonMapper.ToObject(groups + "]");
-            reply["RmbGroupCash"] = cash;
-        }
-
-        static void Append(JsonData holder, string key, string items)
-        {
-            holder[key] = JsonMapper.ToObject(holder[key].ToJson().TrimEnd(']') + "," + items + "]");
         }
 
         static void OpenDeck()
@@ -124,11 +113,7 @@ namespace Game.Tests
         [Fact]
         public void ARefusedDefaultKeepsTheOldGroup()
         {
-            TestSetup.LoggedIn(state =>
-            {
-                Decks(state, 20);
-                state["card.php?do=SetDefalutGroup"] = JsonMapper.ToObject("{\"Error\":\"no\",\"ErrorType\":\"1\"}");
-            });
+            TestSetup.LoggedIn(state => state["card.php?do=SetDefalutGroup"] = JsonMapper.ToObject("{\"Error\":\"no\",\"ErrorType\":\"1\"}"));
             OpenDeck();
             Find(DECK).SendMessage("OnCardGroupRightBtn");
             Engine.Settle();
@@ -187,7 +172,7 @@ namespace Game.Tests
         [Fact]
         public void CardEditorEquipsAndTakesOutCardsWithinTheCopyLimitAndShowsTheCost()
         {
-            TestSetup.LoggedIn(state => Decks(state, 20));
+            TestSetup.LoggedIn();
             OpenDeck();
             Find(DECK).SendMessage("OnGUIShowGroupSet");
             Engine.Settle();
@@ -229,7 +214,7 @@ namespace Game.Tests
         [Fact]
         public void RuneEditorRefusesASecondRuneOfAKindAndFollowsTheLevelsSlots()
         {
-            TestSetup.LoggedIn(state => Decks(state, 20));
+            TestSetup.LoggedIn(state => Decks(state, 20)); // 2 rune slots at level 20, the third locked
             OpenDeck();
             Find(DECK).SendMessage("OnGUIShowRunesSet");
             Engine.Settle();

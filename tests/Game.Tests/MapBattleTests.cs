@@ -189,6 +189,7 @@ namespace Game.Tests
         [Fact]
         public void TheBossFightIsPolledThenShownThenRewarded()
         {
+            // The fight leaves the player at the sample's level 45 (a level change would reload the user info).
             StringWriter log = TestSetup.LoggedIn();
             Open("BossWar/BossWar");
             Assert.Equal("Pit Warlord", Text(BOSS + "/m_BossFeebleCard/m_labelName"));

@@ -262,7 +262,7 @@ namespace Game.Tests
             UICardUserInfo summary = Open("CardGroup/NewOneCardGroup").GetComponent<UICardGroup>().m_UICardUserInfo;
 
             Assert.Equal("Ayla", summary.m_uilabHeroName.text);
-            Assert.Equal("5", summary.m_uilabLevel.text);
+            Assert.Equal("45", summary.m_uilabLevel.text);
             Assert.Equal("130", summary.m_uilabExpNum.text);
             Assert.Equal(20f / 150f, summary.m_uisprExpRed.fillAmount, 4);
             Assert.Equal("1200", summary.m_uilabHP.text);

@@ -391,7 +391,7 @@ namespace Game.Tests
             Engine.Settle();
             Assert.Equal("100", Text("UIRoot/Slider_MsgBox(Clone)/Coin_Exp_Brief/m_pobjLabelCoins"));
             Tap("UIRoot/Slider_MsgBox(Clone)");
-            Assert.Equal("Congratulations! You reached level 5!", Text("UIRoot/Slider_MsgBox(Clone)/Title_Brief/m_pobjLabelTitle"));
+            Assert.Equal("Congratulations! You reached level 45!", Text("UIRoot/Slider_MsgBox(Clone)/Title_Brief/m_pobjLabelTitle"));
             Assert.Equal("COST+1, Hero HP +100, Max friends +5", Text("UIRoot/Slider_MsgBox(Clone)/Title_Brief/m_pobjLabelDiscp"));
             Assert.Equal(-1, answer);
             Tap("UIRoot/Slider_MsgBox(Clone)");

@@ -120,7 +120,7 @@ namespace Game.Tests
         [Fact]
         public void RoomOpensItsScreensAndEvolveOnlyWhenAllowed()
         {
-            TestSetup.LoggedIn();
+            TestSetup.LoggedIn(state => state["user.php?do=GetUserinfo"]["Data"]["Level"] = 5);
             OpenHub();
             Tap(HUB, "OnClickCardStrengthen");
             Assert.Equal("Select a Card to Enhance", Text(MSG + "/m_strIDLabelTarget"));
@@ -143,7 +143,7 @@ namespace Game.Tests
             Tap(HUB, "OnClickEvolve");
             Assert.Equal(Say("functionNoOPen"), TakeBox());
 
-            TestSetup.LoggedIn(state => state["user.php?do=GetUserinfo"]["Data"]["Level"] = 45);
+            TestSetup.LoggedIn(); // the sample player is level 45
             OpenHub();
             Tap(HUB, "OnClickEvolve");
             Assert.True(UISystem.Instance.InLayer("Evolve/EvolveMainView"));
@@ -214,23 +214,23 @@ namespace Game.Tests
             OpenHub();
             Tap(HUB, "OnClickCardStrengthen");
             Tap(MSG, "OnSelectTarget");
-            Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9" }, Tiles(PICK + "/m_parentGrid"));
+            Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "21", "22" }, Tiles(PICK + "/m_parentGrid"));
             TapTiles(PICK + "/m_parentGrid", "5", "6");
             Assert.Equal("Selected: 1", Text(PICK + "/m_SelectNum"));
             Tap(PICK, "OnClickBackButton");
             // Materials: not the target (6), not a deck's (1, 2, 3), not locked (4).
             Tap(MSG, "OnSelectMaterial");
-            Assert.Equal(new[] { "5", "7", "8", "9" }, Tiles(PICK + "/m_parentGrid"));
+            Assert.Equal(new[] { "5", "7", "8", "9", "21", "22" }, Tiles(PICK + "/m_parentGrid"));
             Tap(PICK, "OnClickBackButton");
             Tap(MSG, "OnClickBackButton");
 
             // The sell screen lists the locked card: it refuses it itself.
             Tap(HUB, "OnClickSell");
             Tap(SELL, "OnSelectCard");
-            Assert.Equal(new[] { "4", "5", "6", "7", "8", "9" }, Tiles(PICK + "/m_parentGrid"));
+            Assert.Equal(new[] { "4", "5", "6", "7", "8", "9", "21", "22" }, Tiles(PICK + "/m_parentGrid"));
             Tap(PICK, "OnClickBackButton");
             Tap(SELL, "OnSelectRune");
-            Assert.Equal(new[] { "2", "3" }, Tiles(PICK + "/m_RuneGrid"));
+            Assert.Equal(new[] { "2", "3", "21" }, Tiles(PICK + "/m_RuneGrid"));
         }
 
         [Fact]
@@ -303,18 +303,11 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The evolve screen, opened from the hub at level 45 with the decks loaded (as the
-        /// main interface would have them).</summary>
+        /// <summary>The evolve screen, opened from the hub at the sample player's level 45 with the
+        /// decks loaded (as the main interface would have them).</summary>
         static StringWriter OpenEvolve(Action<JsonData> edit = null)
         {
-            StringWriter log = TestSetup.LoggedIn(state =>
-            {
-                state["user.php?do=GetUserinfo"]["Data"]["Level"] = 45;
-                if (edit != null)
-                {
-                    edit(state);
-                }
-            });
+            StringWriter log = TestSetup.LoggedIn(edit);
             UserData.Instance.RequestUserCardGroup();
             Engine.Settle();
             OpenHub();

@@ -24,6 +24,7 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("HTTP_PROXY", null);
             PlayerPrefs.Reload();
             Engine.Reset();
+            Common.AuthSerial = 0; // no session left by an earlier test's login screen
             StringWriter log = new StringWriter();
             Console.SetOut(log);
             return log;

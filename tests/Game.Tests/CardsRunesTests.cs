@@ -2,6 +2,7 @@
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -22,16 +23,6 @@ namespace Game.Tests
         const string CARD = TIP + "/m_TipCardMsg/";
         const string RUNE = TIP + "/m_TipRuneMsg/";
 
-        static string Text(string path)
-        {
-            return GameObject.Find(path).GetComponent<UILabel>().text;
-        }
-
-        static string Sprite(string path)
-        {
-            return GameObject.Find(path).GetComponent<UISprite>().spriteName;
-        }
-
         static bool Lit(Transform grid, string name)
         {
             return !grid.Find(name + "/m_uiHeaderSprite").gameObject.activeSelf;
@@ -39,8 +30,7 @@ namespace Game.Tests
 
         static void CloseTip()
         {
-            GameObject.Find(TIP).SendMessage("OnClickClose");
-            Engine.Settle();
+            Tap(TIP, "OnClickClose");
         }
 
         static GameObject Tile(string view, Transform parent = null)
@@ -60,20 +50,19 @@ namespace Game.Tests
         [Fact]
         public void CardCodexListsARaceTabWithOwnedCardsLitAndOpensTheirDetails()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             UISystem.Instance.CreateLayer("MainInterface/MainInterface");
-            UISystem.Instance.CreateLayer("MainInterface/Menu_Cards");
-            Engine.Settle();
-            GameObject menu = GameObject.Find("UIRoot/Menu_Cards(Clone)");
+            Open("MainInterface/Menu_Cards");
+            GameObject menu = Find("UIRoot/Menu_Cards(Clone)");
             Transform grid = menu.transform.Find("ListPostion/m_objGrids");
-            Assert.Null(GameObject.Find("UIRoot/Loading(Clone)"));
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
             Assert.Equal(4, grid.childCount); // Kingdom: 101-104
             Assert.True(Lit(grid, "1_1_0000000101"));
             Assert.False(Lit(grid, "1_2_0000000102"));
 
             grid.Find("1_2_0000000102").SendMessage("OnClickCard");
             Engine.Settle();
-            Assert.Null(GameObject.Find(TIP));
+            Assert.Null(Find(TIP));
             grid.Find("1_1_0000000101").SendMessage("OnClickCard");
             Engine.Settle();
             Assert.Equal("Kingdom Footman", Text(CARD + "m_labelName"));
@@ -87,7 +76,7 @@ namespace Game.Tests
 
             menu.SendMessage("OnBackButton");
             Engine.Settle();
-            Assert.Null(GameObject.Find("UIRoot/Menu_Cards(Clone)"));
+            Assert.Null(Find("UIRoot/Menu_Cards(Clone)"));
         }
 
         static string[] Names(Transform grid)
@@ -103,21 +92,19 @@ namespace Game.Tests
         [Fact]
         public void CodexThatTheServerRefusesCloses()
         {
-            TestSetup.LoggedIn(state => state["card.php?do=GetUserCardIds"] = JsonMapper.ToObject("{\"Error\":\"down\",\"ErrorType\":\"1\"}"));
+            LoggedIn(state => Fail(state, "card.php?do=GetUserCardIds", "down"));
             UISystem.Instance.CreateLayer("MainInterface/MainInterface");
-            UISystem.Instance.CreateLayer("MainInterface/Menu_Cards");
-            Engine.Settle();
-            Assert.Null(GameObject.Find("UIRoot/Menu_Cards(Clone)"));
-            Assert.Null(GameObject.Find("UIRoot/Loading(Clone)"));
+            Open("MainInterface/Menu_Cards");
+            Assert.Null(Find("UIRoot/Menu_Cards(Clone)"));
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
         }
 
         [Fact]
         public void RuneCodexLightsOwnedRunesTogglesPropertyGroupsAndOpensDetails()
         {
-            TestSetup.LoggedIn();
-            UISystem.Instance.CreateLayer("MainInterface/Menu_Runes");
-            Engine.Settle();
-            GameObject menu = GameObject.Find("UIRoot/Menu_Runes(Clone)");
+            LoggedIn();
+            Open("MainInterface/Menu_Runes");
+            GameObject menu = Find("UIRoot/Menu_Runes(Clone)");
             Transform grid = menu.transform.Find("ListPostion/m_objGrids");
             Assert.Equal(8, grid.childCount);
             Assert.True(Lit(grid, "1_1_0000000001"));
@@ -136,13 +123,13 @@ namespace Game.Tests
             grid.Find("4_2_0000000007").SendMessage("OnClickRune");
             Engine.Settle();
             Assert.Equal("Spark Rune", Text(RUNE + "m_labName"));
-            Assert.False(GameObject.Find(CARD.TrimEnd('/')) != null);
+            Assert.False(Find(CARD.TrimEnd('/')) != null);
         }
 
         [Fact]
         public void CardDetailShowsTheCardAtItsLevelWithEvolutionAndNewSkill()
         {
-            TestSetup.Fresh();
+            Fresh();
             TiptopCardDetails.CreateBaseCardID("104", 10, 0, 5, 1020, 2);
             Engine.Settle();
             Assert.Equal("Crowned Paladin", Text(CARD + "m_labelName"));
@@ -152,16 +139,16 @@ namespace Game.Tests
             Assert.Equal("420", Text(CARD + "m_labelAttack"));
             Assert.Equal("1270", Text(CARD + "m_labelHP"));
             Assert.Equal("4", Text(CARD + "m_labelTimeWait"));
-            Assert.Equal(5, GameObject.Find(CARD + "m_StarNumManager").GetComponentsInChildren<UISprite>().Length);
+            Assert.Equal(5, Find(CARD + "m_StarNumManager").GetComponentsInChildren<UISprite>().Length);
             Assert.Equal("Max", Text(CARD + "m_EvolveNum"));
             Assert.Equal("Evolved 2 times", Text(CARD + "m_EvolveTimes"));
             // The base skill, both locked ones (open at 10) and the evolution skill.
-            Assert.Equal(4, GameObject.Find(CARD + "m_Skills").transform.childCount);
-            Transform texts = GameObject.Find(CARD + "m_SkillTxts").transform;
+            Assert.Equal(4, Find(CARD + "m_Skills").transform.childCount);
+            Transform texts = Find(CARD + "m_SkillTxts").transform;
             Assert.Equal("Evolved Might", texts.GetChild(3).Find("m_labelName").GetComponent<UILabel>().text);
             Assert.Equal("Raises the attack of this card by 10%.", texts.GetChild(3).Find("m_labelDesc").GetComponent<UILabel>().text);
-            Assert.Null(GameObject.Find(CARD + "m_ExpFrame"));
-            Assert.Null(GameObject.Find(CARD + "m_Limit"));
+            Assert.Null(Find(CARD + "m_ExpFrame"));
+            Assert.Null(Find(CARD + "m_Limit"));
             CloseTip();
 
             TiptopCardDetails.CreateBaseCardID("9901");
@@ -172,7 +159,7 @@ namespace Game.Tests
         [Fact]
         public void OwnedCardDetailShowsItsExpAndCallsBackWithTheButtonTapped()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             LoadCards();
             string got = null;
             TiptopCardDetails.CreateCardID("4", "round_xiexia", "round_queding", (id, btn) => got = id + ":" + btn);
@@ -183,16 +170,15 @@ namespace Game.Tests
             Assert.Equal("round_xiexia", Sprite(TIP + "/m_uisprButton1"));
             Assert.Equal("round_queding", Sprite(TIP + "/m_uisprButton2"));
 
-            GameObject.Find(TIP).SendMessage("OnClickButton1");
-            Engine.Settle();
+            Tap(TIP, "OnClickButton1");
             Assert.Equal("4:0", got);
-            Assert.Null(GameObject.Find(TIP));
+            Assert.Null(Find(TIP));
         }
 
         [Fact]
         public void RuneDetailShowsTheSkillOfItsLevelTheConditionAndExp()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             LoadCards();
             TiptopCardDetails.CreateRuneID("1");
             Engine.Settle();
@@ -204,20 +190,20 @@ namespace Game.Tests
             Assert.Equal("Your cards take 20 less damage from each attack for one round.", Text(RUNE + "m_labeOutSkillTxt"));
             Assert.Equal("Triggers when an enemy card attacks.", Text(RUNE + "m_labeOutCondition"));
             Assert.Equal("30/160", Text(RUNE + "m_labeOutExpNum")); // exp 150 at level 2: 120..280
-            Assert.Single(GameObject.Find(RUNE + "m_StarNumManager").GetComponentsInChildren<UISprite>());
-            Assert.Null(GameObject.Find(CARD.TrimEnd('/')));
+            Assert.Single(Find(RUNE + "m_StarNumManager").GetComponentsInChildren<UISprite>());
+            Assert.Null(Find(CARD.TrimEnd('/')));
             CloseTip();
 
             TiptopCardDetails.CreateBaseRuneID("8", null, null, null, false);
             Engine.Settle();
             Assert.Equal("Inferno Rune", Text(RUNE + "m_labName"));
-            Assert.Null(GameObject.Find(RUNE + "m_ExpFrame"));
+            Assert.Null(Find(RUNE + "m_ExpFrame"));
         }
 
         [Fact]
         public void TilesShowTheirCardOrRuneAndTheirTapsDoWhatTheirCodeSays()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             LoadCards();
             Transform parent = new GameObject("list").transform;
 
@@ -272,7 +258,7 @@ namespace Game.Tests
         [Fact]
         public void LabelHelpersShowTheFilterTheyAreSent()
         {
-            TestSetup.Fresh();
+            Fresh();
             StringIDLabel Label(out GameObject holder)
             {
                 holder = new GameObject("filter");
@@ -302,7 +288,7 @@ namespace Game.Tests
         [Fact]
         public void EvolutionRaisesTheCostByOneTwoOrThree()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             LoadCards();
             UICardElement card = Tile("CardGroup/UICardElement", new GameObject("list").transform).GetComponent<UICardElement>();
             string[] costs = new string[6];
@@ -317,12 +303,12 @@ namespace Game.Tests
         [Fact]
         public void LockedSkillsOpenAtLevelsFiveAndTen()
         {
-            TestSetup.Fresh();
+            Fresh();
             int Icons(int level)
             {
                 TiptopCardDetails.CreateBaseCardID("104", level, 0);
                 Engine.Settle();
-                int n = GameObject.Find(CARD + "m_Skills").transform.childCount;
+                int n = Find(CARD + "m_Skills").transform.childCount;
                 CloseTip();
                 return n;
             }
@@ -330,7 +316,7 @@ namespace Game.Tests
 
             TiptopCardDetails.CreateBaseCardID("104", 4, 0);
             Engine.Settle();
-            Transform texts = GameObject.Find(CARD + "m_SkillTxts").transform;
+            Transform texts = Find(CARD + "m_SkillTxts").transform;
             Assert.Equal(3, texts.childCount);
             Assert.False(texts.GetChild(0).Find("m_LockLevel").gameObject.activeSelf);
             Assert.Equal("Unlocks at level 5", texts.GetChild(1).Find("m_LockLevel").GetComponent<UILabel>().text);

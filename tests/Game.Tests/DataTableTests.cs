@@ -1,6 +1,7 @@
 // The static data tables (src/Resources/Data) and the look-ups the screens rest on.
 
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -9,7 +10,7 @@ namespace Game.Tests
         [Fact]
         public void CardByIdHasAStatForEveryLevel()
         {
-            TestSetup.Fresh();
+            Fresh();
             CardInfo card = CardDataBase.Instance.GetCardForID("104");
             Assert.Equal("Crowned Paladin", card.CardName);
             Assert.Equal(CardInfo.m_cn32MaxLevel + 1, card.AttackArray.Length); // levels 0 to 15
@@ -23,7 +24,7 @@ namespace Game.Tests
         [Fact]
         public void EveryRaceAndStarHasCards()
         {
-            TestSetup.Fresh();
+            Fresh();
             CardInfo[] cards = CardDataBase.Instance.GetCards(CardMask.All);
             Assert.Equal(19, cards.Length);
             Assert.Equal(cards.Length, CardDataBase.Instance.GetCards(CardMask.ALL).Length);
@@ -43,7 +44,7 @@ namespace Game.Tests
         [Fact]
         public void RuneHasASkillForEachLevel()
         {
-            TestSetup.Fresh();
+            Fresh();
             Assert.Equal(8, RuneDataBase.Instance.GetRunes(RuneMask.All).Length);
             RuneInfo rune = RuneDataBase.Instance.GetRuneForID("8");
             Assert.Equal(((int)Common.UIRuneProperty.FireProperty).ToString(), rune.Property);
@@ -56,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void MapsChainTheirStagesToABossAndAMaze()
         {
-            TestSetup.Fresh();
+            Fresh();
             MapDataBase.MapData map = MapDataBase.Instance.GetMapData("1");
             Assert.Equal(2, MapDataBase.Instance.MapArray.Length);
             Assert.Null(MapDataBase.Instance.GetMapData(map.Prev));

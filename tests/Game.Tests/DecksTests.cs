@@ -3,6 +3,7 @@ using System.IO;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -39,16 +40,6 @@ namespace Game.Tests
             Engine.Settle();
         }
 
-        static GameObject Find(string path)
-        {
-            return GameObject.Find(path);
-        }
-
-        static string Text(string path)
-        {
-            return Find(path).GetComponent<UILabel>().text;
-        }
-
         static string CardName(int slot)
         {
             GameObject name = Find(DECK + "/m_UICardMain/card" + slot + "/m_objCardUnLock/m_labelName");
@@ -58,7 +49,7 @@ namespace Game.Tests
         [Fact]
         public void DeckScreenShowsTheGroupStepsThroughGroupsAndOpensTheEditorFromACard()
         {
-            StringWriter log = TestSetup.LoggedIn(state => Decks(state, 20));
+            StringWriter log = LoggedIn(state => Decks(state, 20));
             OpenDeck();
             GameObject deck = Find(DECK);
             Assert.Equal("No.0   Deck 1", Text(DECK + "/m_CardName"));
@@ -101,11 +92,9 @@ namespace Game.Tests
             Assert.Null(Find("UIRoot/SelectGroup(Clone)"));
             Assert.Equal("Crowned Paladin", CardName(1));
 
-            Find(DECK + "/m_UICardMain/card1").SendMessage("OnClick");
-            Engine.Settle();
-            Assert.Equal("round_peizhikapai", Find(TIP + "/m_uisprButton1").GetComponent<UISprite>().spriteName);
-            Find(TIP).SendMessage("OnClickButton1");
-            Engine.Settle();
+            Tap(DECK + "/m_UICardMain/card1");
+            Assert.Equal("round_peizhikapai", Sprite(TIP + "/m_uisprButton1"));
+            Tap(TIP, "OnClickButton1");
             Assert.NotNull(Find(SET + "/m_objCardPanel"));
             Assert.Null(Find(SET + "/m_objRunePanel"));
         }
@@ -113,10 +102,9 @@ namespace Game.Tests
         [Fact]
         public void ARefusedDefaultKeepsTheOldGroup()
         {
-            TestSetup.LoggedIn(state => state["card.php?do=SetDefalutGroup"] = JsonMapper.ToObject("{\"Error\":\"no\",\"ErrorType\":\"1\"}"));
+            LoggedIn(state => Fail(state, "card.php?do=SetDefalutGroup", "no"));
             OpenDeck();
-            Find(DECK).SendMessage("OnCardGroupRightBtn");
-            Engine.Settle();
+            Tap(DECK, "OnCardGroupRightBtn");
             Assert.Equal("1", UserData.Instance.Info.DefaultGroup);
             Assert.Equal("Kingdom Footman", CardName(1));
         }
@@ -124,13 +112,11 @@ namespace Game.Tests
         [Fact]
         public void ARenamedGroupKeepsItsNameAfterARestart()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             OpenDeck();
-            Find(DECK).SendMessage("OnGUIShowCardGroupChangeName");
-            Engine.Settle();
+            Tap(DECK, "OnGUIShowCardGroupChangeName");
             Find(DECK + "/ChangeCardGroupName(Clone)/m_Input").GetComponent<UIInput>().text = "Vanguard";
-            Find(DECK + "/ChangeCardGroupName(Clone)").SendMessage("OnClickSure");
-            Engine.Settle();
+            Tap(DECK + "/ChangeCardGroupName(Clone)", "OnClickSure");
             Assert.Null(Find(DECK + "/ChangeCardGroupName(Clone)"));
             Assert.Equal("No.0  Vanguard", Text(DECK + "/m_CardName"));
 
@@ -143,13 +129,12 @@ namespace Game.Tests
         [Fact]
         public void AGroupSlotIsForSaleFromLevel35AndBuyingItTakesTheCash()
         {
-            TestSetup.LoggedIn(state => Decks(state, 20, 0));
+            LoggedIn(state => Decks(state, 20, 0));
             OpenDeck();
-            Find(DECK).SendMessage("OnCardGroupRightBtn");
-            Engine.Settle();
+            Tap(DECK, "OnCardGroupRightBtn");
             Assert.Null(Find(DECK + "/m_BuyCardGroup")); // the last slot at level 20 is a group: nothing to buy
 
-            StringWriter log = TestSetup.LoggedIn(state => Decks(state, 35, 2));
+            StringWriter log = LoggedIn(state => Decks(state, 35, 2));
             OpenDeck();
             GameObject deck = Find(DECK);
             for (int i = 0; i < 4; i++)
@@ -172,41 +157,34 @@ namespace Game.Tests
         [Fact]
         public void CardEditorEquipsAndTakesOutCardsWithinTheCopyLimitAndShowsTheCost()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             OpenDeck();
-            Find(DECK).SendMessage("OnGUIShowGroupSet");
-            Engine.Settle();
+            Tap(DECK, "OnGUIShowGroupSet");
             string grid = SET + "/m_objCardPanel/m_CardList/m_CardGrid/";
             string slots = SET + "/m_objCardPanel/m_UICardPlaceMain/";
             Assert.Equal("13", Text(slots + "m_uilabNowCost"));
             Assert.Equal("25", Text(slots + "m_uilabAllCost"));
             Assert.NotNull(Find(grid + "1/m_uisprIsSelect"));
 
-            Find(grid + "4").SendMessage("OnClick"); // Crowned Paladin +1: cost 15
-            Engine.Settle();
+            Tap(grid + "4"); // Crowned Paladin +1: cost 15
             Assert.NotNull(Find(slots + "slot4/m_objCardHead/m_objCardHeadMsg"));
             Assert.Equal("28", Text(slots + "m_uilabNowCost"));
             Assert.Equal(Color.red, Find(slots + "m_uilabNowCost").GetComponent<UILabel>().color);
-            Find(grid + "4").SendMessage("OnClick");
-            Engine.Settle();
+            Tap(grid + "4");
             Assert.Null(Find(slots + "slot4/m_objCardHead/m_objCardHeadMsg"));
             Assert.Equal("13", Text(slots + "m_uilabNowCost"));
             Assert.Equal(Color.white, Find(slots + "m_uilabNowCost").GetComponent<UILabel>().color);
 
-            Find(grid + "21").SendMessage("OnClick"); // the special card: one copy a deck
-            Engine.Settle();
+            Tap(grid + "21"); // the special card: one copy a deck
             Assert.Equal("1", Text(grid + "22/m_Transform_limit/m_Label_Currentnum"));
             Assert.Equal("/1", Text(grid + "22/m_Transform_limit/m_Label_Maxnum"));
-            Find(grid + "22").SendMessage("OnClick");
-            Engine.Settle();
+            Tap(grid + "22");
             Assert.Null(Find(grid + "22/m_uisprIsSelect"));
             Assert.Null(Find(slots + "slot5/m_objCardHead/m_objCardHeadMsg"));
             Assert.Equal("1", Text(grid + "22/m_Transform_limit/m_Label_Currentnum"));
 
-            Find(slots + "slot4").SendMessage("OnClick"); // the equipped copy: "take out"
-            Engine.Settle();
-            Find(TIP).SendMessage("OnClickButton1");
-            Engine.Settle();
+            Tap(slots + "slot4"); // the equipped copy: "take out"
+            Tap(TIP, "OnClickButton1");
             Assert.Null(Find(grid + "21/m_uisprIsSelect"));
             Assert.Null(Find(grid + "21/m_Transform_limit"));
         }
@@ -214,33 +192,27 @@ namespace Game.Tests
         [Fact]
         public void RuneEditorRefusesASecondRuneOfAKindAndFollowsTheLevelsSlots()
         {
-            TestSetup.LoggedIn(state => Decks(state, 20)); // 2 rune slots at level 20, the third locked
+            LoggedIn(state => Decks(state, 20)); // 2 rune slots at level 20, the third locked
             OpenDeck();
-            Find(DECK).SendMessage("OnGUIShowRunesSet");
-            Engine.Settle();
+            Tap(DECK, "OnGUIShowRunesSet");
             string grid = SET + "/m_objRunePanel/m_RuneList/m_RuneGrid/";
             string slots = SET + "/m_objRunePanel/m_UIRunePlaceMain/";
             Assert.NotNull(Find(slots + "slot1/icon"));
             Assert.Null(Find(slots + "slot2/lock"));
             Assert.NotNull(Find(slots + "slot3/lock"));
 
-            Find(grid + "21").SendMessage("OnClick"); // a second Granite rune
-            Engine.Settle();
+            Tap(grid + "21"); // a second Granite rune
             Assert.Equal("You cannot equip the same rune twice.", Text("UIRoot/Alpha_MsgBox(Clone)/info"));
             Assert.Null(Find(grid + "21/m_uisprIsSelect"));
 
-            Find(grid + "2").SendMessage("OnClick");
-            Engine.Settle();
+            Tap(grid + "2");
             Assert.NotNull(Find(slots + "slot2/icon"));
             Assert.NotNull(Find(grid + "2/m_uisprIsSelect"));
-            Find(grid + "3").SendMessage("OnClick"); // no free slot
-            Engine.Settle();
+            Tap(grid + "3"); // no free slot
             Assert.Null(Find(grid + "3/m_uisprIsSelect"));
 
-            Find(slots + "slot2").SendMessage("OnClick");
-            Engine.Settle();
-            Find(TIP).SendMessage("OnClickButton1");
-            Engine.Settle();
+            Tap(slots + "slot2");
+            Tap(TIP, "OnClickButton1");
             Assert.Null(Find(slots + "slot2/icon"));
             Assert.Null(Find(grid + "2/m_uisprIsSelect"));
         }
@@ -248,7 +220,7 @@ namespace Game.Tests
         [Fact]
         public void PickerMarksTheSelectedEntryAndCallsBackWithTheTappedOne()
         {
-            TestSetup.Fresh();
+            Fresh();
             int picked = -1;
             int ret = -1;
             SelectGroup box = null;

@@ -1,10 +1,10 @@
 // Issue 14: the tutorials (GuideSystem), their start, dialogs and progress.
 using System.Collections.Generic;
 using System.IO;
-using System.Text.RegularExpressions;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -39,15 +39,9 @@ namespace Game.Tests
             Info(state)["FreshStep"] = JsonMapper.ToObject(freshStep);
         }
 
-        static void Open(string view)
-        {
-            UISystem.Instance.CreateLayer(view);
-            Engine.Settle();
-        }
-
         static GameObject Dialog(string name)
         {
-            return GameObject.Find("UIRoot/" + name + "(Clone)");
+            return Find("UIRoot/" + name + "(Clone)");
         }
 
         static string Content(string name)
@@ -60,7 +54,7 @@ namespace Game.Tests
         {
             if (strId != null)
             {
-                Assert.Equal(LanguageSystem.Instance.IDTable.GetUIString(strId), Content(name));
+                Assert.Equal(Say(strId), Content(name));
             }
             Dialog(name).SendMessage("OnClick");
             Engine.Settle();
@@ -73,15 +67,10 @@ namespace Game.Tests
             Engine.Settle();
         }
 
-        static int Count(StringWriter log, string text)
-        {
-            return Regex.Matches(log.ToString(), Regex.Escape(text)).Count;
-        }
-
         [Fact]
         public void NewPlayersFirstTutorialRunsItsStepsInOrderAndSavesItsEnd()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("MainInterface/MainInterface");
             TapDialog("White_Dialog", "战斗引导第一句");
             TapDialog("White_Dialog", "战斗引导第二句");
@@ -95,7 +84,7 @@ namespace Game.Tests
             TapDialog("White_Dialog", "战斗引导第三句");
             TapDialog("White_Dialog", "战斗引导第四句");
             TapDialog("White_Dialog", "战斗引导第五句");
-            Assert.NotNull(GameObject.Find("Dialog_ClickStage1_1"));
+            Assert.NotNull(Find("Dialog_ClickStage1_1"));
 
             Raise(GuideCondition.EnterStageUI);
             Raise(GuideCondition.EnterBattleUI);
@@ -108,7 +97,7 @@ namespace Game.Tests
             TapDialog("Battle_Card_Dialog", "fightGuide3");
             Raise(GuideCondition.AttackerCardWaitReady);
             TapDialog("Battle_Card_Dialog", "fightGuide4");
-            Assert.Equal(LanguageSystem.Instance.IDTable.GetUIString("fightGuide5"), Content("Battle_Card1_Dialog"));
+            Assert.Equal(Say("fightGuide5"), Content("Battle_Card1_Dialog"));
             Raise(GuideCondition.ClickWaitingCard);
             Raise(GuideCondition.CardManualEnterBattleArea);
             Raise(GuideCondition.ClickButtonManualBattle);
@@ -134,7 +123,7 @@ namespace Game.Tests
         [Fact]
         public void RewardStepQueuesTheRepliedCardsShowsTheRewardAndReloadsTheCash()
         {
-            StringWriter log = TestSetup.LoggedIn(state => Progress(state, "{\"1\":\"21\"}"));
+            StringWriter log = LoggedIn(state => Progress(state, "{\"1\":\"21\"}"));
             Open("MainInterface/MainInterface");
             // Guide 2 starts on the map, which it opens.
             Assert.True(UISystem.Instance.InLayer("MapStage/MapUI"));
@@ -144,13 +133,13 @@ namespace Game.Tests
 
             Assert.Equal(1, Count(log, "FreshStep=2_10"));
             Assert.Equal(infos + 1, Count(log, "user.php?do=GetUserinfo"));
-            GameObject box = GameObject.Find("UIRoot/Slider_MsgBox(Clone)");
+            GameObject box = Find("UIRoot/Slider_MsgBox(Clone)");
             Assert.NotNull(box);
             box.SendMessage("OnClick");
             Engine.Settle();
 
             Wrapper wrapper = new Wrapper();
-            Assert.NotNull(GameObject.Find("Dialog_ClickButtonCardGroup"));
+            Assert.NotNull(Find("Dialog_ClickButtonCardGroup"));
             Raise(GuideCondition.EnterCardRuneGroup, wrapper);
             Raise(GuideCondition.EnterSetCard, wrapper);
             Raise(GuideCondition.ClickCard, wrapper);
@@ -160,10 +149,10 @@ namespace Game.Tests
         [Fact]
         public void FailedProgressSaveIsSentAgainEveryThreeSecondsUntilTheServerTakesIt()
         {
-            StringWriter log = TestSetup.LoggedIn(state =>
+            StringWriter log = LoggedIn(state =>
             {
                 Progress(state, "{\"1\":\"21\",\"2\":\"17\",\"11\":\"5\",\"12\":\"5\"}");
-                state["user.php?do=EditFresh"] = JsonMapper.ToObject("{\"Error\":\"busy\",\"ErrorType\":\"1\"}");
+                Fail(state, "user.php?do=EditFresh", "busy");
             });
             Open("MainInterface/MainInterface");
             Assert.NotNull(Dialog("Map_Dialog"));
@@ -175,10 +164,7 @@ namespace Game.Tests
             Assert.Equal(2, Count(log, "FreshStep=13_2"));
             Assert.Equal(0, UserData.Instance.Info.GetFreshStep("13"));
 
-            string file = Regex.Match(log.ToString(), @"state (\S+\.json)").Groups[1].Value;
-            JsonData state = JsonMapper.ToObject(File.ReadAllText(file));
-            state["user.php?do=EditFresh"] = JsonMapper.ToObject("{\"Data\":{}}");
-            File.WriteAllText(file, state.ToJson());
+            EditState(state => state["user.php?do=EditFresh"] = JsonMapper.ToObject("{\"Data\":{}}"));
             Engine.Run(3);
             Engine.Settle();
             Assert.Equal(3, Count(log, "FreshStep=13_2"));
@@ -191,7 +177,7 @@ namespace Game.Tests
         [Fact]
         public void StoredProgressSkipsAGuideAndTheExpAndCashRangesGateTheShopGuides()
         {
-            TestSetup.LoggedIn(state => Progress(state, "{\"1\":\"20\",\"2\":\"15\"}"));
+            LoggedIn(state => Progress(state, "{\"1\":\"20\",\"2\":\"15\"}"));
             Assert.True(GuideSystem.Instance.IsGuideComplete("1"));
             Assert.False(GuideSystem.Instance.IsGuideComplete("2"));
             foreach (string id in new[] { "11", "12", "13", "14" })
@@ -199,26 +185,26 @@ namespace Game.Tests
                 Assert.False(GuideSystem.Instance.IsGuideComplete(id));
             }
 
-            TestSetup.LoggedIn(state => Info(state)["Exp"] = 341);
+            LoggedIn(state => Info(state)["Exp"] = 341);
             Assert.False(GuideSystem.Instance.IsGuideComplete("1"));
             foreach (string id in new[] { "11", "12", "13", "14" })
             {
                 Assert.True(GuideSystem.Instance.IsGuideComplete(id));
             }
 
-            TestSetup.LoggedIn(state => Info(state)["Cash"] = 299);
+            LoggedIn(state => Info(state)["Cash"] = 299);
             Assert.True(GuideSystem.Instance.IsGuideComplete("11"));
             Assert.True(GuideSystem.Instance.IsGuideComplete("14"));
             Assert.False(GuideSystem.Instance.IsGuideComplete("12"));
 
-            TestSetup.LoggedIn(state => Info(state)["Exp"] = 280);
+            LoggedIn(state => Info(state)["Exp"] = 280);
             Assert.False(GuideSystem.Instance.IsGuideComplete("11"));
         }
 
         [Fact]
         public void GuideErrorReturnsToTheRootScreen()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             Open("MainInterface/MainInterface");
             TapDialog("White_Dialog");
             TapDialog("White_Dialog");
@@ -227,7 +213,7 @@ namespace Game.Tests
             GuideSystem.Instance.OnGuideError();
             Engine.Settle();
             Assert.True(UISystem.Instance.InLayer("MainInterface/MainInterface"));
-            Assert.Null(GameObject.Find("UIRoot/MapUI(Clone)"));
+            Assert.Null(Find("UIRoot/MapUI(Clone)"));
         }
     }
 }

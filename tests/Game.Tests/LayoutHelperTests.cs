@@ -1,6 +1,7 @@
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -16,7 +17,7 @@ namespace Game.Tests
         [Fact]
         public void GridAutoCenterShiftsByPivot()
         {
-            TestSetup.Fresh();
+            Fresh();
             GameObject go = new GameObject("grid");
             go.AddComponent<UIGrid>().cellWidth = 100;
             GridAutoCenter center = go.AddComponent<GridAutoCenter>();
@@ -35,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void AutoSizeCtrlLetterboxesOutsideTheAspectRange()
         {
-            TestSetup.Fresh();
+            Fresh();
             Camera camera = new GameObject("Camera").AddComponent<Camera>();
             Screen.SetResolution(1024, 768, true);
             new GameObject("ui").AddComponent<AutoSizeCtrl>();
@@ -56,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void PanelClipAutoSizeFitsTheScreenAspect()
         {
-            TestSetup.Fresh();
+            Fresh();
             GameObject go = new GameObject("panel");
             go.AddComponent<UIPanel>().clipRange = new Vector4(0, 0, 960, 640);
             PanelClipAutoSize fit = go.AddComponent<PanelClipAutoSize>();
@@ -71,7 +72,7 @@ namespace Game.Tests
         [Fact]
         public void DynamisObjRebindsItsTenRowsAsThePanelScrolls()
         {
-            TestSetup.Fresh();
+            Fresh();
             GameObject panel = new GameObject("panel");
             panel.AddComponent<UIPanel>();
             panel.AddComponent<UIDraggablePanel>();

@@ -1,11 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -22,65 +22,20 @@ namespace Game.Tests
         /// the screen where the login ends.</summary>
         static StringWriter OpenLegion(Action<JsonData> edit = null)
         {
-            StringWriter log = TestSetup.LoggedIn(edit);
+            StringWriter log = LoggedIn(edit);
             UISystem.Instance.CreateLayer("Update/UpdateUI");
-            UISystem.Instance.CreateLayer("Society/legion/LegionTabControl");
-            Engine.Settle();
+            Open("Society/legion/LegionTabControl");
             return log;
-        }
-
-        static GameObject Go(string path)
-        {
-            return GameObject.Find(path);
-        }
-
-        static void Tap(string path, string message = "OnClick")
-        {
-            Go(path).SendMessage(message);
-            Engine.Settle();
         }
 
         static void Type(string path, string text)
         {
-            Go(path).GetComponent<UIInput>().text = text;
-        }
-
-        static string Label(string path)
-        {
-            return Go(path).GetComponent<UILabel>().text;
-        }
-
-        static string Sprite(string path)
-        {
-            return Go(path).GetComponent<UISprite>().spriteName;
-        }
-
-        /// <summary>The text of the open info box, which is then closed; null when none is open.</summary>
-        static string Box()
-        {
-            GameObject box = Go("UIRoot/Alpha_MsgBox(Clone)");
-            if (box == null)
-            {
-                return null;
-            }
-            string text = box.transform.Find("info").GetComponent<UILabel>().text;
-            Tap("UIRoot/Alpha_MsgBox(Clone)");
-            return text;
-        }
-
-        static void Agree()
-        {
-            Tap("UIRoot/Agree_Cancel_MsgBox(Clone)", "OnSureButton");
-        }
-
-        static int Count(StringWriter log, string part)
-        {
-            return Regex.Matches(log.ToString(), Regex.Escape(part)).Count;
+            Find(path).GetComponent<UIInput>().text = text;
         }
 
         static bool Shown(string path)
         {
-            return Go(path) != null;
+            return Find(path) != null;
         }
 
         static void Member(JsonData state)
@@ -99,7 +54,7 @@ namespace Game.Tests
             Assert.False(Shown(TABS + "m_objMyLegionButton") || Shown(TABS + "m_objTechButton"));
 
             Tap(CREATE + "/huoshanBtn");
-            Assert.Equal("This faction has too many players. Please choose another one.", Box());
+            Assert.Equal("This faction has too many players. Please choose another one.", TakeInfoBox());
             Assert.False(Shown(CREATE + "/huoshanfarme"));
             Tap(CREATE + "/zhaozeBtn");
             Assert.True(Shown(CREATE + "/zhaozefarme"));
@@ -107,14 +62,14 @@ namespace Game.Tests
             {
                 Type(CREATE + "/m_pobjInput", bad);
                 Tap(CREATE, "onCreatLegionFun");
-                Assert.Equal("The name contains words or characters that are not allowed.", Box());
+                Assert.Equal("The name contains words or characters that are not allowed.", TakeInfoBox());
             }
             Assert.Equal(0, Count(log, "legion.php?do=Create"));
 
             Type(CREATE + "/m_pobjInput", "IronFist");
             Type(CREATE + "/m_pobjInput2", "We hold the marsh.");
             Tap(CREATE, "onCreatLegionFun");
-            Go("UIRoot/Agree_Cancel_MsgBox(Clone)").SendMessage("OnSureButton");
+            Find("UIRoot/Agree_Cancel_MsgBox(Clone)").SendMessage("OnSureButton");
             for (int i = 0; i < 500 && UserData.Instance.Info.Cash == 300; i++)
             {
                 Engine.Step(0.02f);
@@ -125,32 +80,32 @@ namespace Game.Tests
             Engine.Settle();
             Assert.False(Shown(TABS + "m_objLegionCreatButton"));
             Assert.True(Shown(TABS + "m_objMyLegionButton") && Shown(TABS + "m_objLegionMemberButton") && Shown(TABS + "m_objApplyButton") && Shown(TABS + "m_objTechButton"));
-            Assert.Equal("Dawn Wardens", Label(MY + "/m_objLegionName"));
+            Assert.Equal("Dawn Wardens", Text(MY + "/m_objLegionName"));
         }
 
         [Fact]
         public void MyLegionShowsTheLegionAndTheLeaderSavesTheNotice()
         {
             StringWriter log = OpenLegion();
-            Assert.Equal("Dawn Wardens", Label(MY + "/m_objLegionName"));
-            Assert.Equal("2", Label(MY + "/m_objLegionLev"));
-            Assert.Equal("1800", Label(MY + "/m_objLegionMoney"));
-            Assert.Equal("14", Label(MY + "/m_objLegionRank"));
-            Assert.Equal("12", Label(MY + "/m_objLegionNum"));
-            Assert.Equal("Gather at the old road.", Label(MY + "/m_objMessageInfoTxt"));
+            Assert.Equal("Dawn Wardens", Text(MY + "/m_objLegionName"));
+            Assert.Equal("2", Text(MY + "/m_objLegionLev"));
+            Assert.Equal("1800", Text(MY + "/m_objLegionMoney"));
+            Assert.Equal("14", Text(MY + "/m_objLegionRank"));
+            Assert.Equal("12", Text(MY + "/m_objLegionNum"));
+            Assert.Equal("Gather at the old road.", Text(MY + "/m_objMessageInfoTxt"));
             Assert.Equal("legion_frame02", Sprite(MY + "/m_objBadgeFrame"));
             Assert.Equal("flag_5", Sprite(MY + "/m_objBadge"));
-            Assert.False(Go(MY + "/m_pobjInput").collider.enabled);
+            Assert.False(Find(MY + "/m_pobjInput").collider.enabled);
 
             Tap(MY + "/m_objEditBtn");
-            Assert.True(Go(MY + "/m_pobjInput").collider.enabled);
+            Assert.True(Find(MY + "/m_pobjInput").collider.enabled);
             Assert.Equal("rect_baocun", Sprite(MY + "/m_objEditBtn"));
             Type(MY + "/m_pobjInput", "Meet at dawn");
             Tap(MY + "/m_objEditBtn");
             Assert.Contains("legion.php?do=SetInfo Content=Meet at dawn Type=2", log.ToString());
-            Assert.Equal("Meet at dawn", Label(MY + "/m_objMessageInfoTxt"));
-            Assert.False(Go(MY + "/m_pobjInput").collider.enabled);
-            Assert.Null(Go("UIRoot/Loading(Clone)"));
+            Assert.Equal("Meet at dawn", Text(MY + "/m_objMessageInfoTxt"));
+            Assert.False(Find(MY + "/m_pobjInput").collider.enabled);
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
         }
 
         [Fact]
@@ -163,7 +118,7 @@ namespace Game.Tests
             }
             Tap(TABS + "m_objLegionMemberButton");
             Tap(MEMBERS + "/m_objGrid/1");
-            Assert.Equal("Borin", Label(VIEW + "/m_labelName"));
+            Assert.Equal("Borin", Text(VIEW + "/m_labelName"));
             Assert.False(Shown(VIEW + "/m_objKickButton") || Shown(VIEW + "/m_objChangeButton"));
 
             OpenLegion(state => state["legion.php?do=GetLegions"]["Data"]["MyLegion"]["LegionLevel"] = 10);
@@ -183,7 +138,7 @@ namespace Game.Tests
             Tap(MY + "/m_objChangeEmblemButton");
             string badges = SCREEN + "/ChangeBadgeInterface(Clone)/m_objGrids";
             Assert.False(Shown(MY));
-            Assert.Equal(50, Go(badges).transform.childCount);
+            Assert.Equal(50, Find(badges).transform.childCount);
             Assert.Equal("flag_50", Sprite(badges + "/badge0050/m_objPic"));
             Assert.True(Shown(badges + "/badge0001/selectfram"));
             Tap(badges + "/badge0007");
@@ -191,7 +146,7 @@ namespace Game.Tests
             Assert.True(Shown(badges + "/badge0007/selectfram"));
             Tap(SCREEN + "/ChangeBadgeInterface(Clone)", "OnClickSave");
             Assert.Contains("legion.php?do=Emblem Emblem=7", log.ToString());
-            Assert.Equal("Legion flag changed.", Box());
+            Assert.Equal("Legion flag changed.", TakeInfoBox());
             Assert.False(Shown(SCREEN + "/ChangeBadgeInterface(Clone)"));
             Assert.Equal("flag_7", Sprite(MY + "/m_objBadge"));
         }
@@ -202,8 +157,8 @@ namespace Game.Tests
             StringWriter log = OpenLegion();
             Tap(MY + "/m_ButtonChange");
             string group = SCREEN + "/ChangeGroupInterface(Clone)";
-            Assert.Equal("200", Label(group + "/pricesp"));
-            Transform cells = Go(group + "/m_objGrids").transform;
+            Assert.Equal("200", Text(group + "/pricesp"));
+            Transform cells = Find(group + "/m_objGrids").transform;
             Assert.Equal(3, cells.childCount);
             Assert.Equal(new[] { "bingyuan", "zhaoze", "huoshan" }, new[] { 0, 1, 2 }.Select(i => cells.GetChild(i).Find("m_objPic").GetComponent<UISprite>().spriteName));
             Tap(group, "OnClickSave");
@@ -211,12 +166,12 @@ namespace Game.Tests
             cells.GetChild(2).gameObject.SendMessage("OnClick");
             Tap(group, "OnClickSave");
             Assert.Contains("legion.php?do=ChangeForce Force=4", log.ToString());
-            Assert.Equal("Legion faction changed.", Box());
+            Assert.Equal("Legion faction changed.", TakeInfoBox());
             Assert.Equal("legion_frame04", Sprite(MY + "/m_objBadgeFrame"));
 
             OpenLegion(state => state["forcefight.php?do=GetChangeStatus"]["CurrentStatus"] = "1");
             Tap(MY + "/m_ButtonChange");
-            Assert.Equal("The legion's faction cannot be changed right now.", Box());
+            Assert.Equal("The legion's faction cannot be changed right now.", TakeInfoBox());
             Assert.False(Shown(SCREEN + "/ChangeGroupInterface(Clone)"));
         }
 
@@ -226,15 +181,15 @@ namespace Game.Tests
             StringWriter log = OpenLegion();
             Tap(SCREEN + "/LegionTab", "OnSlogan");
             string slogan = MY + "/ChangeSloganInterface(Clone)";
-            Assert.Equal("Hold the line, share the spoils.", Label(slogan + "/input/m_objSlogan"));
+            Assert.Equal("Hold the line, share the spoils.", Text(slogan + "/input/m_objSlogan"));
             Type(slogan + "/input", "Beat that IDIOT");
             Tap(slogan, "OnClickSure");
-            Assert.Equal("The text contains words that are not allowed.", Box());
+            Assert.Equal("The text contains words that are not allowed.", TakeInfoBox());
             Assert.Equal(0, Count(log, "legion.php?do=Slogan"));
             Type(slogan + "/input", "Stand together");
             Tap(slogan, "OnClickSure");
             Assert.Contains("legion.php?do=Slogan Slogan=Stand together", log.ToString());
-            Assert.Equal("Legion slogan updated.", Box());
+            Assert.Equal("Legion slogan updated.", TakeInfoBox());
             Assert.False(Shown(slogan));
         }
 
@@ -244,18 +199,18 @@ namespace Game.Tests
             StringWriter log = OpenLegion();
             Tap(MY + "/LegionChangeNameBtnView(Clone)", "OnShowChangeLegionNameView");
             string rename = MY + "/ChangeLegionViewName(Clone)";
-            Assert.Equal("Dawn Wardens", Label(rename + "/oldName"));
+            Assert.Equal("Dawn Wardens", Text(rename + "/oldName"));
             Tap(rename, "OnClickConfirm");
-            Assert.Equal("Please enter a new name.", Box());
+            Assert.Equal("Please enter a new name.", TakeInfoBox());
             Type(rename + "/newNameInput", "Night#Owls");
             Tap(rename, "OnClickConfirm");
-            Assert.Equal("The name contains words or characters that are not allowed.", Box());
+            Assert.Equal("The name contains words or characters that are not allowed.", TakeInfoBox());
             Type(rename + "/newNameInput", "NightOwlsOfTheNorth");
-            Assert.Equal("NightOwlsOfT", Label(rename + "/newNameInput/newname"));
+            Assert.Equal("NightOwlsOfT", Text(rename + "/newNameInput/newname"));
             Tap(rename, "OnClickConfirm");
             Agree();
             Assert.Contains("legion.php?do=ChangeName Name=NightOwlsOfT", log.ToString());
-            Assert.Equal("NightOwlsOfT", Label(MY + "/m_objLegionName"));
+            Assert.Equal("NightOwlsOfT", Text(MY + "/m_objLegionName"));
             Assert.False(Shown(rename));
             Assert.True(Shown(MY));
         }
@@ -268,13 +223,13 @@ namespace Game.Tests
             string mail = SCREEN + "/LegionApplyInterface(Clone)";
             Type(mail + "/m_pobjInput", "War council");
             Tap(mail, "OnAckApplyLegion");
-            Assert.Equal("Please enter a title and a message.", Box());
+            Assert.Equal("Please enter a title and a message.", TakeInfoBox());
             Type(mail + "/m_pobjInput2", "Tonight at nine.");
             Tap(mail, "OnAckApplyLegion");
             Assert.Contains("legion.php?do=SendMail Title=War council Content=Tonight at nine.", log.ToString());
-            Assert.Equal("Legion mail sent.", Box());
-            Assert.Equal("", Label(mail + "/m_pobjInput/m_objTitle"));
-            Assert.Equal("", Label(mail + "/m_pobjInput2/m_objMessage"));
+            Assert.Equal("Legion mail sent.", TakeInfoBox());
+            Assert.Equal("", Text(mail + "/m_pobjInput/m_objTitle"));
+            Assert.Equal("", Text(mail + "/m_pobjInput2/m_objMessage"));
         }
 
         [Fact]
@@ -283,30 +238,30 @@ namespace Game.Tests
             StringWriter log = OpenLegion();
             Tap(MY + "/m_objResign");
             string regist = SCREEN + "/RegistInterface(Clone)";
-            Assert.Equal("Entering the faction war costs 500 legion resources. Enter?", Label(regist + "/m_pobjLabelHint"));
-            Assert.Null(Go("UIRoot/Loading(Clone)"));
+            Assert.Equal("Entering the faction war costs 500 legion resources. Enter?", Text(regist + "/m_pobjLabelHint"));
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
             Tap(regist, "OnClickSave");
             Assert.Contains("legion.php?do=EntryFight", log.ToString());
-            Assert.Equal("Your legion has entered the faction war.", Box());
-            Assert.Equal("1300", Label(MY + "/m_objLegionMoney"));
+            Assert.Equal("Your legion has entered the faction war.", TakeInfoBox());
+            Assert.Equal("1300", Text(MY + "/m_objLegionMoney"));
             Assert.Equal("round_cansai_hui", Sprite(MY + "/m_objResign/sprite"));
-            Assert.False(Go(MY + "/m_objResign").collider.enabled);
+            Assert.False(Find(MY + "/m_objResign").collider.enabled);
             Assert.False(Shown(regist));
 
             Tap(MY + "/ButtonLevelUpClan");
-            Assert.Equal("Upgrading the legion costs 1000 legion resources. Upgrade?", Label(regist + "/m_pobjLabelHint"));
+            Assert.Equal("Upgrading the legion costs 1000 legion resources. Upgrade?", Text(regist + "/m_pobjLabelHint"));
             Assert.False(Shown(regist + "/warming"));
             Tap(regist, "OnClickSave");
             Assert.Contains("legion.php?do=UpLevel", log.ToString());
-            Assert.Equal("3", Label(MY + "/m_objLegionLev"));
-            Assert.Equal("300", Label(MY + "/m_objLegionMoney"));
+            Assert.Equal("3", Text(MY + "/m_objLegionLev"));
+            Assert.Equal("300", Text(MY + "/m_objLegionMoney"));
             Assert.False(Shown(regist));
-            Assert.Null(Go("UIRoot/Loading(Clone)"));
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
 
             OpenLegion(state => state["legion.php?do=GetLegions"]["Data"]["MyLegion"]["AddCountryWarBtnShow"] = "1");
-            Assert.False(Go(MY + "/m_objResign").collider.enabled);
+            Assert.False(Find(MY + "/m_objResign").collider.enabled);
             Tap(MY, "ClickBaoMing");
-            Assert.Equal("Your legion has entered the faction war.", Box());
+            Assert.Equal("Your legion has entered the faction war.", TakeInfoBox());
             Assert.False(Shown(SCREEN + "/RegistInterface(Clone)"));
         }
 
@@ -321,21 +276,21 @@ namespace Game.Tests
             Assert.Equal("legion_frame01", Sprite(up + "/m_objOldFrame"));
             Assert.Equal("legion_frame02", Sprite(up + "/m_objNewFrame"));
             Assert.Equal("flag_5", Sprite(up + "/m_objNewEmblem"));
-            Assert.Equal("Emblem level 1", Label(up + "/m_objLine1"));
-            Assert.Equal("Next level: 50 cash, 10 members, 1000 contribution, 100 honour", Label(up + "/m_objLine2"));
+            Assert.Equal("Emblem level 1", Text(up + "/m_objLine1"));
+            Assert.Equal("Next level: 50 cash, 10 members, 1000 contribution, 100 honour", Text(up + "/m_objLine2"));
             Tap(up + "/m_objButtonUpgrade");
             Assert.Contains("legion.php?do=UpEmblem", log.ToString());
-            Assert.Equal("Legion emblem upgraded!", Box());
+            Assert.Equal("Legion emblem upgraded!", TakeInfoBox());
             Assert.Equal(250, UserData.Instance.Info.Cash);
             Assert.Equal("legion_frame03", Sprite(up + "/m_objNewFrame"));
-            Assert.Equal("Emblem level 2", Label(up + "/m_objLine1"));
-            Assert.Equal("Next level: 100 cash, 15 members, 3000 contribution, 300 honour", Label(up + "/m_objLine2"));
-            Assert.Null(Go("UIRoot/Loading(Clone)"));
+            Assert.Equal("Emblem level 2", Text(up + "/m_objLine1"));
+            Assert.Equal("Next level: 100 cash, 15 members, 3000 contribution, 300 honour", Text(up + "/m_objLine2"));
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
             Tap(up + "/m_objButtonUpgrade");
             Tap(up + "/m_objButtonUpgrade");
             Tap(up + "/m_objButtonUpgrade");
             Assert.Equal("legion_frame05", Sprite(up + "/m_objOldFrame"));
-            Assert.Equal("The legion emblem is at its highest level.", Label(up + "/m_objLine1"));
+            Assert.Equal("The legion emblem is at its highest level.", Text(up + "/m_objLine1"));
             Assert.False(Shown(up + "/m_objButtonUpgrade"));
             Tap(up, "OnClickBack");
             Assert.True(Shown(SCREEN + "/LegionTechnologyInterface(Clone)"));
@@ -344,7 +299,7 @@ namespace Game.Tests
             Tap(TABS + "m_objTechButton");
             Tap(SCREEN + "/LegionTechnologyInterface(Clone)", "OnClickUpgrade");
             Assert.Equal("legion_frame05", Sprite(up + "/m_objNewFrame"));
-            Assert.Equal("The legion emblem is at its highest level.", Label(up + "/m_objLine1"));
+            Assert.Equal("The legion emblem is at its highest level.", Text(up + "/m_objLine1"));
             Assert.False(Shown(up + "/m_objButtonUpgrade"));
         }
 
@@ -353,38 +308,38 @@ namespace Game.Tests
         {
             StringWriter log = OpenLegion();
             Tap(TABS + "m_objLegionMemberButton");
-            Assert.Equal("Borin", Label(MEMBERS + "/m_objGrid/1/name"));
-            Assert.Equal("4", Label(MEMBERS + "/m_objGrid/2/level"));
+            Assert.Equal("Borin", Text(MEMBERS + "/m_objGrid/1/name"));
+            Assert.Equal("4", Text(MEMBERS + "/m_objGrid/2/level"));
 
             Tap(MEMBERS + "/m_objGrid/1");
             Assert.False(Shown(MEMBERS));
             Tap(VIEW + "/m_objKickButton");
-            Assert.Equal("Remove Borin from the legion?", Label(VIEW + "/MemberKickChangeInterface(Clone)/Info"));
+            Assert.Equal("Remove Borin from the legion?", Text(VIEW + "/MemberKickChangeInterface(Clone)/Info"));
             Tap(VIEW + "/MemberKickChangeInterface(Clone)", "OnClickSave");
             Assert.Contains("legion.php?do=Out OutUid=21", log.ToString());
-            Assert.Equal("The member was removed from the legion.", Box());
+            Assert.Equal("The member was removed from the legion.", TakeInfoBox());
             Assert.Equal(2, Count(log, "legion.php?do=GetMembers"));
             Assert.False(Shown(VIEW));
             Assert.True(Shown(MEMBERS));
 
             Tap(MEMBERS + "/m_objGrid/2");
             Tap(VIEW + "/m_objChangeButton");
-            Assert.Equal("Hand over leadership of the legion to Cyra?", Label(VIEW + "/MemberKickChangeInterface(Clone)/Info"));
-            Assert.Equal("You will become a regular member after the handover.", Label(VIEW + "/MemberKickChangeInterface(Clone)/warming"));
+            Assert.Equal("Hand over leadership of the legion to Cyra?", Text(VIEW + "/MemberKickChangeInterface(Clone)/Info"));
+            Assert.Equal("You will become a regular member after the handover.", Text(VIEW + "/MemberKickChangeInterface(Clone)/warming"));
             Tap(VIEW + "/MemberKickChangeInterface(Clone)", "OnClickSave");
             Assert.Contains("legion.php?do=Transfer TransferUid=22", log.ToString());
-            Assert.Equal("Legion leadership handed over.", Box());
+            Assert.Equal("Legion leadership handed over.", TakeInfoBox());
             Assert.False(Shown(SCREEN));
 
             log = OpenLegion();
             Tap(TABS + "m_objLegionMemberButton");
             Tap(MEMBERS, "OnClickExit");
             string exit = MEMBERS + "/MemberExitInterface(Clone)";
-            Assert.Equal("You are the legion leader. If you leave, the legion will be disbanded.", Label(exit + "/UpInfo"));
-            Assert.Equal("You can confirm in 5 seconds.", Label(exit + "/lefttime"));
+            Assert.Equal("You are the legion leader. If you leave, the legion will be disbanded.", Text(exit + "/UpInfo"));
+            Assert.Equal("You can confirm in 5 seconds.", Text(exit + "/lefttime"));
             Assert.False(Shown(exit + "/ClimeButton"));
             Engine.Run(3.1f);
-            Assert.Equal("You can confirm in 2 seconds.", Label(exit + "/lefttime"));
+            Assert.Equal("You can confirm in 2 seconds.", Text(exit + "/lefttime"));
             Engine.Run(2);
             Assert.False(Shown(exit + "/lefttime"));
             Tap(exit + "/ClimeButton");
@@ -400,15 +355,15 @@ namespace Game.Tests
             StringWriter log = OpenLegion();
             Tap(TABS + "m_objTechButton");
             string rows = SCREEN + "/LegionTechnologyInterface(Clone)/m_objGrid/";
-            Assert.Equal("Thornback Stag", Label(rows + "award_2/m_strAward"));
-            Assert.Equal("Emblem level 2", Label(rows + "award_2/m_strDate"));
-            Assert.Equal(Common.GetCardHeadPath("203"), Go(rows + "award_2/m_objTexHeader").GetComponent<UITexture>().mainTexture.name);
+            Assert.Equal("Thornback Stag", Text(rows + "award_2/m_strAward"));
+            Assert.Equal("Emblem level 2", Text(rows + "award_2/m_strDate"));
+            Assert.Equal(Common.GetCardHeadPath("203"), Find(rows + "award_2/m_objTexHeader").GetComponent<UITexture>().mainTexture.name);
             Assert.True(Shown(rows + "award_2/stars/4"));
             Assert.False(Shown(rows + "award_2/stars/5"));
             Assert.Equal("rect_yidacheng", Sprite(rows + "award_1/get/m_objSpriteGet"));
             Assert.Equal("rect_kelingqu", Sprite(rows + "award_2/get/m_objSpriteGet"));
             Assert.Equal("rect_weiwancheng", Sprite(rows + "award_3/get/m_objSpriteGet"));
-            Assert.False(Go(rows + "award_3/get").collider.enabled);
+            Assert.False(Find(rows + "award_3/get").collider.enabled);
 
             Tap(rows + "award_3", "getClick");
             Assert.Equal(0, Count(log, "legion.php?do=Award"));
@@ -417,7 +372,7 @@ namespace Game.Tests
             Assert.Equal("rect_yidacheng", Sprite(rows + "award_2/get/m_objSpriteGet"));
 
             Tap(rows + "award_2", "OnLeftClick");
-            Assert.Equal("Thornback Stag", Label("UIRoot/TiptopCardDetails(Clone)/m_TipCardMsg/m_labelName"));
+            Assert.Equal("Thornback Stag", Text("UIRoot/TiptopCardDetails(Clone)/m_TipCardMsg/m_labelName"));
         }
 
         [Fact]
@@ -427,31 +382,31 @@ namespace Game.Tests
             {
                 foreach (string action in new[] { "Emblem", "SetInfo", "Award", "EntryFight" })
                 {
-                    state["legion.php?do=" + action] = JsonMapper.ToObject("{\"Error\":\"refused\",\"ErrorType\":\"1\"}");
+                    Fail(state, "legion.php?do=" + action);
                 }
             });
             Tap(MY + "/m_objEditBtn");
             Type(MY + "/m_pobjInput", "Meet at dawn");
             Tap(MY + "/m_objEditBtn");
-            Assert.Equal("Gather at the old road.", Label(MY + "/m_objMessageInfoTxt"));
+            Assert.Equal("Gather at the old road.", Text(MY + "/m_objMessageInfoTxt"));
 
             Tap(MY + "/m_objResign");
             Tap(SCREEN + "/RegistInterface(Clone)", "OnClickSave");
-            Assert.Equal("1800", Label(MY + "/m_objLegionMoney"));
-            Assert.True(Go(MY + "/m_objResign").collider.enabled);
+            Assert.Equal("1800", Text(MY + "/m_objLegionMoney"));
+            Assert.True(Find(MY + "/m_objResign").collider.enabled);
             Tap(SCREEN + "/RegistInterface(Clone)", "OnClickBack");
 
             Tap(MY + "/m_objChangeEmblemButton");
             Tap(SCREEN + "/ChangeBadgeInterface(Clone)/m_objGrids/badge0009");
             Tap(SCREEN + "/ChangeBadgeInterface(Clone)", "OnClickSave");
-            Assert.Null(Box());
+            Assert.Null(TakeInfoBox());
             Tap(SCREEN + "/ChangeBadgeInterface(Clone)", "OnClickBack");
             Assert.Equal("flag_5", Sprite(MY + "/m_objBadge"));
 
             Tap(TABS + "m_objTechButton");
             Tap(SCREEN + "/LegionTechnologyInterface(Clone)/m_objGrid/award_2/get");
             Assert.Equal("rect_kelingqu", Sprite(SCREEN + "/LegionTechnologyInterface(Clone)/m_objGrid/award_2/get/m_objSpriteGet"));
-            Assert.Null(Go("UIRoot/Loading(Clone)"));
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
         }
 
         [Fact]
@@ -469,7 +424,7 @@ namespace Game.Tests
             Agree();
             Assert.Contains("legion.php?do=Create Force=1 Name= Desc=", log.ToString());
             Assert.Equal(300, UserData.Instance.Info.Cash);
-            Assert.Null(Go("UIRoot/Loading(Clone)"));
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
             Assert.True(Shown(CREATE));
         }
     }

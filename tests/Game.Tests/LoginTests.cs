@@ -3,6 +3,7 @@ using System.IO;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -10,25 +11,6 @@ namespace Game.Tests
     {
         const string Register = "UIRoot/AccountLogin(Clone)";
         const string Nick = "UIRoot/SetNickUI(Clone)";
-
-        static string Text(string id)
-        {
-            return LanguageSystem.Instance.IDTable.GetUIString(id);
-        }
-
-        /// <summary>The text of the info box on top, which the tap then closes.</summary>
-        static string TakeInfoBox()
-        {
-            GameObject box = GameObject.Find("UIRoot/Alpha_MsgBox(Clone)");
-            if (box == null)
-            {
-                return null;
-            }
-            string text = box.transform.Find("info").GetComponent<UILabel>().text;
-            box.SendMessage("OnClick");
-            Engine.Settle();
-            return text;
-        }
 
         static void Run(StringWriter log, params string[] commands)
         {
@@ -53,7 +35,7 @@ namespace Game.Tests
         /// registration asks a captcha and to confirm.</summary>
         static void ConfirmIfAsked()
         {
-            GameObject confirm = GameObject.Find("UIRoot/Agree_Cancel_MsgBox(Clone)");
+            GameObject confirm = Find("UIRoot/Agree_Cancel_MsgBox(Clone)");
             if (confirm != null)
             {
                 confirm.SendMessage("OnSureButton");
@@ -64,14 +46,14 @@ namespace Game.Tests
         [Fact]
         public void QuickStartSendsANewPlayerToTheNicknameAndAKnownOneToUpdate()
         {
-            StringWriter log = TestSetup.WithServer();
+            StringWriter log = WithServer();
             ToLoginScreen(log);
             Run(log, "tap UIRoot/login(Clone) OnClickUDIDLogin");
             Assert.True(PlayerPrefs.HasKey("PassPort"));
             Assert.Contains("user.php?do=Login", log.ToString());
             Assert.True(UISystem.Instance.InLayer("LoginRegister/SetNickUI"));
 
-            log = TestSetup.WithServer(state => state["user.php?do=Login"]["Data"]["isSetNick"] = 0);
+            log = WithServer(state => state["user.php?do=Login"]["Data"]["isSetNick"] = 0);
             ToLoginScreen(log);
             Run(log, "tap UIRoot/login(Clone) OnClickUDIDLogin");
             Assert.Contains("user.php?do=GetUserinfo", log.ToString());
@@ -81,7 +63,7 @@ namespace Game.Tests
         [Fact]
         public void TheNextStartLogsInByItselfOnlyWithAStoredPassportAndLoginedGame()
         {
-            StringWriter log = TestSetup.WithServer();
+            StringWriter log = WithServer();
             ToLoginScreen(log);
             Run(log, "tap UIRoot/login(Clone) OnClickUDIDLogin", "type " + Nick + "/m_objName Bobby", "tap " + Nick + " OnClickStart");
             Assert.True(UISystem.Instance.InLayer("Update/UpdateUI"));
@@ -101,18 +83,18 @@ namespace Game.Tests
         [Fact]
         public void RegisteringRefusesBadInputAndGoesOnToTheNickname()
         {
-            StringWriter log = TestSetup.WithServer();
+            StringWriter log = WithServer();
             ToLoginScreen(log);
             Run(log, "tap UIRoot/login(Clone) OnClickAccountLogin");
-            Assert.Equal("S1 Dawn", GameObject.Find(Register + "/m_labelNowServer").GetComponent<UILabel>().text);
+            Assert.Equal("S1 Dawn", Text(Register + "/m_labelNowServer"));
 
             Run(log, "tap " + Register + " OnRegister");
-            Assert.Equal(Text("passport_accountEmpty"), TakeInfoBox());
+            Assert.Equal(Say("passport_accountEmpty"), TakeInfoBox());
             FillRegister(log, "alice", "secret", "secreT");
-            Assert.Equal(Text("passport_pwdNotSame"), TakeInfoBox());
+            Assert.Equal(Say("passport_pwdNotSame"), TakeInfoBox());
             Run(log, "type " + Register + "/m_objCode zzz12345678");
             FillRegister(log, "alice", "secret", "secret");
-            Assert.Equal(Text("passport_errcode"), TakeInfoBox());
+            Assert.Equal(Say("passport_errcode"), TakeInfoBox());
 
             Run(log, "type " + Register + "/m_objCode " + Common.GenerateGSKey("1004712904") + "123456", "type " + Register + "/Captcha/m_objResponse w7x");
             FillRegister(log, "alice", "secret", "secret");
@@ -125,41 +107,41 @@ namespace Game.Tests
             UISystem.Instance.BacktoRoot();
             Run(log, "tap UIRoot/login(Clone) OnClickAccountLogin", "type " + Register + "/Captcha/m_objResponse w7x");
             FillRegister(log, "alice", "other1", "other1");
-            Assert.Equal(Text("passport_90102"), TakeInfoBox());
+            Assert.Equal(Say("passport_90102"), TakeInfoBox());
         }
 
         [Fact]
         public void TheServerListReturnsThePickedServer()
         {
-            StringWriter log = TestSetup.WithServer();
+            StringWriter log = WithServer();
             ToLoginScreen(log);
             Run(log, "tap UIRoot/login(Clone) OnClickAccountLogin", "tap " + Register + " OnSelectServer");
             const string list = "UIRoot/AccountLogin_ServerList(Clone)";
-            Assert.NotNull(GameObject.Find(list + "/m_objGrids/ServerElement_1"));
+            Assert.NotNull(Find(list + "/m_objGrids/ServerElement_1"));
             Run(log, "tap " + list + "/m_objGrids/ServerElement_1", "tap " + list + " OnClickOk");
             Assert.True(UISystem.Instance.InLayer("LoginRegister/AccountLogin/AccountLogin"));
-            Assert.Equal("S2 Dusk", GameObject.Find(Register + "/m_labelNowServer").GetComponent<UILabel>().text);
+            Assert.Equal("S2 Dusk", Text(Register + "/m_labelNowServer"));
         }
 
         [Fact]
         public void ACaptchaIsAskedOnceTheDeviceRegisteredAndAnEmptyAnswerRefused()
         {
-            StringWriter log = TestSetup.WithServer();
+            StringWriter log = WithServer();
             ToLoginScreen(log);
             Run(log, "tap UIRoot/login(Clone) OnClickAccountLogin", "type " + Register + "/Captcha/m_objResponse w7x");
             FillRegister(log, "first", "secret", "secret");
             ConfirmIfAsked();
             UISystem.Instance.BacktoRoot();
             Run(log, "tap UIRoot/login(Clone) OnClickAccountLogin");
-            Assert.NotNull(GameObject.Find(Register + "/Captcha/m_pobjCaptchaTex").GetComponent<UITexture>().mainTexture);
+            Assert.NotNull(Find(Register + "/Captcha/m_pobjCaptchaTex").GetComponent<UITexture>().mainTexture);
             Assert.Contains("recaptcha/api/image", log.ToString());
 
             FillRegister(log, "second", "secret", "secret");
-            Assert.Equal(Text("passport_60022"), TakeInfoBox());
+            Assert.Equal(Say("passport_60022"), TakeInfoBox());
             Run(log, "type " + Register + "/Captcha/m_objResponse w7x");
             FillRegister(log, "second", "secret", "secret");
-            GameObject confirm = GameObject.Find("UIRoot/Agree_Cancel_MsgBox(Clone)");
-            Assert.Equal(Text("passport_tishi"), confirm.transform.Find("info").GetComponent<UILabel>().text);
+            GameObject confirm = Find("UIRoot/Agree_Cancel_MsgBox(Clone)");
+            Assert.Equal(Say("passport_tishi"), confirm.transform.Find("info").GetComponent<UILabel>().text);
             confirm.SendMessage("OnSureButton");
             Engine.Settle();
             Assert.True(UISystem.Instance.InLayer("LoginRegister/SetNickUI"));
@@ -168,7 +150,7 @@ namespace Game.Tests
         [Fact]
         public void FindPasswordAndTheAccountSettings()
         {
-            StringWriter log = TestSetup.WithServer();
+            StringWriter log = WithServer();
             ToLoginScreen(log);
             Run(log, "open LoginRegister/AccountLogin/AccountManager", "tap UIRoot/AccountManager(Clone) OnChangePassword");
             Assert.True(UISystem.Instance.InLayer("LoginRegister/AccountLogin/AccountLogin_ChangePassword"));
@@ -179,9 +161,9 @@ namespace Game.Tests
             Run(log, "tap UIRoot/AccountManager(Clone) OnFindPassword");
             const string find = "UIRoot/AccountLogin_findPassword(Clone)";
             Run(log, "tap " + find + " OnClickOk");
-            Assert.Equal(Text("passport_accountEmpty"), TakeInfoBox());
+            Assert.Equal(Say("passport_accountEmpty"), TakeInfoBox());
             Run(log, "type " + find + "/m_objAccount nobody", "tap " + find + " OnClickOk");
-            Assert.Equal(Text("passport_4"), TakeInfoBox());
+            Assert.Equal(Say("passport_4"), TakeInfoBox());
             Run(log, "tap " + find + " OnReturn", "tap UIRoot/AccountManager(Clone) OnReturn");
             Assert.True(UISystem.Instance.InLayer("login"));
         }
@@ -189,10 +171,10 @@ namespace Game.Tests
         [Fact]
         public void TheNicknameRefusesSymbolsAndRudeWords()
         {
-            StringWriter log = TestSetup.WithServer(state => state["user.php?do=Login"]["Data"]["invite"] = 0);
+            StringWriter log = WithServer(state => state["user.php?do=Login"]["Data"]["invite"] = 0);
             ToLoginScreen(log);
             Run(log, "tap UIRoot/login(Clone) OnClickUDIDLogin", "type " + Nick + "/m_objName Bob#", "tap " + Nick + " OnClickStart");
-            Assert.Equal(Text("敏感字"), TakeInfoBox());
+            Assert.Equal(Say("敏感字"), TakeInfoBox());
             Run(log, "type " + Nick + "/m_objName admin1", "tap " + Nick + " OnClickStart");
             Assert.NotNull(TakeInfoBox());
             Assert.DoesNotContain("EditNickName", log.ToString());
@@ -206,7 +188,7 @@ namespace Game.Tests
         [Fact]
         public void ThePartnerPlatformLogsInToTheSameResult()
         {
-            StringWriter log = TestSetup.WithServer();
+            StringWriter log = WithServer();
             Environment.SetEnvironmentVariable("LOGIN_TYPE", "Arc");
             try
             {

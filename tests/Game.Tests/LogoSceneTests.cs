@@ -2,6 +2,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -10,7 +11,7 @@ namespace Game.Tests
         [Fact]
         public void TapAfterFadeInLoadsLoginAndInstallIsReportedOnce()
         {
-            StringWriter log = TestSetup.Fresh();
+            StringWriter log = Fresh();
             GameHost.Start();
             GameHost.Execute("tap logo", log);
             Assert.Equal("", Application.loadedLevelName);

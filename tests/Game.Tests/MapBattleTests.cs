@@ -1,9 +1,9 @@
 // Issue 12: the world map, stages, maze, world boss, battles and battle records.
 using System.IO;
-using System.Text.RegularExpressions;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -15,39 +15,6 @@ namespace Game.Tests
         const string MAZE = "UIRoot/MazeShow(Clone)/";
         const string BOSS = "UIRoot/BossWar(Clone)";
         const string RECORDS = "UIRoot/Menu_FightRecord(Clone)";
-
-        static GameObject Find(string path)
-        {
-            return GameObject.Find(path);
-        }
-
-        static string Text(string path)
-        {
-            return Find(path).GetComponent<UILabel>().text;
-        }
-
-        static string Sprite(string path)
-        {
-            return Find(path).GetComponent<UISprite>().spriteName;
-        }
-
-        static void Tap(string path, string message = "OnClick")
-        {
-            Find(path).SendMessage(message);
-            Engine.Settle();
-        }
-
-        static GameObject Open(string view)
-        {
-            GameObject layer = UISystem.Instance.CreateLayer(view);
-            Engine.Settle();
-            return layer;
-        }
-
-        static int Count(StringWriter log, string text)
-        {
-            return Regex.Matches(log.ToString(), Regex.Escape(text)).Count;
-        }
 
         /// <summary>The player's stars: stage id, stars, stage id, stars ...</summary>
         static void SetStars(JsonData state, params string[] stars)
@@ -64,7 +31,7 @@ namespace Game.Tests
         [Fact]
         public void WorldMapShowsTheOpenMapAndItsUnlockedStagesWithTheirStars()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             Open("MapStage/MapUI");
             MapUI map = Find(MAPUI).GetComponent<MapUI>();
             Assert.Equal("1", map.SelectMapID);
@@ -91,7 +58,7 @@ namespace Game.Tests
         [Fact]
         public void MapsAndStagesOpenByTheStarsAndAMapThatOpensLaterIsUnlockedWithTheEffect()
         {
-            TestSetup.LoggedIn(state => SetStars(state, "1", "3", "2", "3", "3", "3", "5", "3"));
+            LoggedIn(state => SetStars(state, "1", "3", "2", "3", "3", "3", "5", "3"));
             Open("MapStage/MapUI");
             // Map 1 is finished with 12 stars: map 2 opens and is selected; the branch and the
             // maze of map 1 open; all its regular stages have three stars.
@@ -105,14 +72,11 @@ namespace Game.Tests
             Assert.NotNull(Find(STAGES + "Stage_6"));
             Assert.Equal("button_map_disable", Sprite(MAP + "m_pobjMapGrid/Map_2/m_pobjBackground"));
 
-            StringWriter log = TestSetup.LoggedIn();
+            LoggedIn();
             Open("MapStage/MapUI");
             Assert.Null(Find(STAGES + "Stage_4"));
             Assert.NotNull(Find(MAP + "m_pobjMapGrid/Map_2/m_pobjLockBackground"));
-            string file = Regex.Match(log.ToString(), @"state (\S+\.json)").Groups[1].Value;
-            JsonData changed = JsonMapper.ToObject(File.ReadAllText(file));
-            SetStars(changed, "1", "3", "2", "3", "3", "3", "5", "1");
-            File.WriteAllText(file, changed.ToJson());
+            EditState(state => SetStars(state, "1", "3", "2", "3", "3", "3", "5", "1"));
             UserData.Instance.RequestUserInfo();
             Engine.Settle();
             Assert.Null(Find(MAP + "m_pobjMapGrid/Map_2/m_pobjLockBackground"));
@@ -126,7 +90,7 @@ namespace Game.Tests
         [Fact]
         public void AStageShowsItsLevelsAndRecordsAndARecordPlays()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("MapStage/MapUI");
             Tap(STAGES + "Stage_5");
             string panel = MAP + "m_pobjStagePanel/";
@@ -155,7 +119,7 @@ namespace Game.Tests
         [Fact]
         public void TheMazeCountsWhatIsFoundAndItsStairsChangeTheFloor()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("MapStage/MapUI");
             Tap(STAGES + "Stage_6");
             Assert.Contains("MapStageId=1 Layer=1", log.ToString());
@@ -190,7 +154,7 @@ namespace Game.Tests
         public void TheBossFightIsPolledThenShownThenRewarded()
         {
             // The fight leaves the player at the sample's level 45 (a level change would reload the user info).
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("BossWar/BossWar");
             Assert.Equal("Pit Warlord", Text(BOSS + "/m_BossFeebleCard/m_labelName"));
             Assert.Equal("Kingdom Footman", Text(BOSS + "/feeble1/m_labelName"));
@@ -221,7 +185,7 @@ namespace Game.Tests
         [Fact]
         public void AutoModeFightsAgainWhenTheCooldownEndsAndLeavingAsksFirst()
         {
-            StringWriter log = TestSetup.LoggedIn(state => state["boss.php?do=GetBoss"]["Data"]["CanFightTime"] = 20);
+            StringWriter log = LoggedIn(state => state["boss.php?do=GetBoss"]["Data"]["CanFightTime"] = 20);
             Open("BossWar/BossWar");
             Tap(BOSS, "OnAuto");
             Assert.NotNull(Find(BOSS + "/m_ButtonFightGray"));
@@ -249,7 +213,7 @@ namespace Game.Tests
         [Fact]
         public void TheBossStatusIsPolledEveryTenSecondsSixTimesAtMost()
         {
-            StringWriter log = TestSetup.LoggedIn(state => state["boss.php?do=GetStatus"]["Data"]["Status"] = 1);
+            StringWriter log = LoggedIn(state => state["boss.php?do=GetStatus"]["Data"]["Status"] = 1);
             Open("BossWar/BossWar");
             Tap(BOSS, "OnFight");
             Engine.Run(9);
@@ -268,7 +232,7 @@ namespace Game.Tests
         [Fact]
         public void TheBossRankingJumpsToMyRankAndListsTheRewards()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("BossWar/BossWar");
             Tap(BOSS, "OnRanking");
             string ranks = "UIRoot/BossWarRanks(Clone)";
@@ -295,7 +259,7 @@ namespace Game.Tests
         [Fact]
         public void BattleRecordsReplayChallengeAndBefriendTheSelectedPlayer()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("MainInterface/Menu_FightRecord");
             Assert.Equal("Ayla", Text(RECORDS + "/m_objName"));
             Assert.Equal("80%", Text(RECORDS + "/m_objRate"));
@@ -325,7 +289,7 @@ namespace Game.Tests
         [Fact]
         public void TheRecordFilterKeepsTheRowsOfThePickedType()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             Open("MainInterface/Menu_FightRecord");
             string rows = RECORDS + "/m_objDraagablePanel/m_objGrids/";
             foreach (int type in new[] { 2, 1, 0 })

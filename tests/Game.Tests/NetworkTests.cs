@@ -2,19 +2,18 @@
 // stand-in, the game-server login, the invite-code key, the name patterns and the passport's accounts.
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using GameServerStandIn;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
     public class NetworkTests : IDisposable
     {
-        readonly StringWriter m_log = TestSetup.Fresh();
+        readonly StringWriter m_log = Fresh();
         StandInServer m_server;
         string m_stateFile;
 
@@ -28,15 +27,6 @@ namespace Game.Tests
             Common.AuthSerial = 0;
             m_server = StandInServer.Start(int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT")), file);
             UserPassportData.writePassPort(Passport(Ifree.PassPort.LoginByUdid).data["returnObjs"].ToJson());
-        }
-
-        static int FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
         }
 
         static Response Ask(string path, params string[] fields)

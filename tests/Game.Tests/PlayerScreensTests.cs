@@ -1,9 +1,9 @@
 using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -18,32 +18,15 @@ namespace Game.Tests
             return Open("MainInterface/Menu_SetInterface");
         }
 
-        static GameObject Open(string path)
-        {
-            GameObject layer = UISystem.Instance.CreateLayer(path);
-            Engine.Settle();
-            return layer;
-        }
-
-        static T Find<T>(string path) where T : Component
-        {
-            return GameObject.Find(path).GetComponent<T>();
-        }
-
         static string TextureName(UITexture tex)
         {
             return tex.mainTexture.name;
         }
 
-        static int Count(StringWriter log, string part)
-        {
-            return Regex.Matches(log.ToString(), Regex.Escape(part)).Count;
-        }
-
         [Fact]
         public void HeaderShowsTheProfileItsNoticesAndTheirChanges()
         {
-            TestSetup.LoggedIn(state =>
+            LoggedIn(state =>
             {
                 JsonData info = state["user.php?do=GetUserinfo"]["Data"];
                 info["Level"] = 11;
@@ -91,7 +74,7 @@ namespace Game.Tests
         [Fact]
         public void HeaderWelfareThievesAndMailFollowTheirValues()
         {
-            TestSetup.LoggedIn(state =>
+            LoggedIn(state =>
             {
                 state["user.php?do=GetUserinfo"]["Data"]["TimeWelfare"] = 2;
                 state["user.php?do=GetUserinfo"]["Data"]["NewEmail"] = 1;
@@ -118,11 +101,11 @@ namespace Game.Tests
         [Fact]
         public void SettingsSwitchesAreKeptAndClearReloadsTheUserInfo()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             UserInfoNotice header = Open("MainInterface/MainInterface").GetComponent<UserInfoNotice>();
             GameObject set = Open("MainInterface/Menu_SetInterface");
-            Assert.Equal("kaihong", Find<UISprite>(SET + "/m_pobjBGMOn").spriteName);
-            Assert.Equal("kaihui", Find<UISprite>(SET + "/m_pobjAutoBattleOn").spriteName);
+            Assert.Equal("kaihong", Sprite(SET + "/m_pobjBGMOn"));
+            Assert.Equal("kaihui", Sprite(SET + "/m_pobjAutoBattleOn"));
 
             set.SendMessage("OnBGMOff");
             set.SendMessage("OnSFXOff");
@@ -133,13 +116,13 @@ namespace Game.Tests
             set.SendMessage("OnRetrun");
             Engine.Settle();
             Open("MainInterface/Menu_SetInterface");
-            Assert.Equal("kaihui", Find<UISprite>(SET + "/m_pobjBGMOn").spriteName);
-            Assert.Equal("guanhong", Find<UISprite>(SET + "/m_pobjSFXOff").spriteName);
-            Assert.Equal("kaihong", Find<UISprite>(SET + "/m_pobjAutoBattleOn").spriteName);
+            Assert.Equal("kaihui", Sprite(SET + "/m_pobjBGMOn"));
+            Assert.Equal("guanhong", Sprite(SET + "/m_pobjSFXOff"));
+            Assert.Equal("kaihong", Sprite(SET + "/m_pobjAutoBattleOn"));
 
             // Clear reloads the unchanged avatar in the header and, 2 s later, in the settings.
             header.m_objHeaderPic.mainTexture = null;
-            set = GameObject.Find(SET);
+            set = Find(SET);
             set.GetComponent<Menu_SetInterface>().m_uiTexHeader.mainTexture = null;
             int before = Count(log, "user.php?do=GetUserinfo");
             set.SendMessage("OnClear");
@@ -153,12 +136,12 @@ namespace Game.Tests
         [Fact]
         public void AvatarPickerListsPortraitsSelectsOwnedOnesAndSendsTheChoiceOnLeaving()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             GameObject set = OpenSettings();
             set.SendMessage("OnClickChangeHeader");
-            Assert.False(GameObject.Find(SET + "/rightBtns").transform.Find("clear").gameObject.activeSelf);
+            Assert.False(Find(SET + "/rightBtns").transform.Find("clear").gameObject.activeSelf);
             Engine.Settle();
-            Transform grid = GameObject.Find(SET + "/HeadersInterface(Clone)/ListPostion/m_objGrids").transform;
+            Transform grid = Find(SET + "/HeadersInterface(Clone)/ListPostion/m_objGrids").transform;
             Assert.Equal(1 + 19, grid.childCount);
             HeaderPrefab owned = grid.Find("1_5_0000000104").GetComponent<HeaderPrefab>();
             HeaderPrefab locked = grid.Find("1_2_0000000102").GetComponent<HeaderPrefab>();
@@ -169,40 +152,40 @@ namespace Game.Tests
             Assert.Equal("101", UserData.Instance.Info.Avatar);
             owned.SendMessage("OnClickHeader");
             Assert.Equal("104", UserData.Instance.Info.Avatar);
-            Assert.Equal(Common.GetCardHeadPath("104"), TextureName(Find<UITexture>(SET + "/HeadersInterface(Clone)/headview")));
+            Assert.Equal(Common.GetCardHeadPath("104"), TextureName(Find(SET + "/HeadersInterface(Clone)/headview").GetComponent<UITexture>()));
             Assert.Equal(Common.GetCardHeadPath("104", "1"), TextureName(set.GetComponent<Menu_SetInterface>().m_uiTexHeader));
 
             set.SendMessage("OnRetrun");
             Engine.Settle();
-            Assert.Null(GameObject.Find(SET + "/HeadersInterface(Clone)"));
-            Assert.NotNull(GameObject.Find(SET + "/rightBtns/clear"));
+            Assert.Null(Find(SET + "/HeadersInterface(Clone)"));
+            Assert.NotNull(Find(SET + "/rightBtns/clear"));
             Assert.Equal(0, Count(log, "EditAvatar"));
             set.SendMessage("OnRetrun");
             Engine.Settle();
             Assert.Contains("user.php?do=EditAvatar", log.ToString());
             Assert.Contains("Avatar=104", log.ToString());
-            Assert.Null(GameObject.Find(SET));
+            Assert.Null(Find(SET));
         }
 
         [Fact]
         public void AvatarPickerThatCannotLoadTheOwnedPortraitsCloses()
         {
-            TestSetup.LoggedIn(state => state["card.php?do=GetAvatarCardids"] = JsonMapper.ToObject("{\"Error\":\"busy\",\"ErrorType\":\"1\"}"));
+            LoggedIn(state => Fail(state, "card.php?do=GetAvatarCardids", "busy"));
             GameObject set = OpenSettings();
             set.SendMessage("OnClickChangeHeader");
             Engine.Settle();
-            Assert.Null(GameObject.Find(SET + "/HeadersInterface(Clone)"));
-            Assert.NotNull(GameObject.Find(SET + "/rightBtns/clear"));
-            Assert.Null(GameObject.Find("UIRoot/Loading(Clone)"));
+            Assert.Null(Find(SET + "/HeadersInterface(Clone)"));
+            Assert.NotNull(Find(SET + "/rightBtns/clear"));
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
         }
 
         [Fact]
         public void NicknameChangeRefusesBadNamesAndSendsAGoodOneConfirmed()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             GameObject set = OpenSettings();
             set.SendMessage("OnClickChangeName");
-            NameChangePrefab panel = Find<NameChangePrefab>(SET + "/NameChangePrefab(Clone)");
+            NameChangePrefab panel = Find(SET + "/NameChangePrefab(Clone)").GetComponent<NameChangePrefab>();
             Assert.Equal("Ayla", panel.oldName.text);
             Assert.Equal(12, panel.newNameInput.maxChars);
 
@@ -210,16 +193,16 @@ namespace Game.Tests
             {
                 panel.newNameInput.text = refused[0];
                 panel.SendMessage("OnClickConfirm");
-                GameObject box = GameObject.Find("UIRoot/Alpha_MsgBox(Clone)");
+                GameObject box = Find("UIRoot/Alpha_MsgBox(Clone)");
                 Assert.Equal(refused[1], box.GetComponent<Alpha_MsgBox>().info.GetComponent<StringIDLabel>().stringID);
                 UISystem.Instance.DestroyMessageBox(box);
                 Engine.Step(0.02f);
             }
-            Assert.Null(GameObject.Find("UIRoot/Agree_Cancel_MsgBox(Clone)"));
+            Assert.Null(Find("UIRoot/Agree_Cancel_MsgBox(Clone)"));
 
             panel.newNameInput.text = "Cora";
             panel.SendMessage("OnClickConfirm");
-            GameObject confirm = GameObject.Find("UIRoot/Agree_Cancel_MsgBox(Clone)");
+            GameObject confirm = Find("UIRoot/Agree_Cancel_MsgBox(Clone)");
             Assert.Equal("settingsInfo", confirm.GetComponent<Agree_Cancel_MsgBox>().m_pobjLabel.stringID);
             int before = Count(log, "user.php?do=GetUserinfo");
             confirm.SendMessage("OnSureButton");
@@ -227,8 +210,8 @@ namespace Game.Tests
             Assert.Contains("user.php?do=ChangeNick", log.ToString());
             Assert.Contains("NickName=Cora", log.ToString());
             Assert.Equal(before + 1, Count(log, "user.php?do=GetUserinfo"));
-            Assert.Null(GameObject.Find(SET + "/NameChangePrefab(Clone)"));
-            Assert.NotNull(GameObject.Find(SET));
+            Assert.Null(Find(SET + "/NameChangePrefab(Clone)"));
+            Assert.NotNull(Find(SET));
             DateTime end = DateTime.UtcNow.AddSeconds(5);
             while (!log.ToString().Contains("ChatCenter: connected") && DateTime.UtcNow < end)
             {
@@ -240,24 +223,23 @@ namespace Game.Tests
         [Fact]
         public void RefusedNicknameChangeKeepsThePanelAndTheUserInfo()
         {
-            StringWriter log = TestSetup.LoggedIn(state => state["user.php?do=ChangeNick"] = JsonMapper.ToObject("{\"Error\":\"taken\",\"ErrorType\":\"2\"}"));
+            StringWriter log = LoggedIn(state => Fail(state, "user.php?do=ChangeNick", "taken", "2"));
             GameObject set = OpenSettings();
             set.SendMessage("OnClickChangeName");
-            NameChangePrefab panel = Find<NameChangePrefab>(SET + "/NameChangePrefab(Clone)");
+            NameChangePrefab panel = Find(SET + "/NameChangePrefab(Clone)").GetComponent<NameChangePrefab>();
             panel.newNameInput.text = "Cora";
             panel.SendMessage("OnClickConfirm");
             int before = Count(log, "user.php?do=GetUserinfo");
-            GameObject.Find("UIRoot/Agree_Cancel_MsgBox(Clone)").SendMessage("OnSureButton");
-            Engine.Settle();
+            Agree();
             Assert.Contains("NickName=Cora", log.ToString());
             Assert.Equal(before, Count(log, "user.php?do=GetUserinfo"));
-            Assert.NotNull(GameObject.Find(SET + "/NameChangePrefab(Clone)"));
+            Assert.NotNull(Find(SET + "/NameChangePrefab(Clone)"));
         }
 
         [Fact]
         public void DeckScreenSummaryShowsThePlayerTheServerAndTheDefaultDeck()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             Open("MainInterface/MainInterface");
             UICardUserInfo summary = Open("CardGroup/NewOneCardGroup").GetComponent<UICardGroup>().m_UICardUserInfo;
 

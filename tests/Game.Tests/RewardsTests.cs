@@ -1,10 +1,10 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Text.RegularExpressions;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -19,28 +19,6 @@ namespace Game.Tests
         const string SIGN = "UIRoot/SignAwardInterfaceEx(Clone)";
         const string RANK = "UIRoot/ActionRankView(Clone)/m_objGrid/";
 
-        static GameObject Open(string path)
-        {
-            GameObject layer = UISystem.Instance.CreateLayer(path);
-            Engine.Settle();
-            return layer;
-        }
-
-        static GameObject Find(string path)
-        {
-            return GameObject.Find(path);
-        }
-
-        static string Text(string path)
-        {
-            return Find(path).GetComponent<UILabel>().text;
-        }
-
-        static string Sprite(string path)
-        {
-            return Find(path).GetComponent<UISprite>().spriteName;
-        }
-
         static void Tap(string path, string message = "OnClick")
         {
             Find(path).SendMessage(message);
@@ -48,20 +26,10 @@ namespace Game.Tests
             Engine.Settle();
         }
 
-        static int Count(StringWriter log, string part)
-        {
-            return Regex.Matches(log.ToString(), Regex.Escape(part)).Count;
-        }
-
-        static void Fail(JsonData state, string endpoint)
-        {
-            state[endpoint] = JsonMapper.ToObject("{\"Error\":\"refused\",\"ErrorType\":\"1\"}");
-        }
-
         [Fact]
         public void AchievementsListPagesFiltersAndClaim()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("Achieve/AchieveIterface");
             Assert.Equal("1/8", Text(ACHIEVE + "/m_labelCnt"));
             Assert.Equal("1/2", Text(ACHIEVE + "/m_page"));
@@ -104,7 +72,7 @@ namespace Game.Tests
         [Fact]
         public void AClaimWithAFollowOnAchievementShowsTheNextOneByTheProgressHeld()
         {
-            TestSetup.LoggedIn(state => state["achievement.php?do=GetUserAchievementReward"]["Data"]["Achievement"] = JsonMapper.ToObject(
+            LoggedIn(state => state["achievement.php?do=GetUserAchievementReward"]["Data"]["Achievement"] = JsonMapper.ToObject(
                 "{\"AchievementId\":\"5\",\"Name\":\"Card Hoarder\",\"Condition\":\"Own 20 cards.\",\"Point\":30,\"Amount\":20,\"RewardType\":\"Cash\",\"RewardValue\":100,\"RewardTag\":\"0\"}"));
             Open("Achieve/AchieveIterface");
             Tap(ROWS + "hasFinishUngetModeData2");
@@ -116,7 +84,7 @@ namespace Game.Tests
         [Fact]
         public void AFailedAchievementListClosesTheScreen()
         {
-            TestSetup.LoggedIn(state => Fail(state, "achievement.php?do=GetUserAchievement"));
+            LoggedIn(state => Fail(state, "achievement.php?do=GetUserAchievement"));
             Open("Update/UpdateUI");
             Open("Achieve/AchieveIterface");
             Assert.Null(Find(ACHIEVE));
@@ -126,7 +94,7 @@ namespace Game.Tests
         [Fact]
         public void WelfareListsRewardsClaimsOpensCardsAndTabs()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("Update/UpdateUI");
             GameObject screen = Open("Activity/ActionAwardInterfaceEx");
             // the first level reward not yet claimed, then the pay rewards
@@ -172,7 +140,7 @@ namespace Game.Tests
         [Fact]
         public void AFailedWelfareClaimLeavesTheScreenAndTheRowClaimable()
         {
-            StringWriter log = TestSetup.LoggedIn(state => Fail(state, "shop.php?do=RecieveAward"));
+            StringWriter log = LoggedIn(state => Fail(state, "shop.php?do=RecieveAward"));
             Open("Update/UpdateUI");
             Open("Activity/ActionAwardInterfaceEx");
             Tap(WELFARE + "004/buttoncollider");
@@ -185,7 +153,7 @@ namespace Game.Tests
         [Fact]
         public void SevenDayWelfareListsUnclaimedFirstAndClaims()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             SevenInterface.m_isEffect = false;
             UserInfoNotice.m_bIsEffect = true;
             Open("Activity/SevenInterface");
@@ -213,7 +181,7 @@ namespace Game.Tests
         [Fact]
         public void DailyTasksShowProgressChestsAndClaimAReachedOne()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             GameObject panel = Open("MainInterface/Activeness");
             panel.GetComponent<Activeness>().Init();
             Engine.Settle();
@@ -253,7 +221,7 @@ namespace Game.Tests
         [Fact]
         public void AtAHundredPointsEveryChestNotClaimedIsOpen()
         {
-            TestSetup.LoggedIn(state =>
+            LoggedIn(state =>
             {
                 state["task.php?do=GetDailyTaskInfo"]["Data"]["Point"] = "100";
                 state["task.php?do=GetDailyTaskInfo"]["Data"]["Rewarded"] = JsonMapper.ToObject("[40,60]");
@@ -270,7 +238,7 @@ namespace Game.Tests
         [Fact]
         public void EventsShowBannersClockAndAdvertAndOpenTheirPages()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("Update/UpdateUI");
             UISystem.Instance.CreateLayer("Activity/ActivityInterfaceEx", layer => layer.GetComponent<ActivityInterface>().Enter(0));
             Engine.Settle();
@@ -311,7 +279,7 @@ namespace Game.Tests
         [Fact]
         public void SignInListsDayRewardsTheCardAndTheCalendar()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("Update/UpdateUI");
             Open("Activity/SignAwardInterfaceEx");
             Assert.Equal("Day 1", Text(SIGN + "/m_objGrid/001/m_strDate"));
@@ -343,7 +311,7 @@ namespace Game.Tests
         [Fact]
         public void SalaryHintOpensTheListAndClaimAllAddsTheTotals()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("MainInterface/Award/AwardHint");
             Tap("UIRoot/AwardHint(Clone)");
             Assert.Equal("coin", Sprite("UIRoot/AwardInterface(Clone)/m_objGrids/00000/m_objSpriteIcon"));
@@ -366,7 +334,7 @@ namespace Game.Tests
         [Fact]
         public void AFailedSalaryClaimAddsNothing()
         {
-            TestSetup.LoggedIn(state => Fail(state, "user.php?do=AwardSalary"));
+            LoggedIn(state => Fail(state, "user.php?do=AwardSalary"));
             Open("MainInterface/Award/AwardHint");
             Tap("UIRoot/AwardHint(Clone)");
             Tap("UIRoot/AwardInterface(Clone)", "OnClickReceive");
@@ -378,7 +346,7 @@ namespace Game.Tests
         [Fact]
         public void QueuedRewardsShowOneAfterAnotherThenCallBack()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             int answer = -1;
             BonusShow.Show(ret => answer = ret);
             Assert.Equal(1, answer);
@@ -423,7 +391,7 @@ namespace Game.Tests
         [InlineData("MostCardChips_101*5_202*7", "MostIcon_Brief", "m_pobjIcon2", "Moss Druid x7")]
         public void EachRewardStringShowsInItsLayout(string bonus, string layout, string part, string expected)
         {
-            TestSetup.Fresh();
+            Fresh();
             BonusShow.AddBonus(bonus);
             BonusShow.Show(null);
             Transform box = Find("UIRoot/Slider_MsgBox(Clone)").transform;
@@ -444,7 +412,7 @@ namespace Game.Tests
         [Fact]
         public void AnHonourRewardClosesByItself()
         {
-            TestSetup.Fresh();
+            Fresh();
             BonusShow.AddBonus("HonorCoinsExp_100_20_7");
             BonusShow.Show(null);
             Assert.Equal("7", Text("UIRoot/Slider_MsgBox(Clone)/Coin_Exp_Brief/m_pobjLabelHonor"));
@@ -455,7 +423,7 @@ namespace Game.Tests
         [Fact]
         public void GiftCodesOfTheWrongLengthAreRefusedAndGoodOnesSent()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             Open("Menu/MenuGiftCard");
             Find("UIRoot/MenuGiftCard(Clone)/Input1").GetComponent<UIInput>().text = "ABC123";
             Tap("UIRoot/MenuGiftCard(Clone)", "OnSendTOSever");
@@ -484,7 +452,7 @@ namespace Game.Tests
         [Fact]
         public void ARefusedGiftCodeClearsTheInputAndSaysNothing()
         {
-            TestSetup.LoggedIn(state => Fail(state, "activity.php?do=GiftCodeReward"));
+            LoggedIn(state => Fail(state, "activity.php?do=GiftCodeReward"));
             Open("Menu/MenuGiftCard");
             Find("UIRoot/MenuGiftCard(Clone)/Input1").GetComponent<UIInput>().text = "SPRING2026";
             Tap("UIRoot/MenuGiftCard(Clone)", "OnSendTOSever");
@@ -495,7 +463,7 @@ namespace Game.Tests
         [Fact]
         public void EventRankingListsPlayersAndLegionsAndMarksOwnRows()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             ActionRankView.CurrentType = 1;
             Open("Activity/ActionRankView");
             Assert.Contains("do=GetActionRank", log.ToString());

@@ -2,6 +2,7 @@
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -14,27 +15,6 @@ namespace Game.Tests
         const string NOTES = "UIRoot/UpdateRecordInterface(Clone)";
         const string FRIENDS = "UIRoot/friendList(Clone)";
         const string SEARCH = "UIRoot/friendSearchInterface(Clone)";
-
-        static GameObject Find(string path)
-        {
-            return GameObject.Find(path);
-        }
-
-        static string Text(string path)
-        {
-            return Find(path).GetComponent<UILabel>().text;
-        }
-
-        static string Sprite(string path)
-        {
-            return Find(path).GetComponent<UISprite>().spriteName;
-        }
-
-        static void Tap(string path, string message)
-        {
-            Find(path).SendMessage(message);
-            Engine.Settle();
-        }
 
         /// <summary>Opens the view above the screen it is opened from (the root layer).</summary>
         static void Open(string view)
@@ -60,7 +40,7 @@ namespace Game.Tests
         [Fact]
         public void MailListsMessagesMarksTheOpenedOneReadAndDeletesIt()
         {
-            var log = TestSetup.LoggedIn(state => state["user.php?do=GetUserinfo"]["Data"]["NewEmail"] = 2);
+            var log = LoggedIn(state => state["user.php?do=GetUserinfo"]["Data"]["NewEmail"] = 2);
             Open("MainInterface/Menu_Mail");
             Assert.Equal("2024-05-02 Welcome to the game", Text(MAILS + "0000/m_objRecordName"));
             Assert.Equal("icon_new", Sprite(MAILS + "0000/m_objStatusIcon"));
@@ -90,7 +70,7 @@ namespace Game.Tests
         [Fact]
         public void ReportOpensTheFormStraightAwayAndClosesTheMailWithIt()
         {
-            var log = TestSetup.LoggedIn();
+            var log = LoggedIn();
             UserData.Instance.ShowReport = true;
             Open("MainInterface/Menu_Mail");
             Assert.NotNull(Find(FORM));
@@ -104,7 +84,7 @@ namespace Game.Tests
         [Fact]
         public void TicketIsSentWhenFilledAndRefusedWhenEmpty()
         {
-            var log = TestSetup.LoggedIn();
+            var log = LoggedIn();
             Open("MainInterface/Menu_Mail");
             Tap(MAIL, "OnClickComplaintOrDel");
             Find(FORM + "/m_objInputTitle").GetComponent<UIInput>().text = "Card missing";
@@ -124,7 +104,7 @@ namespace Game.Tests
         [Fact]
         public void HelpListsTheTopicsOfTheLanguageAndShowsOne()
         {
-            TestSetup.Fresh();
+            Fresh();
             Open("MainInterface/Menu_HelpInterface");
             string rows = HELP + "/m_objHelpRecordList/list/m_objListGrids/";
             Assert.Equal("Cards", Text(rows + "0000/m_objRecordName"));
@@ -141,7 +121,7 @@ namespace Game.Tests
         [Fact]
         public void UpdateNotesListAndShowOne()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             Open("MainInterface/UpdateRecordInterface");
             string rows = NOTES + "/m_objUpdateList/m_objListGrids/";
             Assert.Equal("Version 1.2: Legion wars", Text(rows + "000/m_objRecordName"));
@@ -159,7 +139,7 @@ namespace Game.Tests
         [Fact]
         public void WebViewLoadsThePageInsideTheCameraAndCloses()
         {
-            TestSetup.Fresh();
+            Fresh();
             Root();
             Find("UIRoot/Camera").GetComponent<Camera>().rect = new Rect(0.125f, 0.125f, 0.75f, 0.75f);
             UISystem.Instance.CreateLayer("Activity/WebViewBar", layer => layer.GetComponent<WebViewBar>().Enter("http://example.com/event"));
@@ -178,7 +158,7 @@ namespace Game.Tests
         [Fact]
         public void FriendRowShowsTheFriendAndOpensTheDetails()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             Open("Society/friend/friendList");
             string row = FRIENDS + "/list/m_objGrids/000/";
             Assert.Equal("Borin", Text(row + "m_objName"));
@@ -198,7 +178,7 @@ namespace Game.Tests
         [Fact]
         public void AddFriendsListsRefreshesSearchesAndSendsARequest()
         {
-            var log = TestSetup.LoggedIn();
+            var log = LoggedIn();
             Open("Society/friend/friendList");
             Tap(FRIENDS, "OnClickAddFriend");
             string rows = SEARCH + "/m_List/m_objGrids/";
@@ -229,7 +209,7 @@ namespace Game.Tests
         [Fact]
         public void FriendRequestIsRefusedForNobodyAndForOneself()
         {
-            var log = TestSetup.LoggedIn();
+            var log = LoggedIn();
             UserData.Instance.Info.m_pobjData["Uid"] = "2101";
             Open("Society/friend/friendList");
             Tap(FRIENDS, "OnClickAddFriend");
@@ -246,7 +226,7 @@ namespace Game.Tests
         [Fact]
         public void EmptySearchIsRefusedAndLeavesTheListEmpty()
         {
-            var log = TestSetup.LoggedIn();
+            var log = LoggedIn();
             Open("Society/friend/friendList");
             Tap(FRIENDS, "OnClickAddFriend");
             Tap(SEARCH, "OnSearchButton");
@@ -257,7 +237,7 @@ namespace Game.Tests
         [Fact]
         public void SoftBlogTabsOpenSignInActivitiesAndRechargeAndClose()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             const string BLOG = "UIRoot/SoftBlogInterface(Clone)";
             Open("Activity/SoftBlogInterface");
             Assert.Equal("lanse", Sprite(BLOG + "/m_objbackground_button_SoftBlog"));
@@ -286,7 +266,7 @@ namespace Game.Tests
         [InlineData("2", "keep")]
         public void MailRowMarksNewAndReadAndKeepsItsIconOtherwise(string status, string icon)
         {
-            TestSetup.Fresh();
+            Fresh();
             GameObject row = (GameObject)Object.Instantiate(Resources.Load("MainInterface/MailRecord"));
             MailRecord record = row.GetComponent<MailRecord>();
             record.m_objStatusIcon.spriteName = "keep";
@@ -302,7 +282,7 @@ namespace Game.Tests
         [InlineData("friend.php?do=GetAddFriends", "Society/friend/friendSearchInterface", "friendSearchInterface")]
         public void ScreenClosesWhenItsListFails(string endpoint, string view, string name)
         {
-            TestSetup.LoggedIn(state => state[endpoint] = JsonMapper.ToObject("{\"Error\":\"down\",\"ErrorType\":\"1\"}"));
+            LoggedIn(state => Fail(state, endpoint, "down"));
             Open(view);
             Assert.Null(Find("UIRoot/" + name + "(Clone)"));
         }

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -19,40 +20,10 @@ namespace Game.Tests
         const string EPICK = "UIRoot/EvolveSelectInterface(Clone)";
         const string ERESULT = "UIRoot/EvolveResultView(Clone)";
 
-        static void Tap(string path, string message = "OnClick", object value = null)
-        {
-            GameObject.Find(path).SendMessage(message, value);
-            Engine.Settle();
-        }
-
-        static string Text(string path)
-        {
-            return GameObject.Find(path).GetComponent<UILabel>().text;
-        }
-
-        static string Say(string id, params string[] args)
-        {
-            return Common.FillString(LanguageSystem.Instance.IDTable.GetUIString(id), args);
-        }
-
-        /// <summary>The text of the info box on top, which is then closed.</summary>
-        static string TakeBox()
-        {
-            GameObject go = GameObject.Find("UIRoot/Alpha_MsgBox(Clone)");
-            if (go == null)
-            {
-                return null;
-            }
-            string text = go.transform.Find("info").GetComponent<UILabel>().text;
-            UISystem.Instance.DestroyMessageBox(go);
-            Engine.Settle();
-            return text;
-        }
-
         /// <summary>The ids of the card (or rune) tiles under a list.</summary>
         static string[] Tiles(string list, bool sorted = true)
         {
-            Transform t = GameObject.Find(list).transform;
+            Transform t = Find(list).transform;
             string[] ids = new string[t.childCount];
             for (int i = 0; i < ids.Length; i++)
             {
@@ -71,7 +42,7 @@ namespace Game.Tests
         {
             foreach (string id in ids)
             {
-                foreach (Transform tile in GameObject.Find(list).transform)
+                foreach (Transform tile in Find(list).transform)
                 {
                     UICardElement card = tile.GetComponent<UICardElement>();
                     if ((card != null ? card.ID : tile.GetComponent<UIRuneElement>().ID) == id)
@@ -88,19 +59,13 @@ namespace Game.Tests
         static void Pick(string screen, string message, params string[] ids)
         {
             Tap(screen, message);
-            TapTiles(PICK + (GameObject.Find(PICK + "/m_parentGrid") != null ? "/m_parentGrid" : "/m_RuneGrid"), ids);
+            TapTiles(PICK + (Find(PICK + "/m_parentGrid") != null ? "/m_parentGrid" : "/m_RuneGrid"), ids);
             Tap(PICK, "OnClickBackButton");
         }
 
         static void OpenHub()
         {
-            UISystem.Instance.CreateLayer("StrengthenRoom/StrengthenMainInterface");
-            Engine.Settle();
-        }
-
-        static int Count(StringWriter log, string part)
-        {
-            return log.ToString().Split(part).Length - 1;
+            Open("StrengthenRoom/StrengthenMainInterface");
         }
 
         /// <summary>The form fields of the last request to that endpoint, as the server printed them.</summary>
@@ -120,7 +85,7 @@ namespace Game.Tests
         [Fact]
         public void RoomOpensItsScreensAndEvolveOnlyWhenAllowed()
         {
-            TestSetup.LoggedIn(state => state["user.php?do=GetUserinfo"]["Data"]["Level"] = 5);
+            LoggedIn(state => state["user.php?do=GetUserinfo"]["Data"]["Level"] = 5);
             OpenHub();
             Tap(HUB, "OnClickCardStrengthen");
             Assert.Equal("Select a Card to Enhance", Text(MSG + "/m_strIDLabelTarget"));
@@ -135,15 +100,15 @@ namespace Game.Tests
             Assert.True(UISystem.Instance.InLayer("CardTreating/CardTreatingView"));
             UISystem.Instance.Backward("StrengthenRoom/StrengthenMainInterface");
             Tap(HUB, "OnClickEvolve");
-            Assert.Equal(Say("openEvolveByLevel"), TakeBox());
+            Assert.Equal(Say("openEvolveByLevel"), TakeInfoBox(false));
             Assert.False(UISystem.Instance.InLayer("Evolve/EvolveMainView"));
 
-            TestSetup.LoggedIn(state => state["user.php?do=GetUserinfo"]["Data"]["ShowEvolve"] = 0);
+            LoggedIn(state => state["user.php?do=GetUserinfo"]["Data"]["ShowEvolve"] = 0);
             OpenHub();
             Tap(HUB, "OnClickEvolve");
-            Assert.Equal(Say("functionNoOPen"), TakeBox());
+            Assert.Equal(Say("functionNoOPen"), TakeInfoBox(false));
 
-            TestSetup.LoggedIn(); // the sample player is level 45
+            LoggedIn(); // the sample player is level 45
             OpenHub();
             Tap(HUB, "OnClickEvolve");
             Assert.True(UISystem.Instance.InLayer("Evolve/EvolveMainView"));
@@ -152,18 +117,18 @@ namespace Game.Tests
         [Fact]
         public void StrengthenACardThenARune()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             OpenHub();
             Tap(HUB, "OnClickCardStrengthen");
             Tap(MSG, "OnStrengthen");
-            Assert.Equal(Say("StrengthenNoTarget"), TakeBox());
+            Assert.Equal(Say("StrengthenNoTarget"), TakeInfoBox(false));
             Tap(MSG, "OnSelectMaterial");
-            Assert.Equal(Say("StrengthenNoTarget"), TakeBox());
+            Assert.Equal(Say("StrengthenNoTarget"), TakeInfoBox(false));
 
             Pick(MSG, "OnSelectTarget", "2");
-            Assert.Equal("2", GameObject.Find(MSG + "/m_Point_Target").GetComponentInChildren<UICardElement>().ID);
+            Assert.Equal("2", Find(MSG + "/m_Point_Target").GetComponentInChildren<UICardElement>().ID);
             Tap(MSG, "OnStrengthen");
-            Assert.Equal(Say("StrengthenNoMaterial"), TakeBox());
+            Assert.Equal(Say("StrengthenNoMaterial"), TakeInfoBox(false));
             Pick(MSG, "OnSelectMaterial", "5", "7", "8");
             Tap(MSG + "/m_MaterialGrid/Material_8");
             Assert.Equal(new[] { "Ember Imp", "Kingdom Footman" }, new[] { Text(MSG + "/m_MaterialGrid/Material_5/m_labelName"), Text(MSG + "/m_MaterialGrid/Material_7/m_labelName") });
@@ -179,18 +144,18 @@ namespace Game.Tests
             Assert.Equal(archer.HpArray[6] + "", Text(RESULT + "/m_labelHp2"));
             Assert.Equal("Swift", Text(RESULT + "/m_labelSkill"));
             Assert.Equal((230 - archer.ExpArray[6]) + "/" + (archer.ExpArray[7] - archer.ExpArray[6]), Text(RESULT + "/m_labeExpNum"));
-            Assert.NotNull(GameObject.Find(RESULT + "/m_StrengthBtn"));
+            Assert.NotNull(Find(RESULT + "/m_StrengthBtn"));
             Assert.Equal(6, UserData.Instance.Cards.GetUserCardInfo("2").Level);
             Assert.Equal(230, UserData.Instance.CardGroup.GetUserCardInfo("2").Exp);
 
             Tap(RESULT, "OnGUIClickDefDetails");
-            GameObject tip = GameObject.Find("UIRoot/TiptopCardDetails(Clone)");
+            GameObject tip = Find("UIRoot/TiptopCardDetails(Clone)");
             Assert.Equal("Forest Archer", tip.transform.Find("m_TipCardMsg/m_labelName").GetComponent<UILabel>().text);
             UISystem.Instance.DestroyMessageBox(tip);
             Tap(RESULT, "onStrenng");
             Assert.Equal(MSG, "UIRoot/" + UISystem.Instance.Top.name);
-            Assert.Equal(0, GameObject.Find(MSG + "/m_MaterialGrid").transform.childCount);
-            Assert.Equal("6", GameObject.Find(MSG + "/m_Point_Target").GetComponentInChildren<UICardElement>().m_labelLevel.text);
+            Assert.Equal(0, Find(MSG + "/m_MaterialGrid").transform.childCount);
+            Assert.Equal("6", Find(MSG + "/m_Point_Target").GetComponentInChildren<UICardElement>().m_labelLevel.text);
 
             Tap(MSG, "OnClickBackButton");
             Tap(HUB, "OnClickRuneStrengthen");
@@ -210,7 +175,7 @@ namespace Game.Tests
         [Fact]
         public void PickersListWhatMayBeUsed()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             OpenHub();
             Tap(HUB, "OnClickCardStrengthen");
             Tap(MSG, "OnSelectTarget");
@@ -236,31 +201,31 @@ namespace Game.Tests
         [Fact]
         public void SellCardsAndRunes()
         {
-            StringWriter log = TestSetup.LoggedIn();
+            StringWriter log = LoggedIn();
             OpenHub();
             Tap(HUB, "OnClickSell");
             Pick(SELL, "OnSelectCard", "5", "7");
             Pick(SELL, "OnSelectRune", "2");
             Assert.Equal((200 + 100 + 300).ToString(), Text(SELL + "/m_uilabPrice"));
 
-            GameObject.Find(SELL + "/m_MaterialCardPanel/m_MaterialCardGrid").transform.GetChild(0).gameObject.SendMessage("OnClick");
+            Find(SELL + "/m_MaterialCardPanel/m_MaterialCardGrid").transform.GetChild(0).gameObject.SendMessage("OnClick");
             Engine.Settle();
             Assert.Equal("400", Text(SELL + "/m_uilabPrice"));
-            Assert.Equal(1, GameObject.Find(SELL + "/m_MaterialCardPanel/m_MaterialCardGrid").transform.childCount);
+            Assert.Equal(1, Find(SELL + "/m_MaterialCardPanel/m_MaterialCardGrid").transform.childCount);
 
             Tap(SELL, "OnSell");
             Assert.Equal("Cards=7 Runes=2", Sent(log, "card.php?do=SaleCardRunes"));
             Assert.Equal(12900, UserData.Instance.Info.Coins);
             Assert.Equal("12900", Text(SELL + "/m_uilabCoin"));
             Assert.Equal("0", Text(SELL + "/m_uilabPrice"));
-            Assert.Equal(0, GameObject.Find(SELL + "/m_MaterialCardPanel/m_MaterialCardGrid").transform.childCount);
-            Assert.Equal(0, GameObject.Find(SELL + "/m_MaterialRunePanel/m_MaterialRuneGrid").transform.childCount);
+            Assert.Equal(0, Find(SELL + "/m_MaterialCardPanel/m_MaterialCardGrid").transform.childCount);
+            Assert.Equal(0, Find(SELL + "/m_MaterialRunePanel/m_MaterialRuneGrid").transform.childCount);
         }
 
         [Fact]
         public void SellRefusesLockedCardsAndAsksBeforeEvolvedOrEliteOnes()
         {
-            StringWriter log = TestSetup.LoggedIn(state =>
+            StringWriter log = LoggedIn(state =>
             {
                 state["card.php?do=GetUserCards"]["Data"]["Cards"][7]["Level"] = 6;
                 state["rune.php?do=GetUserRunes"]["Data"]["Runes"][2]["RuneId"] = "4";
@@ -271,19 +236,19 @@ namespace Game.Tests
 
             Pick(SELL, "OnSelectCard", "4", "9");
             Tap(SELL, "OnSell");
-            Assert.Equal(Say("LockInfo"), TakeBox());
+            Assert.Equal(Say("LockInfo"), TakeInfoBox(false));
             Assert.Null(Sent(log, sell));
 
             // An evolved card (9; the tap takes 4 out): the typed number, wrong then right.
             Pick(SELL, "OnSelectCard", "4");
             Tap(SELL, "OnSell");
-            GameObject.Find("UIRoot/Input_Agree_Cancel_MsgBox(Clone)/m_pobjLabelInput").GetComponent<UIInput>().text = "1";
+            Find("UIRoot/Input_Agree_Cancel_MsgBox(Clone)/m_pobjLabelInput").GetComponent<UIInput>().text = "1";
             Tap("UIRoot/Input_Agree_Cancel_MsgBox(Clone)", "OnSureButton");
-            Assert.Equal(Say("InputError"), TakeBox());
+            Assert.Equal(Say("InputError"), TakeInfoBox(false));
             Assert.Null(Sent(log, sell));
             Tap(SELL, "OnSell");
             string asked = Text("UIRoot/Input_Agree_Cancel_MsgBox(Clone)/info");
-            GameObject.Find("UIRoot/Input_Agree_Cancel_MsgBox(Clone)/m_pobjLabelInput").GetComponent<UIInput>().text = asked.Substring(asked.Length - 4);
+            Find("UIRoot/Input_Agree_Cancel_MsgBox(Clone)/m_pobjLabelInput").GetComponent<UIInput>().text = asked.Substring(asked.Length - 4);
             Tap("UIRoot/Input_Agree_Cancel_MsgBox(Clone)", "OnSureButton");
             Assert.Equal("Cards=9 Runes=", Sent(log, sell));
 
@@ -298,7 +263,7 @@ namespace Game.Tests
                 Tap("UIRoot/Agree_Cancel_MsgBox(Clone)", "OnCancelButton");
                 Assert.Equal(sold, Count(log, sell));
                 Tap(SELL, "OnSell");
-                Tap("UIRoot/Agree_Cancel_MsgBox(Clone)", "OnSureButton");
+                Agree();
                 Assert.Equal(sold + 1, Count(log, sell));
             }
         }
@@ -307,7 +272,7 @@ namespace Game.Tests
         /// decks loaded (as the main interface would have them).</summary>
         static StringWriter OpenEvolve(Action<JsonData> edit = null)
         {
-            StringWriter log = TestSetup.LoggedIn(edit);
+            StringWriter log = LoggedIn(edit);
             UserData.Instance.RequestUserCardGroup();
             Engine.Settle();
             OpenHub();
@@ -379,13 +344,13 @@ namespace Game.Tests
             Assert.Equal("2", Text(EVOLVE + "/m_Label_CardMaterialNeed1"));
             Tap(EVOLVE, "OnEvolve");
             Assert.Equal(Say("EvoloveConfirm", "2", "Kingdom Footman", "Crowned Pal.."), Text("UIRoot/Agree_Cancel_MsgBox(Clone)/info"));
-            Tap("UIRoot/Agree_Cancel_MsgBox(Clone)", "OnSureButton");
+            Agree();
             Assert.Equal("Type=2 UserCardId1=4 UserCardId2=7_8 SkillId=1021", Sent(log, "evolve.php?do=EvolveCard"));
             Assert.Equal("1", Text(ERESULT + "/m_Label_EvolveTimesB"));
             Assert.Equal("2", Text(ERESULT + "/m_Label_EvolveTimesA"));
             Assert.Equal("None", Text(ERESULT + "/m_Label_SkillInfoB"));
             Assert.Equal("Evolved Might", Text(ERESULT + "/m_Label_SkillInfoA"));
-            Assert.NotNull(GameObject.Find(ERESULT + "/m_Transform_Finish"));
+            Assert.NotNull(Find(ERESULT + "/m_Transform_Finish"));
             Assert.Equal(7500, UserData.Instance.Info.Coins);
             Assert.Equal(2, UserData.Instance.Cards.GetUserCardInfo("4").Evolution);
 
@@ -400,16 +365,16 @@ namespace Game.Tests
         {
             StringWriter log = OpenEvolve(state => state["card.php?do=GetUserCards"]["Data"]["Cards"][4]["CardId"] = "101");
             Tap(EVOLVE, "OnEvolve");
-            Assert.Equal(Say("EvolveNoTarget"), TakeBox());
+            Assert.Equal(Say("EvolveNoTarget"), TakeInfoBox(false));
             EvolvePick("OnSelectedCard", "4");
             Tap(EVOLVE, "OnEvolve");
-            Assert.Equal(Say("EvolveMaterialInfo"), TakeBox());
+            Assert.Equal(Say("EvolveMaterialInfo"), TakeInfoBox(false));
 
             Tap(EVOLVE, "OnPreview");
             Assert.Equal("UserCardId1=4 SkillId=1020", Sent(log, "evolve.php?do=Preview"));
             UserCardInfo paladin = UserData.Instance.Cards.GetUserCardInfo("4");
             Assert.Equal(new[] { 2, 1020, 1 }, new[] { paladin.Evolution, paladin.SkillNew, paladin.WashTime });
-            Assert.Null(GameObject.Find(ERESULT + "/m_Transform_Finish"));
+            Assert.Null(Find(ERESULT + "/m_Transform_Finish"));
             Tap(ERESULT, "OnGUIClickOk");
             Assert.Equal(new[] { 1, 0, 0 }, new[] { paladin.Evolution, paladin.SkillNew, paladin.WashTime });
 
@@ -421,7 +386,7 @@ namespace Game.Tests
             // An evolved copy asks for the typed number.
             Tap(EVOLVE, "OnEvolve");
             string asked = Text("UIRoot/Input_Agree_Cancel_MsgBox(Clone)/info");
-            GameObject.Find("UIRoot/Input_Agree_Cancel_MsgBox(Clone)/m_pobjLabelInput").GetComponent<UIInput>().text = asked.Substring(asked.Length - 4);
+            Find("UIRoot/Input_Agree_Cancel_MsgBox(Clone)/m_pobjLabelInput").GetComponent<UIInput>().text = asked.Substring(asked.Length - 4);
             Tap("UIRoot/Input_Agree_Cancel_MsgBox(Clone)", "OnSureButton");
             Assert.Equal("Type=1 UserCardId1=4 UserCardId2=9 SkillId=1020", Sent(log, "evolve.php?do=EvolveCard"));
             Tap(ERESULT, "OnGUIClickOk");
@@ -430,12 +395,12 @@ namespace Game.Tests
             Tap(EVOLVE, "MaterialCardSelected");
             Assert.Equal(new[] { "5", "7", "8" }, Tiles(EPICK + "/m_parentGrid"));
             TapTiles(EPICK + "/m_parentGrid", "7", "8", "5");
-            Assert.Equal(Say("EvolveMetrialCardEnough"), TakeBox());
+            Assert.Equal(Say("EvolveMetrialCardEnough"), TakeInfoBox(false));
             Tap(EPICK, "OnGUIClickOk");
             Assert.Equal("2", Text(EVOLVE + "/m_Label_CardMaterialNeed1"));
             UserData.Instance.cardLockList["8"] = null;
             Tap(EVOLVE, "OnEvolve");
-            Assert.Equal(Say("LockInfo"), TakeBox());
+            Assert.Equal(Say("LockInfo"), TakeInfoBox(false));
             Assert.Equal(1, Count(log, "evolve.php?do=EvolveCard"));
         }
     }

@@ -2,6 +2,7 @@ using System.IO;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -9,13 +10,13 @@ namespace Game.Tests
     {
         static GameObject Box(string name)
         {
-            return GameObject.Find("UIRoot/" + name + "(Clone)");
+            return Find("UIRoot/" + name + "(Clone)");
         }
 
         [Fact]
         public void InfoBoxShowsTheTextOfItsIdsAndCallsBackOnTap()
         {
-            TestSetup.Fresh();
+            Fresh();
             int answer = -1;
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", layer =>
             {
@@ -25,7 +26,7 @@ namespace Game.Tests
                 box.SetCallback(ret => answer = ret);
             });
             GameObject shown = Box("Alpha_MsgBox");
-            Assert.Equal(LanguageSystem.Instance.IDTable.GetUIString("dialog_sclose"), shown.transform.Find("hints").GetComponent<UILabel>().text);
+            Assert.Equal(Say("dialog_sclose"), shown.transform.Find("hints").GetComponent<UILabel>().text);
             Assert.DoesNotContain("$0", shown.transform.Find("info").GetComponent<UILabel>().text);
 
             shown.SendMessage("OnClick");
@@ -37,7 +38,7 @@ namespace Game.Tests
         [Fact]
         public void ConfirmBoxRefusesAWrongTypedNumber()
         {
-            TestSetup.Fresh();
+            Fresh();
             int answer = -1;
             UISystem.Instance.CreateMessageBox("CommonWindows/Input_Agree_Cancel_MsgBox", layer =>
             {
@@ -73,7 +74,7 @@ namespace Game.Tests
         [Fact]
         public void FormatFillsArgumentsAndAMissingIdShowsItself()
         {
-            TestSetup.Fresh();
+            Fresh();
             Assert.Equal("a 2 b 1", Common.FillString("a $1 b $0", "1", "2"));
             Assert.Equal("no_such_string_id", LanguageSystem.Instance.IDTable.GetUIString("no_such_string_id"));
             StringIDLabel label = new GameObject("label").AddComponent<StringIDLabel>();
@@ -92,7 +93,7 @@ namespace Game.Tests
         [Fact]
         public void LayersStackAndComeBackAndBroadcastsReachHiddenOnes()
         {
-            TestSetup.Fresh();
+            Fresh();
             UISystem ui = UISystem.Instance;
             const string manager = "LoginRegister/AccountLogin/AccountManager";
             const string find = "LoginRegister/AccountLogin/AccountLogin_findPassword";
@@ -127,17 +128,17 @@ namespace Game.Tests
         [Fact]
         public void AScreenLoadingKeepsTheOverlayUntilItsDataArrives()
         {
-            TestSetup.Fresh();
+            Fresh();
             UISystem.Instance.CreateLayer("LoginRegister/AccountLogin/AccountLogin");
-            Assert.NotNull(GameObject.Find("UIRoot/Loading(Clone)"));
+            Assert.NotNull(Find("UIRoot/Loading(Clone)"));
             Engine.Settle();
-            Assert.Null(GameObject.Find("UIRoot/Loading(Clone)"));
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
         }
 
         [Fact]
         public void LoginScreenOpensAccountLoginAndComesBack()
         {
-            StringWriter log = TestSetup.Fresh();
+            StringWriter log = Fresh();
             GameHost.Start();
             GameHost.Execute("wait 1", log);
             GameHost.Execute("tap logo", log);
@@ -154,18 +155,18 @@ namespace Game.Tests
         [Fact]
         public void CardInfoBoxShowsOneHeadPerCard()
         {
-            TestSetup.Fresh();
+            Fresh();
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBoxEx", layer => layer.GetComponent<Alpha_MsgBoxEx>().Init("InputError", "dialog_sclose", new string[] { "101", "201" }));
             Transform grid = Box("Alpha_MsgBoxEx").transform.Find("_grid");
             Assert.Equal(2, grid.childCount);
             Assert.NotNull(grid.Find("1/cardHead/headmsg/_headImg").GetComponent<UITexture>().mainTexture);
-            Assert.Equal(LanguageSystem.Instance.IDTable.GetUIString("InputError"), Box("Alpha_MsgBoxEx").transform.Find("info").GetComponent<UILabel>().text);
+            Assert.Equal(Say("InputError"), Box("Alpha_MsgBoxEx").transform.Find("info").GetComponent<UILabel>().text);
         }
 
         [Fact]
         public void ConfirmOrRechargeBoxCallsBackAndOpensTheStore()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             int answer = -1;
             for (int button = 0; button < 2; button++)
             {
@@ -175,8 +176,7 @@ namespace Game.Tests
                 Assert.Equal(button, answer);
             }
             UISystem.Instance.CreateMessageBox("CommonWindows/Agree_Cancel_Buy_MsgBox", layer => layer.GetComponent<MessageBox>().SetCallback(ret => answer = ret));
-            GameObject.Find("UIRoot/Agree_Cancel_Buy_MsgBox(Clone)/Recharge").SendMessage("OnClick");
-            Engine.Settle();
+            Tap("UIRoot/Agree_Cancel_Buy_MsgBox(Clone)/Recharge");
             Assert.Equal(2, answer);
             Assert.True(UISystem.Instance.InLayer("Store/NewRecharge"));
             Assert.Null(Box("Agree_Cancel_Buy_MsgBox"));
@@ -185,25 +185,25 @@ namespace Game.Tests
         [Fact]
         public void DialoguesShowOneAtATimeWithThePlayersNameAndCallBackAfterTheLast()
         {
-            TestSetup.LoggedIn();
+            LoggedIn();
             DialogueShow.Add(JsonMapper.ToObject("[{\"Dialogue\":\"Hello\",\"Orientations\":1,\"Icon\":\"0_0\",\"NPC\":\"player_name\"},{\"Dialogue\":\"Welcome\",\"Orientations\":2,\"Icon\":\"4_0\",\"NPC\":\"Wizard\"}]"));
             int done = 0;
             DialogueShow.Show(ret => done++);
-            GameObject dialog = GameObject.Find("UIRoot/White_Dialog(Clone)");
+            GameObject dialog = Find("UIRoot/White_Dialog(Clone)");
             Assert.Equal(UserData.Instance.Info.NickName, dialog.transform.Find("m_pobjLeft/m_pobjLeftName").GetComponent<UILabel>().text);
             Assert.Equal("Hello", dialog.transform.Find("m_pobjContent").GetComponent<UILabel>().text);
             Assert.Equal("f_0_0", dialog.transform.Find("m_pobjLeft/m_pobjLeftPerson").GetComponent<UISprite>().spriteName);
 
             dialog.SendMessage("OnClick");
             Engine.Step(0.02f);
-            dialog = GameObject.Find("UIRoot/White_Dialog(Clone)");
+            dialog = Find("UIRoot/White_Dialog(Clone)");
             Assert.False(dialog.transform.Find("m_pobjLeft").gameObject.activeSelf);
             Assert.Equal("Wizard", dialog.transform.Find("m_pobjRight/m_pobjRightName").GetComponent<UILabel>().text);
             Assert.Equal(0, done);
             dialog.SendMessage("OnClick");
             Engine.Step(0.02f);
             Assert.Equal(1, done);
-            Assert.Null(GameObject.Find("UIRoot/White_Dialog(Clone)"));
+            Assert.Null(Find("UIRoot/White_Dialog(Clone)"));
         }
     }
 }

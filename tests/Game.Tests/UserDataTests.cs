@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestSetup;
 
 namespace Game.Tests
 {
@@ -32,7 +33,7 @@ namespace Game.Tests
         [Fact]
         public void ProfileChangesReachOpenScreensOncePerChangeAndMissingKeysReadAsZero()
         {
-            TestSetup.Fresh();
+            Fresh();
             Listener screen = OpenListener();
             UserInfo info = new UserInfo(JsonMapper.ToObject("{\"Cash\":300,\"Level\":5}"));
             Assert.Equal(0, info.Regtime);
@@ -52,7 +53,7 @@ namespace Game.Tests
         [Fact]
         public void RequestsKeepTheRepliesAndHandThemToTheOpenScreens()
         {
-            TestSetup.Fresh();
+            Fresh();
             UserData.Instance.Clear();
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

@@ -38,9 +38,8 @@ public class ChangeSloganInterface : MonoBehaviour {
         // An empty slogan is ignored without any message.
         if (string.IsNullOrEmpty(labelslogan.text)) return;
         string sensitive = LanguageSystem.Instance.Sensitive.GetSensitiveString(labelslogan.text);
-        // The filter gives the text with its sensitive words masked: a change means the text was
-        // blocked. The request is never sent.
-        if (sensitive != labelslogan.text)
+        // A non-empty result means the text was blocked. The request is never sent.
+        if (!string.IsNullOrEmpty(sensitive))
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
             {

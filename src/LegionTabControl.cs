@@ -94,8 +94,11 @@ public class LegionTabControl : MonoBehaviour
         page.RegqusetLegion();
     }
 
+    /// <summary>The legion list came (pages that changed the legion ask for it): a loading shown
+    /// for the screen, which the pages hold as their tab control, ends.</summary>
     void OnGetLegionList(Response res)
     {
+        UISystem.Instance.OnLoadOK(transform.parent.gameObject);
         if (!m_bWaitLegionList)
         {
             return;

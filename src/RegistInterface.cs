@@ -18,12 +18,13 @@ public class RegistInterface : MonoBehaviour
 
     //初始化（类型， 小银元显示）
     private string type;
+    /// <summary>
+    /// Loading is shown before m_objTabControl is assigned, so the entry loading indicator receives
+    /// the previous value of that field.
+    /// </summary>
     public void Init(GameObject parent, GameObject control, string type)
     {
         this.type = type;
-        // Assigned first: the loading shown below must be for the tab control, which SetMoney closes.
-        m_objMyLegionInterface = parent;
-        m_objTabControl = control;
 
         if (type == "baoming")
         {
@@ -37,6 +38,8 @@ public class RegistInterface : MonoBehaviour
             m_pobjLabelHint.text = Common.FillString(Singleton<LanguageSystem>.Instance.IDTable.GetUIString("updateLegionLevelCost$0"), paramList);
             warming.SetActive(false);
         }
+        m_objMyLegionInterface = parent;
+        m_objTabControl = control;
     }
 
     //升级响应

@@ -3,29 +3,25 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Masks sensitive words with '*' (one for each letter, whatever the case). The words are the lines
-/// of Language/sensitive_words, read on first use.
+/// Finds the sensitive words in a text (whatever the case). The words are the lines of
+/// Language/sensitive_words, read on first use.
 /// </summary>
 public class SensitiveWordFilter
 {
     List<string> m_listWords;
 
+    /// <summary>The sensitive words the text holds, joined by ","; empty when it holds none.</summary>
     public string GetSensitiveString(string text)
     {
-        if (string.IsNullOrEmpty(text))
-        {
-            return text;
-        }
+        List<string> found = new List<string>();
         foreach (string word in Words())
         {
-            int at = text.IndexOf(word, StringComparison.OrdinalIgnoreCase);
-            while (at >= 0)
+            if (!string.IsNullOrEmpty(text) && text.IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0)
             {
-                text = text.Substring(0, at) + new string('*', word.Length) + text.Substring(at + word.Length);
-                at = text.IndexOf(word, at + word.Length, StringComparison.OrdinalIgnoreCase);
+                found.Add(word);
             }
         }
-        return text;
+        return string.Join(",", found.ToArray());
     }
 
     List<string> Words()

@@ -166,9 +166,6 @@ public class UpgradeBadgeInterface : MonoBehaviour
             UISystem.Instance.OnLoadOK(m_objTabControl);
             return;
         }
-        // The loading shown by OnClickUpgrade closes on success too.
-        UISystem.Instance.OnLoadOK(m_objTabControl);
-
         change();
         UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
         delegate(GameObject layer)

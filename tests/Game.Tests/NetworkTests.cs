@@ -139,7 +139,8 @@ namespace Game.Tests
             {
                 Assert.True(refused(bad), bad);
             }
-            Assert.Equal("you *****!", new SensitiveWordFilter().GetSensitiveString("you IDIOT!"));
+            Assert.Equal("idiot", new SensitiveWordFilter().GetSensitiveString("you IDIOT!"));
+            Assert.Equal("", new SensitiveWordFilter().GetSensitiveString("Stand together"));
         }
 
         [Fact]

@@ -39,15 +39,10 @@ public class CardDataBase : Singleton<CardDataBase>
         return null;
     }
 
-    /// <summary>The cards of the mask, in table order (the callers sort out races themselves).</summary>
+    /// <summary>The whole table (All is the only mask), in table order (the callers sort out races themselves).</summary>
     public CardInfo[] GetCards(CardMask mask)
     {
-        switch (mask)
-        {
-            case CardMask.All:
-            default:
-                return m_listCards.ToArray();
-        }
+        return m_listCards.ToArray();
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ public class CardGroupData
     {
         get
         {
-            return m_pobjData["GroupId"] == null ? string.Empty : m_pobjData["GroupId"].ToString();
+            return Common.JsonText(m_pobjData, "GroupId");
         }
     }
 

@@ -60,27 +60,22 @@ public class CardInfo
 
     public CardInfo(JsonData data)
     {
-        CardId = Text(data, "CardId");
-        CardName = Text(data, "CardName");
+        CardId = Common.JsonText(data, "CardId");
+        CardName = Common.JsonText(data, "CardName");
         Star = Number(data, "Star");
         Cost = Number(data, "Cost");
-        Race = Text(data, "Race");
-        Wait = Text(data, "Wait");
-        MaxInDeck = Text(data, "MaxInDeck");
-        Skill = Text(data, "Skill");
-        LockSkill1 = Text(data, "LockSkill1");
-        LockSkill2 = Text(data, "LockSkill2");
+        Race = Common.JsonText(data, "Race");
+        Wait = Common.JsonText(data, "Wait");
+        MaxInDeck = Common.JsonText(data, "MaxInDeck");
+        Skill = Common.JsonText(data, "Skill");
+        LockSkill1 = Common.JsonText(data, "LockSkill1");
+        LockSkill2 = Common.JsonText(data, "LockSkill2");
         ExpArray = Numbers(data, "ExpArray");
         AttackArray = Numbers(data, "AttackArray");
         HpArray = Numbers(data, "HpArray");
         CanEvo = Number(data, "CanEvo");
-        KeyCard = Text(data, "KeyCard");
+        KeyCard = Common.JsonText(data, "KeyCard");
         Price = Number(data, "Price");
-    }
-
-    static string Text(JsonData data, string key)
-    {
-        return data[key] == null ? string.Empty : data[key].ToString();
     }
 
     static int Number(JsonData data, string key)

@@ -62,11 +62,7 @@ public class CardRuneMsg : MonoBehaviour
     /// <summary>The target's tile (none before one is picked) and a small tile per material.</summary>
     void ShowSelection()
     {
-        for (int i = 0; i < m_Point_Target.childCount; i++)
-        {
-            Destroy(m_Point_Target.GetChild(i).gameObject);
-        }
-        m_Point_Target.DetachChildren();
+        Clear(m_Point_Target);
         string target = TargetId();
         if (!string.IsNullOrEmpty(target))
         {
@@ -82,11 +78,7 @@ public class CardRuneMsg : MonoBehaviour
                 tile.GetComponent<UIRuneElement>().setRune(target, UserData.Instance.Runes.GetUserRuneInfo(target).Level, false);
             }
         }
-        for (int i = 0; i < m_MaterialGrid.transform.childCount; i++)
-        {
-            Destroy(m_MaterialGrid.transform.GetChild(i).gameObject);
-        }
-        m_MaterialGrid.transform.DetachChildren();
+        Clear(m_MaterialGrid.transform);
         foreach (string id in Materials())
         {
             GameObject tile = Instantiate(m_objMaterialCard) as GameObject;
@@ -103,6 +95,16 @@ public class CardRuneMsg : MonoBehaviour
             }
         }
         m_MaterialGrid.Reposition();
+    }
+
+    /// <summary>Destroy waits for the end of the frame, so the tiles are detached at once too.</summary>
+    static void Clear(Transform parent)
+    {
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            Destroy(parent.GetChild(i).gameObject);
+        }
+        parent.DetachChildren();
     }
 
     string TargetId()
@@ -124,7 +126,7 @@ public class CardRuneMsg : MonoBehaviour
     {
         if (string.IsNullOrEmpty(TargetId()))
         {
-            ShowMessage("StrengthenNoTarget");
+            UISystem.ShowAlphaMsgBox("StrengthenNoTarget");
             return;
         }
         OpenPicker(m_eType == MsgType.eCard ? SelectInterface.InterfaceType.eCardMaterial : SelectInterface.InterfaceType.eRuneMaterial);
@@ -160,12 +162,12 @@ public class CardRuneMsg : MonoBehaviour
     {
         if (string.IsNullOrEmpty(TargetId()))
         {
-            ShowMessage("StrengthenNoTarget");
+            UISystem.ShowAlphaMsgBox("StrengthenNoTarget");
             return;
         }
         if (Materials().Count == 0)
         {
-            ShowMessage("StrengthenNoMaterial");
+            UISystem.ShowAlphaMsgBox("StrengthenNoMaterial");
             return;
         }
         string prefix = m_eType == MsgType.eCard ? "UserCardId" : "UserRuneId";
@@ -232,14 +234,6 @@ public class CardRuneMsg : MonoBehaviour
     void OnButtonStrengthen()
     {
         UISystem.Instance.Backward(m_objResult);
-    }
-
-    void ShowMessage(string id)
-    {
-        UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", layer =>
-        {
-            layer.GetComponent<Alpha_MsgBox>().Init(id, "dialog_sclose");
-        });
     }
 
     void OnClickBackButton()

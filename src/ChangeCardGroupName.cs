@@ -25,7 +25,7 @@ public class ChangeCardGroupName : MonoBehaviour
         }
         PlayerPrefs.SetString(m_strGroupId, name);
         PlayerPrefs.Save();
-        SendMessageUpwards("UICardGroupChangeName", SendMessageOptions.DontRequireReceiver);
+        SendMessageUpwards("UICardGroupChangeName", null, SendMessageOptions.DontRequireReceiver);
         Destroy(gameObject);
     }
 

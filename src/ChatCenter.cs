@@ -82,10 +82,6 @@ public class ChatCenter : Singleton<ChatCenter>
 
     static string Field(UserInfo info, string key)
     {
-        if (info == null || info.m_pobjData == null || info.m_pobjData[key] == null)
-        {
-            return string.Empty;
-        }
-        return info.m_pobjData[key].ToString();
+        return info == null || info.m_pobjData == null ? string.Empty : Common.JsonText(info.m_pobjData, key);
     }
 }

@@ -41,6 +41,20 @@ public class Common
         return JsonData.GetMd5(gsId).Substring(0, 3);
     }
 
+    /// <summary>The text of the key in a JSON object; empty when the key is missing.</summary>
+    public static string JsonText(JsonData data, string key)
+    {
+        return data[key] == null ? string.Empty : data[key].ToString();
+    }
+
+    /// <summary>The number of the key in a JSON object (a number or its text); 0 when the key is
+    /// missing or not a number.</summary>
+    public static int JsonNumber(JsonData data, string key)
+    {
+        int value;
+        return data[key] != null && int.TryParse(data[key].ToString(), out value) ? value : 0;
+    }
+
     /// <summary>Puts the values in place of $0, $1 ... in the text.</summary>
     public static string FillString(string text, params string[] values)
     {

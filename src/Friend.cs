@@ -18,7 +18,7 @@ public class Friend
     {
         get
         {
-            return Text("Uid");
+            return Common.JsonText(m_pobjData, "Uid");
         }
     }
 
@@ -26,7 +26,7 @@ public class Friend
     {
         get
         {
-            return Text("NickName");
+            return Common.JsonText(m_pobjData, "NickName");
         }
     }
 
@@ -34,7 +34,7 @@ public class Friend
     {
         get
         {
-            return Text("Avatar");
+            return Common.JsonText(m_pobjData, "Avatar");
         }
     }
 
@@ -43,7 +43,7 @@ public class Friend
     {
         get
         {
-            return Text("Sex");
+            return Common.JsonText(m_pobjData, "Sex");
         }
     }
 
@@ -51,7 +51,7 @@ public class Friend
     {
         get
         {
-            return Text("Level");
+            return Common.JsonText(m_pobjData, "Level");
         }
     }
 
@@ -60,7 +60,7 @@ public class Friend
     {
         get
         {
-            return Number("Rank");
+            return Common.JsonNumber(m_pobjData, "Rank");
         }
     }
 
@@ -69,8 +69,8 @@ public class Friend
     {
         get
         {
-            int win = Number("Win");
-            int fights = win + Number("Lose");
+            int win = Common.JsonNumber(m_pobjData, "Win");
+            int fights = win + Common.JsonNumber(m_pobjData, "Lose");
             return fights == 0 ? "0" : (win * 100 / fights).ToString();
         }
     }
@@ -79,7 +79,7 @@ public class Friend
     {
         get
         {
-            return Number("FEnergySurplus") != 0;
+            return Common.JsonNumber(m_pobjData, "FEnergySurplus") != 0;
         }
     }
 
@@ -87,19 +87,7 @@ public class Friend
     {
         get
         {
-            return Number("FEnergySend") != 0;
+            return Common.JsonNumber(m_pobjData, "FEnergySend") != 0;
         }
-    }
-
-    string Text(string key)
-    {
-        return m_pobjData[key] == null ? string.Empty : m_pobjData[key].ToString();
-    }
-
-    /// <summary>A missing or empty key reads as 0.</summary>
-    int Number(string key)
-    {
-        int value;
-        return m_pobjData[key] != null && int.TryParse(m_pobjData[key].ToString(), out value) ? value : 0;
     }
 }

@@ -27,6 +27,6 @@ public static class GameServerLogin
 
     static string Field(JsonData passport, string key)
     {
-        return passport != null && passport[key] != null ? passport[key].ToString() : string.Empty;
+        return passport == null ? string.Empty : Common.JsonText(passport, key);
     }
 }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The language of the client: its string table and its word filter.
 /// </summary>

@@ -8,9 +8,6 @@ using UnityEngine;
 /// </summary>
 public class MapDataBase : Singleton<MapDataBase>
 {
-    /// <summary>A plain battle stage.</summary>
-    const int m_cn32TypeNormal = 1;
-
     /// <summary>The boss stage of a map (crown icon): a star on it finishes the map.</summary>
     const int m_cn32TypeBoss = 2;
 
@@ -28,7 +25,7 @@ public class MapDataBase : Singleton<MapDataBase>
 
         public Level(JsonData data)
         {
-            AchievementText = data["AchievementText"] == null ? string.Empty : data["AchievementText"].ToString();
+            AchievementText = Common.JsonText(data, "AchievementText");
             FirstBlood = data["FirstBlood"];
         }
     }
@@ -46,7 +43,7 @@ public class MapDataBase : Singleton<MapDataBase>
 
         public string Name { get; private set; }
 
-        /// <summary>m_cn32TypeNormal, m_cn32TypeBoss, m_cn32TypeMaze or m_cn32TypeBranch.</summary>
+        /// <summary>1 a plain battle stage, m_cn32TypeBoss, m_cn32TypeMaze or m_cn32TypeBranch.</summary>
         public int Type { get; private set; }
 
         /// <summary>The id of the stage that opens this one; "0" for none.</summary>
@@ -61,7 +58,7 @@ public class MapDataBase : Singleton<MapDataBase>
             MapID = mapID;
             Rank = rank;
             ID = data["ID"].ToString();
-            Name = data["Name"] == null ? string.Empty : data["Name"].ToString();
+            Name = Common.JsonText(data, "Name");
             Type = (int)data["Type"];
             Prev = data["Prev"] == null ? "0" : data["Prev"].ToString();
             X = (int)data["X"];

@@ -1,6 +1,5 @@
 using System;
 using LitJson;
-using UnityEngine;
 
 /// <summary>
 /// A game server's reply, read from its text:

@@ -38,14 +38,9 @@ public class RuneDataBase : Singleton<RuneDataBase>
         return null;
     }
 
-    /// <summary>The runes of the mask, in table order.</summary>
+    /// <summary>The whole table (All is the only mask), in table order.</summary>
     public RuneInfo[] GetRunes(RuneMask mask)
     {
-        switch (mask)
-        {
-            case RuneMask.All:
-            default:
-                return m_listRunes.ToArray();
-        }
+        return m_listRunes.ToArray();
     }
 }

@@ -42,16 +42,16 @@ public class RuneInfo
 
     public RuneInfo(JsonData data)
     {
-        RuneId = Text(data, "RuneId");
-        RuneName = Text(data, "RuneName");
+        RuneId = Common.JsonText(data, "RuneId");
+        RuneName = Common.JsonText(data, "RuneName");
         Star = data["Star"] == null ? 0 : (int)data["Star"];
-        Property = Text(data, "Property");
-        LockSkill1 = Text(data, "LockSkill1");
-        LockSkill2 = Text(data, "LockSkill2");
-        LockSkill3 = Text(data, "LockSkill3");
-        LockSkill4 = Text(data, "LockSkill4");
-        LockSkill5 = Text(data, "LockSkill5");
-        Condition = Text(data, "Condition");
+        Property = Common.JsonText(data, "Property");
+        LockSkill1 = Common.JsonText(data, "LockSkill1");
+        LockSkill2 = Common.JsonText(data, "LockSkill2");
+        LockSkill3 = Common.JsonText(data, "LockSkill3");
+        LockSkill4 = Common.JsonText(data, "LockSkill4");
+        LockSkill5 = Common.JsonText(data, "LockSkill5");
+        Condition = Common.JsonText(data, "Condition");
         Price = data["Price"] == null ? 0 : (int)data["Price"];
         JsonData list = data["ExpArray"];
         ExpArray = new int[list == null ? 0 : list.Count];
@@ -59,10 +59,5 @@ public class RuneInfo
         {
             ExpArray[i] = (int)list[i];
         }
-    }
-
-    static string Text(JsonData data, string key)
-    {
-        return data[key] == null ? string.Empty : data[key].ToString();
     }
 }

@@ -13,13 +13,8 @@ public class SkillData
 
     public SkillData(JsonData data)
     {
-        Name = Text(data, "Name");
-        Desc = Text(data, "Desc");
-        SkillCategory = Text(data, "SkillCategory");
-    }
-
-    static string Text(JsonData data, string key)
-    {
-        return data[key] == null ? string.Empty : data[key].ToString();
+        Name = Common.JsonText(data, "Name");
+        Desc = Common.JsonText(data, "Desc");
+        SkillCategory = Common.JsonText(data, "SkillCategory");
     }
 }

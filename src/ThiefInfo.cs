@@ -17,7 +17,7 @@ public class ThiefInfo
     {
         get
         {
-            return Number("FleeTime");
+            return Common.JsonNumber(m_pobjData, "FleeTime");
         }
     }
 
@@ -26,14 +26,7 @@ public class ThiefInfo
     {
         get
         {
-            return Number("HPCurrent") <= 0;
+            return Common.JsonNumber(m_pobjData, "HPCurrent") <= 0;
         }
-    }
-
-    /// <summary>A missing or empty key reads as 0.</summary>
-    int Number(string key)
-    {
-        int value;
-        return m_pobjData[key] != null && int.TryParse(m_pobjData[key].ToString(), out value) ? value : 0;
     }
 }

@@ -14,8 +14,6 @@ public class UserCardGroup
     List<UserCardInfo> m_listCards = new List<UserCardInfo>();
     Dictionary<string, UserCardInfo> m_objCards = new Dictionary<string, UserCardInfo>();
     Dictionary<string, UserRuneInfo> m_objRunes = new Dictionary<string, UserRuneInfo>();
-    CardSortType m_eCardSortType = CardSortType.OrderByGetTime;
-    RuneSortType m_eRuneSortType = RuneSortType.OrderByGetTime;
     string[] m_szSortedCardIDs;
 
     public UserCardGroup(JsonData data)
@@ -31,7 +29,7 @@ public class UserCardGroup
             AddCards(groups[i]["UserCardInfo"]);
             AddRunes(groups[i]["UserRuneInfo"]);
         }
-        m_szSortedCardIDs = UserCards.SortCardIDs(m_listCards, m_eCardSortType);
+        m_szSortedCardIDs = UserCards.SortCardIDs(m_listCards, CardSortType.OrderByGetTime);
     }
 
     void AddCards(JsonData cards)
@@ -111,14 +109,12 @@ public class UserCardGroup
 
     public void SetCardsSortType(CardSortType type)
     {
-        m_eCardSortType = type;
-        m_szSortedCardIDs = UserCards.SortCardIDs(m_listCards, m_eCardSortType);
+        m_szSortedCardIDs = UserCards.SortCardIDs(m_listCards, type);
     }
 
-    /// <summary>Kept beside the card order; no screen of the files lists the deck runes by it.</summary>
+    /// <summary>Set beside the card order; no screen of the files lists the deck runes by it, so it changes nothing.</summary>
     public void SetRunesSortType(RuneSortType type)
     {
-        m_eRuneSortType = type;
     }
 
     /// <summary>The legion-war (country war) deck's id; "0" when there is none.</summary>
@@ -135,8 +131,7 @@ public class UserCardGroup
     {
         get
         {
-            int value;
-            return m_pobjData["RmbGroupCash"] != null && int.TryParse(m_pobjData["RmbGroupCash"].ToString(), out value) ? value : 0;
+            return Common.JsonNumber(m_pobjData, "RmbGroupCash");
         }
     }
 

@@ -19,7 +19,7 @@ public class UserCardInfo
     {
         get
         {
-            return Text("UserCardId");
+            return Common.JsonText(m_pobjData, "UserCardId");
         }
     }
 
@@ -28,7 +28,7 @@ public class UserCardInfo
     {
         get
         {
-            return Text("CardId");
+            return Common.JsonText(m_pobjData, "CardId");
         }
     }
 
@@ -36,7 +36,7 @@ public class UserCardInfo
     {
         get
         {
-            return Number("Level");
+            return Common.JsonNumber(m_pobjData, "Level");
         }
     }
 
@@ -44,7 +44,7 @@ public class UserCardInfo
     {
         get
         {
-            return Number("Exp");
+            return Common.JsonNumber(m_pobjData, "Exp");
         }
     }
 
@@ -53,7 +53,7 @@ public class UserCardInfo
     {
         get
         {
-            return Number("Evolution");
+            return Common.JsonNumber(m_pobjData, "Evolution");
         }
         set
         {
@@ -66,7 +66,7 @@ public class UserCardInfo
     {
         get
         {
-            return Number("WashTime");
+            return Common.JsonNumber(m_pobjData, "WashTime");
         }
         set
         {
@@ -79,23 +79,11 @@ public class UserCardInfo
     {
         get
         {
-            return Number("SkillNew");
+            return Common.JsonNumber(m_pobjData, "SkillNew");
         }
         set
         {
             m_pobjData["SkillNew"] = value;
         }
-    }
-
-    string Text(string key)
-    {
-        return m_pobjData[key] == null ? string.Empty : m_pobjData[key].ToString();
-    }
-
-    /// <summary>A missing or empty key reads as 0.</summary>
-    int Number(string key)
-    {
-        int value;
-        return m_pobjData[key] != null && int.TryParse(m_pobjData[key].ToString(), out value) ? value : 0;
     }
 }

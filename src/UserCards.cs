@@ -12,7 +12,6 @@ public class UserCards
 {
     List<UserCardInfo> m_listCards = new List<UserCardInfo>();
     Dictionary<string, UserCardInfo> m_objCards = new Dictionary<string, UserCardInfo>();
-    CardSortType m_eSortType = CardSortType.OrderByGetTime;
     string[] m_szSortedIDs;
 
     /// <summary>cards: a JSON array of owned cards (null or missing reads as none).</summary>
@@ -25,7 +24,7 @@ public class UserCards
             m_listCards.Add(info);
             m_objCards[info.UserCardId] = info;
         }
-        m_szSortedIDs = SortCardIDs(m_listCards, m_eSortType);
+        m_szSortedIDs = SortCardIDs(m_listCards, CardSortType.OrderByGetTime);
     }
 
     /// <summary>The owned card of that id; null when the player has none.</summary>
@@ -47,8 +46,7 @@ public class UserCards
 
     public void SetCardsSortType(CardSortType type)
     {
-        m_eSortType = type;
-        m_szSortedIDs = SortCardIDs(m_listCards, m_eSortType);
+        m_szSortedIDs = SortCardIDs(m_listCards, type);
     }
 
     /// <summary>The ids of the cards in the order of the sort type (see the class).</summary>

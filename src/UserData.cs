@@ -284,7 +284,7 @@ public class UserData : Singleton<UserData>
         });
     }
 
-    /// <summary>Loads the friend list (OnGetFriends), for the friend screens outside these files.</summary>
+    /// <summary>Loads the friend list (OnGetFriends), for the friend list screen (friendList).</summary>
     public void RequestFriends()
     {
         HttpClient.Instance.Request("friend.php?do=GetFriends", null, delegate(Response res)
@@ -298,24 +298,15 @@ public class UserData : Singleton<UserData>
     }
 
     /// <summary>
-    /// Buys off a cool-down that has `time` seconds left (the server sets the price). The reply's
-    /// Cash, when given, becomes the player's cash; the screens get the reply (OnBuyBossTime).
+    /// Buys off a cool-down that has `time` seconds left (the server sets the price); BossTime is
+    /// the only kind. The reply's Cash, when given, becomes the player's cash; the screens get the
+    /// reply (OnBuyBossTime).
     /// </summary>
     public void RequestBuyTime(ECoolTimeType type, int time)
     {
-        string path;
-        string message;
-        switch (type)
-        {
-            case ECoolTimeType.BossTime:
-            default:
-                path = "boss.php?do=BuyTime";
-                message = "OnBuyBossTime";
-                break;
-        }
         WWWForm form = new WWWForm();
         form.AddField("Time", time);
-        HttpClient.Instance.Request(path, form, delegate(Response res)
+        HttpClient.Instance.Request("boss.php?do=BuyTime", form, delegate(Response res)
         {
             int cash;
             if (res.Success && Info != null && res.Data["Cash"] != null && int.TryParse(res.Data["Cash"].ToString(), out cash))
@@ -323,7 +314,7 @@ public class UserData : Singleton<UserData>
                 Info.Cash = cash;
                 Info.Broadcast();
             }
-            UISystem.Instance.BroadcastMessage(message, res);
+            UISystem.Instance.BroadcastMessage("OnBuyBossTime", res);
         });
     }
 

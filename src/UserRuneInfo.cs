@@ -17,7 +17,7 @@ public class UserRuneInfo
     {
         get
         {
-            return Text("UserRuneId");
+            return Common.JsonText(m_pobjData, "UserRuneId");
         }
     }
 
@@ -26,7 +26,7 @@ public class UserRuneInfo
     {
         get
         {
-            return Text("RuneId");
+            return Common.JsonText(m_pobjData, "RuneId");
         }
     }
 
@@ -34,7 +34,7 @@ public class UserRuneInfo
     {
         get
         {
-            return Number("Level");
+            return Common.JsonNumber(m_pobjData, "Level");
         }
     }
 
@@ -42,19 +42,7 @@ public class UserRuneInfo
     {
         get
         {
-            return Number("Exp");
+            return Common.JsonNumber(m_pobjData, "Exp");
         }
-    }
-
-    string Text(string key)
-    {
-        return m_pobjData[key] == null ? string.Empty : m_pobjData[key].ToString();
-    }
-
-    /// <summary>A missing or empty key reads as 0.</summary>
-    int Number(string key)
-    {
-        int value;
-        return m_pobjData[key] != null && int.TryParse(m_pobjData[key].ToString(), out value) ? value : 0;
     }
 }

@@ -8,7 +8,6 @@ using LitJson;
 public class UserRunes
 {
     Dictionary<string, UserRuneInfo> m_objRunes = new Dictionary<string, UserRuneInfo>();
-    RuneSortType m_eSortType = RuneSortType.OrderByGetTime;
 
     /// <summary>runes: a JSON array of owned runes (null or missing reads as none).</summary>
     public UserRunes(JsonData runes)
@@ -40,10 +39,9 @@ public class UserRunes
 
     /// <summary>
     /// The order a rune list would come in. The screens set it beside the card order, but no screen
-    /// of the files lists the runes through this class, so it is only kept.
+    /// of the files lists the runes by it, so it changes nothing.
     /// </summary>
     public void SetRunesSortType(RuneSortType type)
     {
-        m_eSortType = type;
     }
 }

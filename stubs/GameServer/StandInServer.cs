@@ -284,15 +284,11 @@ namespace GameServerStandIn
                 JsonObject reply = new JsonObject();
                 if (entry == null)
                 {
-                    reply["Status"] = 0;
-                    reply["ErrorType"] = "unknown";
-                    reply["Message"] = "no entry for " + endpoint;
+                    Fail(reply, "unknown", "no entry for " + endpoint);
                 }
                 else if (entry.ContainsKey("Error"))
                 {
-                    reply["Status"] = 0;
-                    reply["ErrorType"] = Text(entry["ErrorType"]);
-                    reply["Message"] = Text(entry["Error"]);
+                    Fail(reply, Text(entry["ErrorType"]), Text(entry["Error"]));
                 }
                 else
                 {
@@ -335,10 +331,7 @@ namespace GameServerStandIn
                 string nick = Field(fields, "NickName").Trim();
                 if (nick.Length == 0)
                 {
-                    reply.Remove("Data");
-                    reply["Status"] = 0;
-                    reply["ErrorType"] = "1";
-                    reply["Message"] = "the nickname is empty";
+                    Fail(reply, "1", "the nickname is empty");
                 }
                 else if (uid != null)
                 {
@@ -348,7 +341,7 @@ namespace GameServerStandIn
             }
             else if (endpoint == "ticket.php?do=SetTicket" && (Field(fields, "Title").Trim().Length == 0 || Field(fields, "Content").Trim().Length == 0))
             {
-                Refuse(reply, "the title or the text is empty");
+                Fail(reply, "1", "the title or the text is empty");
             }
             else if (endpoint == "friend.php?do=Search" && data != null)
             {
@@ -356,7 +349,7 @@ namespace GameServerStandIn
                 JsonArray found = data["Friends"] as JsonArray;
                 if (nick.Length == 0)
                 {
-                    Refuse(reply, "the nickname is empty");
+                    Fail(reply, "1", "the nickname is empty");
                 }
                 else if (found != null)
                 {
@@ -371,7 +364,7 @@ namespace GameServerStandIn
             }
             else if (endpoint == "legion.php?do=Create" && Field(fields, "Name").Trim().Length == 0)
             {
-                Refuse(reply, "the legion name is empty");
+                Fail(reply, "1", "the legion name is empty");
             }
             else if (endpoint == "user.php?do=GetUserinfo" && data != null && uid != null)
             {
@@ -385,11 +378,12 @@ namespace GameServerStandIn
             }
         }
 
-        static void Refuse(JsonObject reply, string message)
+        /// <summary>Turns the reply into an error (a refused request has ErrorType 1).</summary>
+        static void Fail(JsonObject reply, string errorType, string message)
         {
             reply.Remove("Data");
             reply["Status"] = 0;
-            reply["ErrorType"] = "1";
+            reply["ErrorType"] = errorType;
             reply["Message"] = message;
         }
     }

@@ -25,19 +25,14 @@ namespace LitJson
         {
         }
 
+        /// <summary>An empty object or array (the only kinds made this way).</summary>
         public JsonData(JsonType type)
         {
             this.type = type;
-            switch (type)
-            {
-                case JsonType.Object: map = new OrderedDictionary<string, JsonData>(); break;
-                case JsonType.Array: list = new List<JsonData>(); break;
-                case JsonType.String: scalar = ""; break;
-                case JsonType.Int:
-                case JsonType.Long: scalar = 0L; break;
-                case JsonType.Double: scalar = 0.0; break;
-                case JsonType.Boolean: scalar = false; break;
-            }
+            if (type == JsonType.Object)
+                map = new OrderedDictionary<string, JsonData>();
+            else if (type == JsonType.Array)
+                list = new List<JsonData>();
         }
 
         public JsonData(string value)

@@ -4,10 +4,6 @@ using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
 {
-    /// <summary>
-    /// The object whose widget is coloured; this object when unset.
-    /// </summary>
-    public GameObject tweenTarget;
     public Color disabledColor = Color.gray;
 
     Color mDefaultColor = Color.white;
@@ -49,13 +45,15 @@ public class UIButtonColor : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The widget coloured: this object's, or the first below it.
+    /// </summary>
     UIWidget FindWidget()
     {
-        GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-        UIWidget widget = go.GetComponent<UIWidget>();
+        UIWidget widget = GetComponent<UIWidget>();
         if (widget == null)
         {
-            widget = go.GetComponentInChildren<UIWidget>();
+            widget = GetComponentInChildren<UIWidget>();
         }
         return widget;
     }

@@ -5,10 +5,6 @@ using UnityEngine;
 public class UICheckbox : MonoBehaviour
 {
     /// <summary>
-    /// The check mark, shown (alpha 1) while checked and hidden (alpha 0) otherwise.
-    /// </summary>
-    public UISprite checkSprite;
-    /// <summary>
     /// The receiver of functionName(bool); this object when unset.
     /// </summary>
     public GameObject eventReceiver;
@@ -26,12 +22,6 @@ public class UICheckbox : MonoBehaviour
                 return;
             }
             mChecked = value;
-            if (checkSprite != null)
-            {
-                Color c = checkSprite.color;
-                c.a = value ? 1f : 0f;
-                checkSprite.color = c;
-            }
             if (!string.IsNullOrEmpty(functionName))
             {
                 GameObject receiver = eventReceiver != null ? eventReceiver : gameObject;

@@ -7,14 +7,12 @@ public class UIInput : MonoBehaviour
     public UILabel label;
     public int maxChars;
 
-    static UIInput mSelected;
-
     string mText = string.Empty;
     string mDefaultText;
 
     /// <summary>
     /// The typed text, cut to maxChars when that is above 0. The label shows it, or the
-    /// placeholder while the text is empty and the field is not selected.
+    /// placeholder while the text is empty.
     /// </summary>
     public string text
     {
@@ -45,23 +43,11 @@ public class UIInput : MonoBehaviour
     }
 
     /// <summary>
-    /// Whether the field has the focus; one field at most has it.
+    /// Whether the field has the focus: never, as no touch input gives it here.
     /// </summary>
     public bool selected
     {
-        get { return mSelected == this; }
-        set
-        {
-            if (value)
-            {
-                mSelected = this;
-            }
-            else if (mSelected == this)
-            {
-                mSelected = null;
-            }
-            UpdateLabel();
-        }
+        get { return false; }
     }
 
     protected virtual void Awake()
@@ -77,35 +63,12 @@ public class UIInput : MonoBehaviour
         UpdateLabel();
     }
 
-    protected virtual void OnDisable()
-    {
-        if (mSelected == this)
-        {
-            mSelected = null;
-        }
-    }
-
-    /// <summary>
-    /// The focus message a tap sends.
-    /// </summary>
-    void OnSelect(bool isSelected)
-    {
-        selected = isSelected;
-    }
-
     void UpdateLabel()
     {
         if (label == null)
         {
             return;
         }
-        if (mText.Length == 0 && !selected)
-        {
-            label.text = defaultText;
-        }
-        else
-        {
-            label.text = mText;
-        }
+        label.text = mText.Length == 0 ? defaultText : mText;
     }
 }

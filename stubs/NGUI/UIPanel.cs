@@ -21,7 +21,7 @@ public class UIPanel : MonoBehaviour
 /// A scroll view: scrolling moves this object and moves its UIPanel's clip region back by as
 /// much, so the visible region stays in place while the content slides.
 /// </summary>
-public class UIDraggablePanel : IgnoreTimeScale
+public class UIDraggablePanel : MonoBehaviour
 {
     Vector3 mStartPosition;
     bool mStartKnown;
@@ -106,21 +106,7 @@ public class UICenterOnChild : MonoBehaviour
     {
         Vector3 offset;
         Transform nearest = FindNearest(out offset);
-        if (nearest == null)
-        {
-            return;
-        }
-        if (nearest.gameObject != mCenteredObject || offset.magnitude > 0.5f)
-        {
-            Recenter();
-        }
-    }
-
-    public void Recenter()
-    {
-        Vector3 offset;
-        Transform nearest = FindNearest(out offset);
-        if (nearest == null)
+        if (nearest == null || nearest.gameObject == mCenteredObject && offset.magnitude <= 0.5f)
         {
             return;
         }

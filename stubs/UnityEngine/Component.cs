@@ -1,6 +1,5 @@
 // Unity engine stand-in (only what the game's scripts call): components, behaviours with their
 // Invoke and coroutines, the transform hierarchy, colliders and the camera.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -31,24 +30,9 @@ namespace UnityEngine
             get { return m_gameObject.collider; }
         }
 
-        public Camera camera
-        {
-            get { return m_gameObject.camera; }
-        }
-
         public T GetComponent<T>()
         {
             return m_gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return m_gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_gameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()
@@ -59,11 +43,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             return m_gameObject.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return m_gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -126,11 +105,6 @@ namespace UnityEngine
             Engine.CancelInvoke(this, methodName);
         }
 
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine, null);
@@ -138,23 +112,13 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            IEnumerator routine = Engine.Invoke(this, methodName, value) as IEnumerator;
+            IEnumerator routine = Engine.Invoke(this, methodName) as IEnumerator;
             return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
         }
 
         public void StopCoroutine(string methodName)
         {
             Engine.StopCoroutines(this, methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this, null);
         }
 
         public static void print(object message)
@@ -169,7 +133,6 @@ namespace UnityEngine
         Transform m_parent;
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion localRotation = Quaternion.identity;
 
         public Transform parent
         {
@@ -179,11 +142,6 @@ namespace UnityEngine
                 SetParentRaw(value);
                 Engine.Sync(m_gameObject);
             }
-        }
-
-        public void SetParent(Transform p)
-        {
-            parent = p;
         }
 
         internal void SetParentRaw(Transform p)
@@ -202,29 +160,6 @@ namespace UnityEngine
         public Transform root
         {
             get { return m_parent == null ? this : m_parent.root; }
-        }
-
-        public Vector3 position
-        {
-            get { return m_parent == null ? localPosition : m_parent.TransformPoint(localPosition); }
-            set { localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
-        }
-
-        public Vector3 lossyScale
-        {
-            get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); }
-        }
-
-        public Vector3 TransformPoint(Vector3 p)
-        {
-            return position + Vector3.Scale(lossyScale, p);
-        }
-
-        public Vector3 InverseTransformPoint(Vector3 p)
-        {
-            Vector3 s = lossyScale;
-            Vector3 d = p - position;
-            return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
         }
 
         public int childCount

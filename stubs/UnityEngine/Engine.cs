@@ -49,7 +49,7 @@ namespace UnityEngine
         static readonly List<GameObject> s_objects = new List<GameObject>();
         static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> s_destroys = new List<Object>();
         static readonly Dictionary<string, MethodInfo[]> s_methods = new Dictionary<string, MethodInfo[]>();
         static string s_pendingLevel;
         internal static int s_pendingRequests;
@@ -85,7 +85,7 @@ namespace UnityEngine
                 if (!mb.m_started && Running(mb))
                 {
                     mb.m_started = true;
-                    IEnumerator routine = Invoke(mb, "Start", null) as IEnumerator;
+                    IEnumerator routine = Invoke(mb, "Start") as IEnumerator;
                     if (routine != null)
                     {
                         StartCoroutine(mb, routine, null);
@@ -109,7 +109,7 @@ namespace UnityEngine
                 }
                 if (!e.owner.m_destroyed)
                 {
-                    Invoke(e.owner, e.method, null);
+                    Invoke(e.owner, e.method);
                 }
             }
             foreach (Coroutine c in s_coroutines.ToArray())
@@ -121,13 +121,10 @@ namespace UnityEngine
             }
             s_coroutines.RemoveAll(c => c.m_done);
             CallAll("LateUpdate");
-            foreach (KeyValuePair<Object, float> d in s_destroys.ToArray())
+            foreach (Object d in s_destroys.ToArray())
             {
-                if (d.Value <= Time.time)
-                {
-                    s_destroys.Remove(d);
-                    DestroyNow(d.Key);
-                }
+                s_destroys.Remove(d);
+                DestroyNow(d);
             }
             if (s_pendingLevel != null)
             {
@@ -238,7 +235,7 @@ namespace UnityEngine
             {
                 if (mb.m_started && Running(mb))
                 {
-                    Invoke(mb, method, null);
+                    Invoke(mb, method);
                 }
             }
         }
@@ -264,18 +261,18 @@ namespace UnityEngine
                     if (active && !mb.m_awoken)
                     {
                         mb.m_awoken = true;
-                        Invoke(mb, "Awake", null);
+                        Invoke(mb, "Awake");
                     }
                     bool run = go.activeInHierarchy && !go.m_destroyed && mb.m_enabled && !mb.m_destroyed;
                     if (run && !mb.m_onEnabled)
                     {
                         mb.m_onEnabled = true;
-                        Invoke(mb, "OnEnable", null);
+                        Invoke(mb, "OnEnable");
                     }
                     else if (!run && mb.m_onEnabled)
                     {
                         mb.m_onEnabled = false;
-                        Invoke(mb, "OnDisable", null);
+                        Invoke(mb, "OnDisable");
                         if (!go.activeInHierarchy)
                         {
                             StopCoroutines(mb, null);
@@ -285,9 +282,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void ScheduleDestroy(Object obj, float time)
+        internal static void ScheduleDestroy(Object obj)
         {
-            s_destroys.Add(new KeyValuePair<Object, float>(obj, time));
+            s_destroys.Add(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -331,11 +328,11 @@ namespace UnityEngine
                 if (mb.m_onEnabled)
                 {
                     mb.m_onEnabled = false;
-                    Invoke(mb, "OnDisable", null);
+                    Invoke(mb, "OnDisable");
                 }
                 if (mb.m_awoken)
                 {
-                    Invoke(mb, "OnDestroy", null);
+                    Invoke(mb, "OnDestroy");
                 }
                 StopCoroutines(mb, null);
                 CancelInvoke(mb, null);
@@ -397,15 +394,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            object result = null;
-            try
-            {
-                result = chosen.Invoke(mb, chosen.GetParameters().Length == 1 ? new object[] { value } : null);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogError(e.InnerException);
-            }
+            object result = Run(mb, chosen, chosen.GetParameters().Length == 1 ? new object[] { value } : null);
             if (startRoutine && result is IEnumerator)
             {
                 StartCoroutine(mb, (IEnumerator)result, name);
@@ -413,25 +402,26 @@ namespace UnityEngine
             return true;
         }
 
-        internal static object Invoke(MonoBehaviour mb, string name, object value)
+        /// <summary>Calls the method of that name that takes nothing (a lifecycle message, an
+        /// Invoke); null when there is none.</summary>
+        internal static object Invoke(MonoBehaviour mb, string name)
         {
-            MethodInfo[] methods = Methods(mb.GetType(), name);
-            foreach (MethodInfo m in methods)
+            MethodInfo m = Array.Find(Methods(mb.GetType(), name), x => x.GetParameters().Length == 0);
+            return m == null ? null : Run(mb, m, null);
+        }
+
+        /// <summary>What the method throws is logged, as Unity does, and the call gives null.</summary>
+        static object Run(MonoBehaviour mb, MethodInfo m, object[] args)
+        {
+            try
             {
-                if (m.GetParameters().Length == (value == null ? 0 : 1))
-                {
-                    try
-                    {
-                        return m.Invoke(mb, value == null ? null : new object[] { value });
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        Debug.LogError(e.InnerException);
-                        return null;
-                    }
-                }
+                return m.Invoke(mb, args);
             }
-            return null;
+            catch (TargetInvocationException e)
+            {
+                Debug.LogError(e.InnerException);
+                return null;
+            }
         }
 
         internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
@@ -442,11 +432,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour mb, string method)
         {
             s_invokes.RemoveAll(e => e.owner == mb && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return s_invokes.Exists(e => e.owner == mb && e.method == method);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)

@@ -19,10 +19,6 @@ namespace UnityEngine
         internal bool m_persistent;
         readonly Transform m_transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, !Engine.BuildingAssets)
         {
             if (m_live)
@@ -64,12 +60,6 @@ namespace UnityEngine
             }
         }
 
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public Camera camera
         {
             get { return GetComponent<Camera>(); }
@@ -88,15 +78,6 @@ namespace UnityEngine
             }
             m_activeSelf = value;
             Engine.Sync(this);
-        }
-
-        public void SetActiveRecursively(bool value)
-        {
-            foreach (Transform child in m_transform.m_children.ToArray())
-            {
-                child.gameObject.SetActiveRecursively(value);
-            }
-            SetActive(value);
         }
 
         /// <summary>Makes a tree built off-scene (a copy, a view) live: Awake and OnEnable run now.</summary>
@@ -210,47 +191,17 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             Receive(new List<GameObject> { this }, methodName, value, options);
         }
 
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object value)
-        {
-            BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             Receive(Tree().FindAll(go => go.activeInHierarchy), methodName, value, options);
         }
 
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             List<GameObject> chain = new List<GameObject>();
             for (Transform t = m_transform; t != null; t = t.parent)

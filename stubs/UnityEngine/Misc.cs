@@ -13,8 +13,6 @@ namespace UnityEngine
         static readonly Stopwatch s_clock = Stopwatch.StartNew();
         public static float time;
         public static float deltaTime;
-        public static int frameCount;
-        public static float timeScale = 1f;
 
         public static float realtimeSinceStartup
         {
@@ -25,14 +23,12 @@ namespace UnityEngine
         {
             deltaTime = dt;
             time += dt;
-            frameCount++;
         }
 
         internal static void Reset()
         {
             time = 0f;
             deltaTime = 0f;
-            frameCount = 0;
         }
     }
 
@@ -175,10 +171,6 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
     }
 
     public class Material : Object

@@ -194,14 +194,9 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
             if (!IsNull(obj))
             {
-                Engine.ScheduleDestroy(obj, Time.time + t);
+                Engine.ScheduleDestroy(obj);
             }
         }
 

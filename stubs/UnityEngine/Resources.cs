@@ -33,7 +33,7 @@ namespace UnityEngine
             {
                 return Prefab(path);
             }
-            foreach (string ext in new string[] { ".txt", ".json", ".bytes" })
+            foreach (string ext in new string[] { ".txt", ".json" })
             {
                 string file = Path.Combine(Root, path + ext);
                 if (path.Length > 0 && File.Exists(file))
@@ -247,11 +247,7 @@ namespace UnityEngine
                 {
                     f.SetValue(mb, Array.CreateInstance(type.GetElementType(), 0));
                 }
-                else if (typeof(IList).IsAssignableFrom(type) && type.IsGenericType)
-                {
-                    f.SetValue(mb, Activator.CreateInstance(type));
-                }
-                else if (type == typeof(Material) || type == typeof(Shader))
+                else if (typeof(IList).IsAssignableFrom(type) && type.IsGenericType || type == typeof(Material) || type == typeof(Shader))
                 {
                     f.SetValue(mb, Activator.CreateInstance(type));
                 }

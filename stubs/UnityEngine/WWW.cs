@@ -24,11 +24,10 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         static HttpClient s_http;
         static string s_proxy;
-        readonly Task m_task;
         volatile bool m_done;
         byte[] m_bytes = new byte[0];
         string m_error;
@@ -42,7 +41,7 @@ namespace UnityEngine
             this.url = url;
             Interlocked.Increment(ref Engine.s_pendingRequests);
             HttpContent content = form == null ? null : new FormUrlEncodedContent(form.m_fields);
-            m_task = Fetch(url, content);
+            _ = Fetch(url, content);
         }
 
         /// <summary>The HTTP_PROXY setting, read at each request: requests to this machine go direct.</summary>
@@ -90,11 +89,6 @@ namespace UnityEngine
             get { return m_done ? m_error : null; }
         }
 
-        public byte[] bytes
-        {
-            get { return m_bytes; }
-        }
-
         public string text
         {
             get { return m_done ? System.Text.Encoding.UTF8.GetString(m_bytes) : ""; }
@@ -104,10 +98,6 @@ namespace UnityEngine
         public Texture2D texture
         {
             get { return new Texture2D(2, 2) { name = url }; }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

@@ -321,13 +321,13 @@ public class UISystem : MonoBehaviour
         m_bControl = bEnable;
     }
 
-    public new void BroadcastMessage(string methodName)
+    public void BroadcastMessage(string methodName)
     {
         BroadcastMessage(methodName, null);
     }
 
     /// <summary>Reaches every open layer, the hidden ones below the top too, and the boxes.</summary>
-    public new void BroadcastMessage(string methodName, object value)
+    public void BroadcastMessage(string methodName, object value)
     {
         foreach (Transform child in transform)
         {

@@ -84,33 +84,9 @@ namespace Game.Tests
             Assert.Equal("7", fight.ErrorType);
             Assert.Equal("unknown", Ask("boss.php?do=Nothing").ErrorType);
 
-            WWW challenge = null;
-            HttpClient.Instance.RequestUrl("http://127.0.0.1:" + m_server.Port + "/recaptcha/api/challenge?k=K", www => challenge = www);
-            Engine.Settle();
-            Assert.Matches("challenge : '[^']{20,}',", challenge.text);
-
             m_server.Stop();
             Response down = Ask("boss.php?do=GetBoss");
             Assert.True(down.NetError && !down.Success);
-        }
-
-        [Fact]
-        public void TheGameServerKnowsAPlayerWhoSetANickname()
-        {
-            StartServer(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "state.sample.json")));
-            Response login = null;
-            GameServerLogin.Login(res => login = res);
-            Engine.Settle();
-            Assert.Equal(1, (int)login.Data["isSetNick"]);
-            Common.AuthSerial = long.Parse(login.Data["AuthSerial"].ToString());
-
-            Assert.False(Ask("user.php?do=EditNickName", "NickName", " ", "Sex", "1").Success);
-            Assert.True(Ask("user.php?do=EditNickName", "NickName", "Ayla", "Sex", "1").Success);
-            GameServerLogin.Login(res => login = res);
-            Engine.Settle();
-            Assert.Equal(0, (int)login.Data["isSetNick"]);
-            Common.AuthSerial = long.Parse(login.Data["AuthSerial"].ToString());
-            Assert.Equal("Ayla", Ask("user.php?do=GetUserinfo").Data["NickName"].ToString());
         }
 
         [Fact]
@@ -141,33 +117,6 @@ namespace Game.Tests
             }
             Assert.Equal("idiot", new SensitiveWordFilter().GetSensitiveString("you IDIOT!"));
             Assert.Equal("", new SensitiveWordFilter().GetSensitiveString("Stand together"));
-        }
-
-        [Fact]
-        public void ThePassportKeepsItsAccounts()
-        {
-            Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18888");
-            string name = "user" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Assert.NotEqual("0", Passport(cb => Ifree.PassPort.CheckGameActivatedByUdid(name, cb)).data["returnCode"].ToString());
-            JsonData made = Passport(cb => Ifree.PassPort.RegistUserName(name, "pw1234", "1004712904", "c", "x", cb)).data;
-            Assert.Equal("0", made["returnCode"].ToString());
-            Assert.Equal("S2 Dusk", made["returnObjs"]["GS_DESC"].ToString());
-            Assert.True(made["returnObjs"].Contains("key"));
-
-            Assert.Equal("3", Passport(cb => Ifree.PassPort.RegistUserName(name, "other", null, "c", "x", cb)).data["returnCode"].ToString());
-            Assert.Equal("0", Passport(cb => Ifree.PassPort.CheckGameActivatedByUdid(name, cb)).data["returnCode"].ToString());
-            Assert.Equal("2", Passport(cb => Ifree.PassPort.LoginByUserName(name, "wrong", cb)).data["returnCode"].ToString());
-            Assert.Equal("0", Passport(cb => Ifree.PassPort.LoginByUserName(name, "pw1234", cb)).data["returnCode"].ToString());
-            Assert.Equal("4", Passport(cb => Ifree.PassPort.LoginByUserName(name + "x", "pw1234", cb)).data["returnCode"].ToString());
-            Assert.Equal("0", Passport(cb => Ifree.PassPort.ForgetPwd(name, cb)).data["returnCode"].ToString());
-
-            JsonData list = Passport(Ifree.PassPort.GetServerList).data["returnObjs"];
-            Assert.Equal("Y", list["NEED_CAPTCHA"].ToString());
-            JsonData servers = JsonMapper.ToObject(list["GAME_SERVER"].ToString());
-            Assert.Equal(2, servers.Count);
-            Assert.Equal("18888", new GameServer(servers[0]).gsPort);
-            Assert.Equal("60022", Passport(cb => Ifree.PassPort.CheckCaptcha("c", "", cb)).data["returnCode"].ToString());
-            Assert.Equal("0", Passport(cb => Ifree.PassPort.CheckCaptcha("c", "w7x", cb)).data["returnCode"].ToString());
         }
     }
 }

@@ -80,12 +80,12 @@ public class GameClient : MonoBehaviour
     }
 
     /// <summary>
-    /// The settings' "clear": drops the cached version of downloaded resources so that the next
-    /// start fetches them again. Here the art and data ship with the build and nothing is
-    /// downloaded, so there is no cached version to drop.
+    /// The settings' "clear": drops the downloaded pictures kept for this session, so that they are
+    /// fetched again.
     /// </summary>
     public void clearVersion()
     {
+        UserData.Instance.m_objTextureData.Clear();
     }
 
     public void LoadScene(string name)

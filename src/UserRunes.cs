@@ -8,6 +8,7 @@ using LitJson;
 public class UserRunes
 {
     Dictionary<string, UserRuneInfo> m_objRunes = new Dictionary<string, UserRuneInfo>();
+    RuneSortType m_eSortType = RuneSortType.OrderByGetTime;
 
     /// <summary>runes: a JSON array of owned runes (null or missing reads as none).</summary>
     public UserRunes(JsonData runes)
@@ -31,17 +32,25 @@ public class UserRunes
         return null;
     }
 
-    /// <summary>The ids of all owned runes, the oldest first (the strengthen room's picker lists them).</summary>
+    /// <summary>The ids of all owned runes in the order SetRunesSortType set: the highest star or
+    /// level first, else (and among equals) the oldest first.</summary>
     public string[] GetUserRuneIDs()
     {
-        return m_objRunes.Keys.OrderBy(UserCards.IdNumber).ToArray();
+        IEnumerable<UserRuneInfo> byTime = m_objRunes.Values.OrderBy(r => UserCards.IdNumber(r.UserRuneId));
+        switch (m_eSortType)
+        {
+            case RuneSortType.OrderByStar:
+                byTime = byTime.OrderByDescending(r => Singleton<RuneDataBase>.Instance.GetRuneForID(r.RuneId) == null ? 0 : Singleton<RuneDataBase>.Instance.GetRuneForID(r.RuneId).Star);
+                break;
+            case RuneSortType.OrderByLevel:
+                byTime = byTime.OrderByDescending(r => r.Level);
+                break;
+        }
+        return byTime.Select(r => r.UserRuneId).ToArray();
     }
 
-    /// <summary>
-    /// The order a rune list would come in. The screens set it beside the card order, but no screen
-    /// of the files lists the runes by it, so it changes nothing.
-    /// </summary>
     public void SetRunesSortType(RuneSortType type)
     {
+        m_eSortType = type;
     }
 }

@@ -56,6 +56,16 @@ public class GameClient : MonoBehaviour
         }
     }
 
+    /// <summary>Once a frame, a profile changed on the client (UserInfo's dirty flag) is handed on
+    /// to the screens as OnUpdateUserInfo.</summary>
+    void Update()
+    {
+        if (UserData.Instance.Info != null)
+        {
+            UserData.Instance.Info.Broadcast();
+        }
+    }
+
     public static void IniMuheAD()
     {
         Debug.Log("muhe_adv_lib: advert service ready");

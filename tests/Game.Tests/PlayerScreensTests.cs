@@ -66,7 +66,7 @@ namespace Game.Tests
 
             UserData.Instance.Info.Cash = 50;
             UserData.Instance.Info.Avatar = "104";
-            UserData.Instance.Info.Broadcast();
+            Engine.Step(0.02f);
             Assert.Equal("50", header.m_pobjGemLabel.text);
             Assert.Equal(Common.GetCardHeadPath("104", "1"), TextureName(header.m_objHeaderPic));
         }
@@ -91,7 +91,6 @@ namespace Game.Tests
 
             UserData.Instance.Info.TimeWelfare = -1;
             UserData.Instance.Info.NewEmail = 0;
-            UserData.Instance.Info.Broadcast();
             Engine.Step(0.02f);
             Engine.Step(0.02f);
             Assert.False(header.m_pobRegisteredButton.gameObject.activeSelf);

@@ -312,8 +312,8 @@ namespace Game.Tests
         public void SalaryHintOpensTheListAndClaimAllAddsTheTotals()
         {
             StringWriter log = LoggedIn();
-            Open("MainInterface/Award/AwardHint");
-            Tap("UIRoot/AwardHint(Clone)");
+            UserInfoNotice header = Open("MainInterface/MainInterface").GetComponent<UserInfoNotice>();
+            Tap("UIRoot/MainInterface(Clone)/m_objAwardPrefab");
             Assert.Equal("coin", Sprite("UIRoot/AwardInterface(Clone)/m_objGrids/00000/m_objSpriteIcon"));
             Assert.Equal("x2000", Text("UIRoot/AwardInterface(Clone)/m_objGrids/00000/m_labelValue"));
             Assert.Equal("crash", Sprite("UIRoot/AwardInterface(Clone)/m_objGrids/00001/m_objSpriteIcon"));
@@ -327,6 +327,8 @@ namespace Game.Tests
             Assert.Equal(320, UserData.Instance.Info.Cash);
             Assert.Equal(4, UserData.Instance.Info.Ticket);
             Assert.Equal(0, UserData.Instance.Info.SalaryCount);
+            Assert.Equal("14500", header.m_pobjCoinLabel.text);
+            Assert.Equal("320", header.m_pobjGemLabel.text);
             Tap("UIRoot/Alpha_MsgBox(Clone)");
             Assert.Null(Find("UIRoot/AwardInterface(Clone)"));
         }

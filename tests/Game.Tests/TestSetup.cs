@@ -61,6 +61,7 @@ namespace Game.Tests
         public static StringWriter LoggedIn(Action<JsonData> edit = null)
         {
             StringWriter log = WithServer(edit);
+            Assert.NotNull(GameClient.Instance); // the application root, which the logo scene starts
             Ifree.CallbackData login = null;
             Ifree.PassPort.LoginByUdid(cb => login = cb);
             Engine.Settle();

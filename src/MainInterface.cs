@@ -6,6 +6,11 @@ using UnityEngine;
 /// </summary>
 public class MainInterface : MonoBehaviour
 {
+    /// <summary>The daily-task panel's view; the panel is made over the main interface at the
+    /// first tap of its button and kept, hidden by its own close.</summary>
+    public GameObject m_objActivenessPrefab;
+    GameObject m_objActiveness;
+
     void OnLoad(UISystem.LoadOperation op)
     {
         UserData.Instance.RequestUserInfo();
@@ -20,5 +25,20 @@ public class MainInterface : MonoBehaviour
         {
             GuideSystem.Instance.OnEvent(GuideCondition.EnterMainUI);
         }
+    }
+
+    /// <summary>The daily-task button (m_activeness): shows the daily-task panel, which loads the
+    /// tasks.</summary>
+    void OnActiveness()
+    {
+        if (m_objActiveness == null)
+        {
+            m_objActiveness = Instantiate(m_objActivenessPrefab) as GameObject;
+            m_objActiveness.transform.parent = transform;
+            m_objActiveness.transform.localPosition = new Vector3(0, 0, -10);
+            m_objActiveness.transform.localScale = Vector3.one;
+        }
+        m_objActiveness.SetActive(true);
+        m_objActiveness.GetComponent<Activeness>().Init();
     }
 }

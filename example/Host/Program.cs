@@ -180,6 +180,11 @@ public static class GameHost
         {
             sb.Append(" [sprite ").Append(sprite.spriteName).Append(']');
         }
+        UITexture texture = t.GetComponent<UITexture>();
+        if (texture != null && texture.mainTexture != null)
+        {
+            sb.Append(" [texture ").Append(texture.mainTexture.name).Append(']');
+        }
         sb.AppendLine();
         foreach (Transform child in t)
         {

@@ -23,7 +23,7 @@ namespace Game.Tests
         static StringWriter OpenLegion(Action<JsonData> edit = null)
         {
             StringWriter log = LoggedIn(edit);
-            UISystem.Instance.CreateLayer("Update/UpdateUI");
+            UISystem.Instance.CreateLayer("MainInterface/MainInterface");
             Open("Society/legion/LegionTabControl");
             return log;
         }

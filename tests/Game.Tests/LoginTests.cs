@@ -57,7 +57,7 @@ namespace Game.Tests
             ToLoginScreen(log);
             Run(log, "tap UIRoot/login(Clone) OnClickUDIDLogin");
             Assert.Contains("user.php?do=GetUserinfo", log.ToString());
-            Assert.True(UISystem.Instance.InLayer("Update/UpdateUI"));
+            Assert.True(UISystem.Instance.IsRootLayer("MainInterface/MainInterface"));
         }
 
         [Fact]
@@ -66,12 +66,12 @@ namespace Game.Tests
             StringWriter log = WithServer();
             ToLoginScreen(log);
             Run(log, "tap UIRoot/login(Clone) OnClickUDIDLogin", "type " + Nick + "/m_objName Bobby", "tap " + Nick + " OnClickStart");
-            Assert.True(UISystem.Instance.InLayer("Update/UpdateUI"));
+            Assert.True(UISystem.Instance.IsRootLayer("MainInterface/MainInterface"));
             Assert.Equal("true", PlayerPrefs.GetString("loginedGame"));
 
             PlayerPrefs.Save();
             ToLoginScreen(log);
-            Assert.True(UISystem.Instance.InLayer("Update/UpdateUI"));
+            Assert.True(UISystem.Instance.IsRootLayer("MainInterface/MainInterface"));
 
             PlayerPrefs.SetString("PassPort", "{\"USER_ID\":\"1\"}");
             PlayerPrefs.Save();

@@ -14,7 +14,7 @@ namespace Game.Tests
         const string ROWS = ACHIEVE + "/lisach/AchieveList(Clone)/grid/";
         const string WELFARE = "UIRoot/ActionAwardInterfaceEx(Clone)/m_objGrid/";
         const string SEVEN = "UIRoot/SevenInterface(Clone)/m_objGrid/";
-        const string TASKS = "UIRoot/Activeness(Clone)";
+        const string TASKS = "UIRoot/MainInterface(Clone)/Activeness(Clone)";
         const string EVENTS = "UIRoot/ActivityInterfaceEx(Clone)";
         const string SIGN = "UIRoot/SignAwardInterfaceEx(Clone)";
         const string RANK = "UIRoot/ActionRankView(Clone)/m_objGrid/";
@@ -85,7 +85,7 @@ namespace Game.Tests
         public void AFailedAchievementListClosesTheScreen()
         {
             LoggedIn(state => Fail(state, "achievement.php?do=GetUserAchievement"));
-            Open("Update/UpdateUI");
+            Open("MainInterface/MainInterface");
             Open("Achieve/AchieveIterface");
             Assert.Null(Find(ACHIEVE));
             Assert.Null(Find("UIRoot/Loading(Clone)"));
@@ -95,7 +95,7 @@ namespace Game.Tests
         public void WelfareListsRewardsClaimsOpensCardsAndTabs()
         {
             StringWriter log = LoggedIn();
-            Open("Update/UpdateUI");
+            Open("MainInterface/MainInterface");
             GameObject screen = Open("Activity/ActionAwardInterfaceEx");
             // the first level reward not yet claimed, then the pay rewards
             Assert.Equal("Palace Knight", Text(WELFARE + " 002/m_strAward"));
@@ -141,7 +141,7 @@ namespace Game.Tests
         public void AFailedWelfareClaimLeavesTheScreenAndTheRowClaimable()
         {
             StringWriter log = LoggedIn(state => Fail(state, "shop.php?do=RecieveAward"));
-            Open("Update/UpdateUI");
+            Open("MainInterface/MainInterface");
             Open("Activity/ActionAwardInterfaceEx");
             Tap(WELFARE + "004/buttoncollider");
             Assert.Null(Find("UIRoot/Slider_MsgBox(Clone)"));
@@ -182,9 +182,8 @@ namespace Game.Tests
         public void DailyTasksShowProgressChestsAndClaimAReachedOne()
         {
             StringWriter log = LoggedIn();
-            GameObject panel = Open("MainInterface/Activeness");
-            panel.GetComponent<Activeness>().Init();
-            Engine.Settle();
+            Open("MainInterface/MainInterface");
+            Tap("UIRoot/MainInterface(Clone)/m_activeness");
             Assert.Equal("Win 3 battles", Text(TASKS + "/_list/1/name"));
             Assert.Equal("Ok", Sprite(TASKS + "/_list/1/backgroud"));
             Assert.Equal("5/5", Text(TASKS + "/_list/4/number"));
@@ -209,7 +208,8 @@ namespace Game.Tests
             Assert.Equal("Reach 80 activity points to open the gold chest.", Text("UIRoot/Alpha_MsgBox(Clone)/info"));
             Tap("UIRoot/Alpha_MsgBox(Clone)");
 
-            Tap(TASKS + "/_silver", "OnClickOver");
+            Assert.Null(Find(TASKS + "/_gold/_back"));
+            Tap(TASKS + "/_silver/_back");
             Assert.Contains("do=GetDailyTaskReward", log.ToString());
             Assert.Contains("point=60", log.ToString());
             Assert.Equal("Claimed", Text(TASKS + "/_silver/_text"));
@@ -226,8 +226,8 @@ namespace Game.Tests
                 state["task.php?do=GetDailyTaskInfo"]["Data"]["Point"] = "100";
                 state["task.php?do=GetDailyTaskInfo"]["Data"]["Rewarded"] = JsonMapper.ToObject("[40,60]");
             });
-            Open("MainInterface/Activeness").GetComponent<Activeness>().Init();
-            Engine.Settle();
+            Open("MainInterface/MainInterface");
+            Tap("UIRoot/MainInterface(Clone)/m_activeness");
             Assert.Equal("1", Sprite(TASKS + "/Number/1"));
             Assert.Equal("0", Sprite(TASKS + "/Number/3"));
             Assert.Equal("Claimed", Text(TASKS + "/_silver/_text"));
@@ -239,7 +239,7 @@ namespace Game.Tests
         public void EventsShowBannersClockAndAdvertAndOpenTheirPages()
         {
             StringWriter log = LoggedIn();
-            Open("Update/UpdateUI");
+            Open("MainInterface/MainInterface");
             UISystem.Instance.CreateLayer("Activity/ActivityInterfaceEx", layer => layer.GetComponent<ActivityInterface>().Enter(0));
             Engine.Settle();
             Assert.Contains("picture /public/images/activity/spring.png", log.ToString());
@@ -280,7 +280,7 @@ namespace Game.Tests
         public void SignInListsDayRewardsTheCardAndTheCalendar()
         {
             StringWriter log = LoggedIn();
-            Open("Update/UpdateUI");
+            Open("MainInterface/MainInterface");
             Open("Activity/SignAwardInterfaceEx");
             Assert.Equal("Day 1", Text(SIGN + "/m_objGrid/001/m_strDate"));
             Assert.Equal("2000 Gold", Text(SIGN + "/m_objGrid/001/m_strAward"));

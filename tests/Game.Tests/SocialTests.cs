@@ -28,7 +28,7 @@ namespace Game.Tests
         {
             if (UISystem.Instance.Top == null)
             {
-                UISystem.Instance.CreateLayer("Update/UpdateUI");
+                UISystem.Instance.CreateLayer("MainInterface/MainInterface");
             }
         }
 
@@ -209,8 +209,7 @@ namespace Game.Tests
         [Fact]
         public void FriendRequestIsRefusedForNobodyAndForOneself()
         {
-            var log = LoggedIn();
-            UserData.Instance.Info.m_pobjData["Uid"] = "2101";
+            var log = LoggedIn(state => state["user.php?do=GetUserinfo"]["Data"]["Uid"] = "2101");
             Open("Society/friend/friendList");
             Tap(FRIENDS, "OnClickAddFriend");
             Tap(SEARCH, "OnClickApplyButton");

@@ -97,14 +97,14 @@ namespace Game.Tests
             UISystem ui = UISystem.Instance;
             const string manager = "LoginRegister/AccountLogin/AccountManager";
             const string find = "LoginRegister/AccountLogin/AccountLogin_findPassword";
-            GameObject root = ui.CreateLayer("Update/UpdateUI");
+            GameObject root = ui.CreateLayer("MainInterface/MainInterface");
             Listener below = root.AddComponent<Listener>();
             GameObject second = ui.CreateLayer(manager);
             GameObject third = ui.CreateLayer(find);
             Assert.False(root.activeSelf);
             Assert.False(second.activeSelf);
             Assert.True(ui.InLayer(find));
-            Assert.True(ui.IsRootLayer("Update/UpdateUI"));
+            Assert.True(ui.IsRootLayer("MainInterface/MainInterface"));
 
             ui.BroadcastMessage("OnPing");
             Assert.Equal(1, below.Pings);
@@ -112,7 +112,7 @@ namespace Game.Tests
             Assert.Same(second, ui.Backward(third));
             Assert.True(second.activeSelf);
             ui.CreateLayer(find);
-            Assert.True(ui.Backward("Update/UpdateUI"));
+            Assert.True(ui.Backward("MainInterface/MainInterface"));
             Assert.Same(root, ui.Top);
             Assert.True(root.activeSelf);
             Assert.Equal(1, below.Refreshes);

@@ -162,7 +162,6 @@ public class AchieveRecord : MonoBehaviour
 
                 msgbctnt.m_pobjLabelDiscp.text = " X  " + res.Data["Num"].ToString();
                 msgbctnt.m_pobjSpriteIcon.spriteName = "icon_crash3";
-                // A debug title ("DFDDDFDF") was set here; dropped, the layout keeps its own as the other rewards do.
             });
         }
         else if (res.Data["Type"].ToString() == "1")//金币

@@ -315,7 +315,7 @@ public class BossWar : MonoBehaviour {
             int honor = int.Parse(ret.Data["ExtData"]["Award"]["Honor"].ToString());
             string inputdata = "HonorCoinsExp_" + coins + "_" + exp + "_" + honor;
             BonusShow.AddBonus(inputdata);
-            BonusShow.Show(null); // BonusShow has no Show() without a callback; none is needed here
+            BonusShow.Show(null);
 
             bool bWin = int.Parse(ret.Data["Win"].ToString()) == 1 ? true : false;
             OnBattleResult(bWin, ret.Data["ExtData"]);

@@ -6,8 +6,8 @@ using LitJson;
 /// <summary>
 /// The chat connection: a TCP connection to the chat address of the game server the player logged
 /// into (GS_CHAT_IP and GS_CHAT_PORT of the stored passport). Once connected it sends one line
-/// saying who is there, {"Uid":...,"NickName":...}, so a reconnect after a nickname change carries
-/// the new name. Connecting runs in the background; a failure is logged and leaves chat off.
+/// saying who is there, {"Uid":...,"NickName":...}, from the user info cached when ConnectChat is
+/// called. Connecting runs in the background; a failure is logged and leaves chat off.
 /// </summary>
 public class ChatCenter : Singleton<ChatCenter>
 {

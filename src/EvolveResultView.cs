@@ -86,8 +86,7 @@ public class EvolveResultView : MonoBehaviour
                 msgBox.Init("EvoloveResultCost", "dialog_sclose");
             });
         }
-        // Mended: the skill before is kept, so that a preview's roll-back restores it rather than
-        // writing the previewed skill back.
+        // The skill before is kept for a preview's roll-back to restore.
         m_n32SkillBefore = usercardInfo.SkillNew;
         // The evolution count written to user data is capped at 5, e.g. times "7" stores 5 while
         // WashTime still goes up by one.

@@ -90,6 +90,7 @@ public class LegionTabControl : MonoBehaviour
     public void OnMyLegion()
     {
         MyLegionInterface page = OpenPage(m_objMyLegionPrefab).GetComponent<MyLegionInterface>();
+        page.m_objSlogan.GetComponent<UIButtonMessage>().target = gameObject;
         m_bWaitLegionList = true;
         page.RegqusetLegion();
     }
@@ -127,7 +128,7 @@ public class LegionTabControl : MonoBehaviour
         OpenPage(m_objTechPrefab).GetComponent<LegionTechnologyInterface>().Init(transform.parent.gameObject);
     }
 
-    /// <summary>The slogan editor, over the my-legion page, with the legion's slogan.</summary>
+    /// <summary>The slogan editor (the my-legion page's slogan button), over that page, with the legion's slogan.</summary>
     public void OnSlogan()
     {
         GameObject obj = Instantiate(m_objSloganPrefab) as GameObject;

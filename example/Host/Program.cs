@@ -1,11 +1,14 @@
 // The start: does Unity's part for the game's scripts. It loads the first scene, runs the frame
 // loop, prints the log, and reads one command a line from standard input:
-//   show | tap <object path> [message] | type <object path> <text> | open <view path> |
-//   wait <seconds> | quit
+//   show | tap <object path> [message] | type <object path> <text> | drag <object path> <dx> <dy> |
+//   open <view path> | wait <seconds> | quit
+// An object path that holds spaces is written in double quotes.
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class GameHost
@@ -27,7 +30,9 @@ public static class GameHost
     /// <summary>Runs one command, then frames until the screen settles; false on quit.</summary>
     public static bool Execute(string line, TextWriter output)
     {
-        string[] words = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        // The command, the object path (in double quotes, or up to the next space) and the rest.
+        Match match = Regex.Match(line, "^\\s*(\\S+)(?:\\s+\"([^\"]*)\"|\\s+(\\S+))?(?:\\s+(.*\\S))?");
+        string[] words = match.Groups.Cast<Group>().Skip(1).Where(g => g.Success).Select(g => g.Value).ToArray();
         if (words.Length == 0)
         {
             return true;
@@ -42,6 +47,9 @@ public static class GameHost
                 break;
             case "type":
                 Type(words, output);
+                break;
+            case "drag":
+                Drag(words, output);
                 break;
             case "open":
                 UISystem.Instance.CreateLayer(words[1]);
@@ -125,6 +133,20 @@ public static class GameHost
             return;
         }
         input.text = words.Length > 2 ? words[2] : "";
+    }
+
+    /// <summary>A drag of the UIDraggablePanel there by (dx, dy); the frames after it let it settle.</summary>
+    static void Drag(string[] words, TextWriter output)
+    {
+        GameObject go = Target(words, output);
+        UIDraggablePanel panel = go != null ? go.GetComponent<UIDraggablePanel>() : null;
+        if (panel == null)
+        {
+            output.WriteLine("no UIDraggablePanel there");
+            return;
+        }
+        string[] d = words[2].Split(' ');
+        panel.MoveRelative(new Vector3(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture), 0f));
     }
 
     /// <summary>The screen: the tree of active objects with each label's and input's text and each

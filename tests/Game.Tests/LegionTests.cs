@@ -179,7 +179,7 @@ namespace Game.Tests
         public void SloganWithASensitiveWordIsRefusedElseSent()
         {
             StringWriter log = OpenLegion();
-            Tap(SCREEN + "/LegionTab", "OnSlogan");
+            Tap(MY + "/m_objSlogan");
             string slogan = MY + "/ChangeSloganInterface(Clone)";
             Assert.Equal("Hold the line, share the spoils.", Text(slogan + "/input/m_objSlogan"));
             Type(slogan + "/input", "Beat that IDIOT");

@@ -117,6 +117,9 @@ namespace Game.Tests
             Assert.Equal("100 Gems", Text("UIRoot/Slider_MsgBox(Clone)/Coin_Brief/m_pobjLabelDiscp"));
             Assert.Equal("gem.jpg", Sprite("UIRoot/Slider_MsgBox(Clone)/Coin_Brief/m_pobjSpriteIcon"));
             Tap("UIRoot/Slider_MsgBox(Clone)");
+            GameHost.Execute("tap \"" + WELFARE + " 002/buttoncollider\"", log);
+            Assert.Contains("id=2 type=2", log.ToString());
+            Tap("UIRoot/Slider_MsgBox(Clone)");
 
             Tap(WELFARE + "006/labbuttonmessage");
             Assert.Equal("Elder Treewarden", Text("UIRoot/TiptopCardDetails(Clone)/m_TipCardMsg/m_labelName"));

@@ -111,16 +111,16 @@ namespace Game.Tests
             UIInput cardNo = Find(card + "/m_InputAcc").GetComponent<UIInput>();
             UIInput pwd = Find(card + "/m_InputPwd").GetComponent<UIInput>();
             Tap(New, "OnYiBaoPayOk");
-            Assert.Equal(Say("yibaoDenominationNull"), value.defaultText);
+            Assert.Equal(Say("yibaoDenominationNull"), value.label.text);
             value.text = "ten";
             Tap(New, "OnYiBaoPayOk");
             Assert.Equal(Say("yibao_7"), TakeInfoBox(false));
             value.text = "10";
             Tap(New, "OnYiBaoPayOk");
-            Assert.Equal(Say("yibaoCardNoNull"), cardNo.defaultText);
+            Assert.Equal(Say("yibaoCardNoNull"), cardNo.label.text);
             cardNo.text = "1234567890";
             Tap(New, "OnYiBaoPayOk");
-            Assert.Equal(Say("yibaoCardPassNull"), pwd.defaultText);
+            Assert.Equal(Say("yibaoCardPassNull"), pwd.label.text);
             Assert.DoesNotContain("YiBaoPay", log.ToString());
 
             pwd.text = "secret";

@@ -307,9 +307,11 @@ namespace Game.Tests
             Tap(EVOLVE, "OnSelectedCard");
             string grid = EPICK + "/m_parentGrid";
             Assert.Equal(new[] { "3", "4" }, Tiles(grid));
-            Choose("OnGUIClickRaceProperty", 3);
-            Assert.Equal(new[] { "3" }, Tiles(grid));
-            Assert.Equal(Say("manghuan"), Text(EPICK + "/m_Button_Element/txt"));
+            Tap(EPICK, "OnGUIClickRaceProperty");
+            GameHost.Execute("drag UIRoot/SelectGroup(Clone)/m_Draggablepanel 0 40", Console.Out);
+            GameHost.Execute("tap UIRoot/SelectGroup(Clone)/m_Draggablepanel/m_ParentGrid/SelectGroupElement(Clone)#2/txt", Console.Out);
+            Assert.Equal(new[] { "4" }, Tiles(grid));
+            Assert.Equal(Say("kindom"), Text(EPICK + "/m_Button_Element/txt"));
             Choose("OnGUIClickRaceProperty", 0);
             Choose("OnGUIClickStar", 4);
             Assert.Empty(Tiles(grid));

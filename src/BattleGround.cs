@@ -3,11 +3,12 @@ using LitJson;
 
 /// <summary>
 /// The battle screen (Battle/BattleGround): gets the battle it is asked for from the game server
-/// (the boss fight just fought, a recorded battle at its url, or a challenge of another player)
-/// and hands the result to its caller. Playing the battle out on screen is art, which is missing,
-/// so the screen closes as soon as the result is in. Each reply holds Win (1 for a win) and
-/// ExtData, the battle's outcome (Award, User), which is what the callback gets; it gets
-/// (false, null) when the request fails.
+/// (the boss fight just fought, a recorded battle at its url, a challenge of another player, or a
+/// level of a map stage) and hands the result to its caller; opening raises the tutorial's
+/// EnterBattleUI. Playing the battle out on screen is art, which is missing, so the screen closes
+/// as soon as the result is in. Each reply holds Win (1 for a win) and ExtData, the battle's
+/// outcome (Award, User), which is what the callback gets; it gets (false, null) when the request
+/// fails.
 /// </summary>
 public class BattleGround : MonoBehaviour
 {
@@ -18,6 +19,7 @@ public class BattleGround : MonoBehaviour
     void OnLoad(UISystem.LoadOperation op)
     {
         op.bInLoading = true;
+        GuideSystem.Instance.OnEvent(GuideCondition.EnterBattleUI);
     }
 
     /// <summary>The boss fight just fought; its rewards pop up when the battle ends.</summary>
@@ -42,6 +44,16 @@ public class BattleGround : MonoBehaviour
         form.AddField("Competitor", uid);
         form.AddField("isManual", bManual ? 1 : 0);
         HttpClient.Instance.Request("arena.php?do=FreeFight", form, OnGetBattle);
+    }
+
+    /// <summary>A level (from 1) of a map stage; its rewards are the caller's to show.</summary>
+    public void StartStageBattle(string stageID, int n32Level, BattleCallback callback)
+    {
+        m_pfunCallback = callback;
+        WWWForm form = new WWWForm();
+        form.AddField("MapStageDetailId", stageID);
+        form.AddField("Level", n32Level);
+        HttpClient.Instance.Request("mapstage.php?do=Battle", form, OnGetBattle);
     }
 
     void OnGetBossBattle(Response res)

@@ -8,8 +8,13 @@ using LitJson;
 /// while the screen is up is unlocked with the effect. The selected map shows its stages (a
 /// MapInstance for each map); a tapped stage shows its levels (ButtonBattle) and the clear
 /// records of other players (ButtonStageRecord, from mapstage.php?do=GetStageRecords: Records[]
-/// {NickName, Level, Url, Star}); a maze stage opens its maze (MapStage/MazeShow) instead. The map
-/// progress comes with the user info, which the screen reloads when it opens.
+/// {NickName, Level, Url, Star}); a maze stage opens its maze (MapStage/MazeShow) instead. A tap
+/// on the current level fights it on the battle screen (mapstage.php?do=Battle: MapStageDetailId,
+/// Level from 1; ExtData {Award {Coins, Exp}, User {Level, LeaderShip, HP}}); a win shows the
+/// reward and reloads the user info, whose reply raises the stage's stars to that level and shows
+/// its levels again. The map progress comes with the user info, which the screen reloads when it
+/// opens. A map showing an open maze stage, entering a maze and the back button raise their
+/// tutorial events.
 /// </summary>
 public class MapUI : MonoBehaviour
 {
@@ -25,6 +30,9 @@ public class MapUI : MonoBehaviour
     public UIGrid m_pobjRecordGrid;
 
     string m_strSelectMapID;
+    string m_strStageID;
+    /// <summary>The level just won (from 1), set on its stage by the next user info; 0 for none.</summary>
+    int m_n32WonLevel;
     List<ButtonMap> m_listButtons;
     Dictionary<string, MapInstance> m_objMaps = new Dictionary<string, MapInstance>();
 
@@ -41,7 +49,9 @@ public class MapUI : MonoBehaviour
         GuideSystem.Instance.OnEvent(GuideCondition.EnterMapUI);
     }
 
-    /// <summary>Every user info reply (broadcast) refreshes the maps; the first one builds them.</summary>
+    /// <summary>Every user info reply (broadcast) refreshes the maps; the first one builds them. A
+    /// level just won first raises its stage's stars (a first clear adds the stage), and its
+    /// levels are shown again.</summary>
     void OnGetUserInfo(Response res)
     {
         UISystem.Instance.OnLoadOK(gameObject);
@@ -54,6 +64,15 @@ public class MapUI : MonoBehaviour
             return;
         }
 
+        if (m_n32WonLevel > 0)
+        {
+            UserStage userStage = UserData.Instance.Stages.GetStage(m_strStageID);
+            if (userStage == null)
+            {
+                userStage = UserData.Instance.Stages.CreateStage(m_strStageID);
+            }
+            userStage.Star = m_n32WonLevel;
+        }
         bool bFirst = m_listButtons == null;
         if (bFirst)
         {
@@ -90,6 +109,11 @@ public class MapUI : MonoBehaviour
         }
         m_pobjMapGrid.Reposition();
         LoadMap(m_strSelectMapID != null ? m_strSelectMapID : strLastOpen);
+        if (m_n32WonLevel > 0)
+        {
+            m_n32WonLevel = 0;
+            LoadStage(m_strStageID);
+        }
     }
 
     /// <summary>Selects an open map and shows its stages; a locked map is not shown.</summary>
@@ -124,11 +148,17 @@ public class MapUI : MonoBehaviour
         }
         instance.Init(this);
         // Named after their stages, so that each can be told apart.
+        bool bMaze = false;
         foreach (ButtonStage button in instance.GetComponentsInChildren<ButtonStage>())
         {
             button.name = "Stage_" + button.d.ID;
+            bMaze |= button.d.isMaze;
         }
         m_pobjStagePanel.SetActive(false);
+        if (bMaze)
+        {
+            GuideSystem.Instance.OnEvent(GuideCondition.MazeStageUnlock);
+        }
     }
 
     /// <summary>Shows the stage's levels as done, current or locked by its stars, and asks for its
@@ -142,9 +172,11 @@ public class MapUI : MonoBehaviour
             {
                 layer.GetComponent<MazeShow>().Init(stageID, 1);
             });
+            GuideSystem.Instance.OnEvent(GuideCondition.EnterMaze);
             return;
         }
 
+        m_strStageID = stageID;
         UserStage userStage = UserData.Instance.Stages.GetStage(stageID);
         int n32Star = userStage == null ? 0 : userStage.Star;
         m_pobjStagePanel.SetActive(true);
@@ -157,6 +189,7 @@ public class MapUI : MonoBehaviour
             ButtonBattle battle = go.GetComponent<ButtonBattle>();
             battle.SetLevel(i);
             battle.Init(stage, n32Star);
+            go.GetComponent<UIButtonMessage>().target = gameObject;
         }
         m_pobjBattleGrid.Reposition();
         GuideSystem.Instance.OnEvent(GuideCondition.EnterStageUI);
@@ -164,6 +197,40 @@ public class MapUI : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("MapStageDetailId", stageID);
         HttpClient.Instance.Request("mapstage.php?do=GetStageRecords", form, OnGetStageRecords);
+    }
+
+    /// <summary>A tap on the current level (its ButtonBattle's button) fights it on the battle screen.</summary>
+    void OnClickBattle(GameObject button)
+    {
+        int n32Level = int.Parse(button.name.Substring("Level_".Length)) + 1;
+        UISystem.Instance.CreateLayer("Battle/BattleGround", delegate(GameObject layer)
+        {
+            layer.GetComponent<BattleGround>().StartStageBattle(m_strStageID, n32Level, delegate(bool bWin, JsonData result)
+            {
+                if (bWin)
+                {
+                    OnWin(n32Level, result);
+                }
+            });
+        });
+    }
+
+    /// <summary>Shows the reward and reloads the user info. A new level is set in the user data,
+    /// which the level-up pop-up reads, and raises the tutorial's UserLevelUP.</summary>
+    void OnWin(int n32Level, JsonData result)
+    {
+        BonusShow.AddBonus("CoinsExp_" + result["Award"]["Coins"].ToString() + "_" + result["Award"]["Exp"].ToString());
+        JsonData user = result["User"];
+        int n32UserLevel = int.Parse(user["Level"].ToString());
+        if (n32UserLevel > UserData.Instance.Info.Level)
+        {
+            BonusShow.AddBonus("Lvup_" + (int.Parse(user["LeaderShip"].ToString()) - UserData.Instance.Info.LeaderShip) + "_" + (int.Parse(user["HP"].ToString()) - UserData.Instance.Info.HP));
+            UserData.Instance.Info.Level = n32UserLevel;
+            GuideSystem.Instance.OnEvent(GuideCondition.UserLevelUP);
+        }
+        BonusShow.Show(null);
+        m_n32WonLevel = n32Level;
+        UserData.Instance.RequestUserInfo();
     }
 
     void OnGetStageRecords(Response res)
@@ -208,5 +275,6 @@ public class MapUI : MonoBehaviour
     void OnClickBack()
     {
         UISystem.Instance.Backward(gameObject);
+        GuideSystem.Instance.OnEvent(GuideCondition.ClickButtonReturnToMainFromStageView);
     }
 }

@@ -6,9 +6,10 @@ using LitJson;
 /// One maze floor on MazeShow, from the floor's reply (maze.php?do=Info): Map.Items holds the
 /// cells in rows of m_n32Columns, each empty (0), a box (1), a monster (2), the stairs up (3) or
 /// the stairs down (4); Map.Walls says for each cell whether the wall on its right stands. A tap
-/// on a cell takes the player there: stairs go to the next or previous floor, and a box or a
-/// monster asks the server what it gives (maze.php?do=Battle, the cell's index as ItemIndex;
-/// Win 1 when the box is opened or the monster beaten, ExtData.Award its Coins and Exp).
+/// on a cell takes the player there: stairs go to the next or previous floor (the stairs up raise
+/// the tutorial's MazeStairsExplore), and a box or a monster asks the server what it gives
+/// (maze.php?do=Battle, the cell's index as ItemIndex; Win 1 when the box is opened or the
+/// monster beaten, ExtData.Award its Coins and Exp).
 /// </summary>
 public class Maze : MonoBehaviour
 {
@@ -90,6 +91,7 @@ public class Maze : MonoBehaviour
         switch (m_szItems[index])
         {
             case m_cn32UpStairs:
+                GuideSystem.Instance.OnEvent(GuideCondition.MazeStairsExplore);
                 m_pobjShow.UpStairs();
                 break;
             case m_cn32DownStairs:

@@ -10,6 +10,8 @@ namespace Game.Tests
 {
     public class GuideTests
     {
+        const string MAP = "UIRoot/MapUI(Clone)/";
+
         /// <summary>Records how a step steers the screen (a deck or card list's wrapper).</summary>
         class Wrapper : IUIWrapper
         {
@@ -60,7 +62,7 @@ namespace Game.Tests
             Engine.Settle();
         }
 
-        /// <summary>An event of the screens that raise it (the stage and battle screens are not in this code).</summary>
+        /// <summary>An event as its screen would raise it (the battle playback is not in this code).</summary>
         static void Raise(GuideCondition condition, IUIWrapper wrapper = null)
         {
             GuideSystem.Instance.OnEvent(condition, wrapper);
@@ -70,7 +72,7 @@ namespace Game.Tests
         [Fact]
         public void NewPlayersFirstTutorialRunsItsStepsInOrderAndSavesItsEnd()
         {
-            StringWriter log = LoggedIn();
+            StringWriter log = LoggedIn(state => Info(state)["UserMapStages"] = JsonMapper.ToObject("[]"));
             Open("MainInterface/MainInterface");
             TapDialog("White_Dialog", "战斗引导第一句");
             TapDialog("White_Dialog", "战斗引导第二句");
@@ -86,8 +88,10 @@ namespace Game.Tests
             TapDialog("White_Dialog", "战斗引导第五句");
             Assert.NotNull(Find("Dialog_ClickStage1_1"));
 
-            Raise(GuideCondition.EnterStageUI);
-            Raise(GuideCondition.EnterBattleUI);
+            Tap(MAP + "m_pobjMapContent/MapInstance_1/m_pobjContent/Stage_1");
+            Assert.NotNull(Dialog("Battle_Dialog"));
+            Tap(MAP + "m_pobjStagePanel/m_pobjBattleGrid/Level_0");
+            Assert.Contains("MapStageDetailId=1 Level=1", log.ToString());
             TapDialog("Battle_Mid_Dialog", "fightGuide1");
             TapDialog("Battle_Mid_Dialog", "fightGuide2");
             // The next step waits for the battle with no dialog up: the controls stay locked.
@@ -118,6 +122,22 @@ namespace Game.Tests
             Assert.Equal(21, UserData.Instance.Info.GetFreshStep("1"));
             Assert.True(GuideSystem.Instance.IsGuideComplete("1"));
             Assert.True(UISystem.Instance.ControlEnabled);
+        }
+
+        [Fact]
+        public void MazeTutorialStartsOnAMapWithAnOpenMazeAndGoesOnInTheMaze()
+        {
+            StringWriter log = LoggedIn(state => Progress(state, "{\"1\":\"21\",\"2\":\"17\"}"));
+            Open("MapStage/MapUI");
+            TapDialog("White_Dialog", "mazeGuide4");
+            TapDialog("White_Dialog", "mazeGuide5");
+            Assert.Equal(Say("mazeGuide6"), Content("ClickMazeButton_Dialog"));
+            Tap(MAP + "m_pobjMapContent/MapInstance_1/m_pobjContent/Stage_6");
+            TapDialog("White_Dialog", "mazeGuide8");
+            TapDialog("White_Dialog", "mazeGuide9");
+            Assert.Equal(1, Count(log, "FreshStep=7_7"));
+            Tap("UIRoot/MazeShow(Clone)/m_pobjMaze/Item_14");
+            TapDialog("White_Dialog", "mazeGuide1");
         }
 
         [Fact]

@@ -12,6 +12,8 @@ namespace Game.Tests
         const string MAPUI = "UIRoot/MapUI(Clone)";
         const string MAP = MAPUI + "/";
         const string STAGES = MAP + "m_pobjMapContent/MapInstance_1/m_pobjContent/";
+        const string LEVELS = MAP + "m_pobjStagePanel/m_pobjBattleGrid/";
+        const string BOX = "UIRoot/Slider_MsgBox(Clone)";
         const string MAZE = "UIRoot/MazeShow(Clone)/";
         const string BOSS = "UIRoot/BossWar(Clone)";
         const string RECORDS = "UIRoot/Menu_FightRecord(Clone)";
@@ -114,6 +116,54 @@ namespace Game.Tests
             Tap(records + "Record_1");
             Assert.Contains("record.php?do=GetRecord Id=12", log.ToString());
             Assert.Same(Find(MAPUI), UISystem.Instance.Top);
+        }
+
+        [Fact]
+        public void AWonLevelShowsDoneOpensTheNextAndShowsTheRewardAndTheNewLevel()
+        {
+            StringWriter log = LoggedIn();
+            Open("MapStage/MapUI");
+            Tap(STAGES + "Stage_5");
+            Tap(LEVELS + "Level_1");
+            Assert.Contains("mapstage.php?do=Battle MapStageDetailId=5 Level=2", log.ToString());
+            Assert.Equal("200", Text(BOX + "/Coin_Exp_Brief/m_pobjLabelCoins"));
+            Assert.Equal("30", Text(BOX + "/Coin_Exp_Brief/m_pobjLabelExp"));
+            Assert.NotNull(Find(LEVELS + "Level_1/m_pobjFinish"));
+            Assert.True(Find(LEVELS + "Level_2").GetComponent<BoxCollider>().enabled);
+            Assert.Equal(2, Find(STAGES + "Stage_5/stars/m_pobjGrid").transform.childCount);
+
+            Tap(BOX);
+            EditState(state => state["mapstage.php?do=Battle"]["Data"]["ExtData"]["User"] = JsonMapper.ToObject("{\"Level\":46,\"LeaderShip\":27,\"HP\":1300}"));
+            Tap(LEVELS + "Level_2");
+            Tap(BOX);
+            Assert.Equal("Congratulations! You reached level 46!", Text(BOX + "/Title_Brief/m_pobjLabelTitle"));
+            Assert.Equal("COST+2, Hero HP +100", Text(BOX + "/Title_Brief/m_pobjLabelDiscp"));
+            // The level-up tutorials start on the main interface.
+            Assert.True(UISystem.Instance.InLayer("MainInterface/MainInterface"));
+        }
+
+        [Fact]
+        public void ALostBattleChangesNoStarsAndGivesNoReward()
+        {
+            StringWriter log = LoggedIn(state => state["mapstage.php?do=Battle"]["Data"]["Win"] = 0);
+            Open("MapStage/MapUI");
+            Tap(STAGES + "Stage_5");
+            Tap(LEVELS + "Level_1");
+            Assert.Contains("MapStageDetailId=5 Level=2", log.ToString());
+            Assert.Null(Find(BOX));
+            Assert.Null(Find(LEVELS + "Level_1/m_pobjFinish"));
+            Assert.Equal(1, UserData.Instance.Stages.GetStage("5").Star);
+        }
+
+        [Fact]
+        public void AFirstClearGivesTheStageOneStarOnTheMap()
+        {
+            LoggedIn(state => SetStars(state, "1", "3", "2", "2", "3", "1"));
+            Open("MapStage/MapUI");
+            Assert.Equal(0, Find(STAGES + "Stage_5/stars/m_pobjGrid").transform.childCount);
+            Tap(STAGES + "Stage_5");
+            Tap(LEVELS + "Level_0");
+            Assert.Equal(1, Find(STAGES + "Stage_5/stars/m_pobjGrid").transform.childCount);
         }
 
         [Fact]

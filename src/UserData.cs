@@ -104,15 +104,16 @@ public class UserData : Singleton<UserData>
             HandOnUserInfo(res);
             return;
         }
-        SetUserInfo(res.Data);
         if (m_bLegionRequested)
         {
+            SetUserInfo(res.Data);
             HandOnUserInfo(res);
             RequestThieves();
             return;
         }
         LoadLegion(false, delegate()
         {
+            SetUserInfo(res.Data);
             HandOnUserInfo(res);
             RequestThieves();
         });

@@ -436,7 +436,8 @@ public class UICardGroup : MonoBehaviour {
 
     public void OnGUIUpdateCardGroup()
     {
-        
+        ClearData();
+        OnGUIGetCardGroup();
     }
 
     public string NowGroupId

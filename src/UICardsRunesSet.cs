@@ -4,7 +4,9 @@ using UnityEngine;
 /// The card and rune set editor (CardGroup/CardsRunesSet) of the group shown on the deck screen:
 /// the player's cards or runes in a list, and the deck's slots (as many as the level opens). A tap
 /// on a listed card or rune equips it into a free slot or takes it out; a filled slot's detail
-/// popup takes it out too. The edit stays on the client: no request saves a set.
+/// popup takes it out too. The back button saves the set (both slot rows) and goes back to the deck
+/// screen, which reloads its groups; a deck whose cost is over the leadership is not saved (the
+/// tutorial's LackOfCost) and the editor stays.
 /// </summary>
 public class UICardsRunesSet : MonoBehaviour
 {
@@ -51,17 +53,23 @@ public class UICardsRunesSet : MonoBehaviour
         {
             group = UserData.Instance.CardGroup.GetUserCardGroup(m_UICardGroup.NowGroupId);
         }
+        m_UICardPlaceMain.Init();
+        m_UICardPlaceMain.setMaxEquipNum(UserInfo.CardSlotThatLevel(level), UserInfo.CardNextSlotLevel(level));
+        m_UIRunePlaceMain.Init();
+        m_UIRunePlaceMain.setMaxEquipNum(UserInfo.RuneSlotThatLevel(level));
+        if (group != null)
+        {
+            foreach (string id in group.GetUserCardIDs())
+            {
+                m_UICardPlaceMain.EquipCard(id);
+            }
+            foreach (string id in group.GetUserRuneIDs())
+            {
+                m_UIRunePlaceMain.EquipRune(id);
+            }
+        }
         if (m_bShowCards)
         {
-            m_UICardPlaceMain.Init();
-            m_UICardPlaceMain.setMaxEquipNum(UserInfo.CardSlotThatLevel(level), UserInfo.CardNextSlotLevel(level));
-            if (group != null)
-            {
-                foreach (string id in group.GetUserCardIDs())
-                {
-                    m_UICardPlaceMain.EquipCard(id);
-                }
-            }
             foreach (string id in UserData.Instance.Cards.GetUserCardIDs())
             {
                 GameObject tile = Instantiate(m_objCardElement) as GameObject;
@@ -77,15 +85,6 @@ public class UICardsRunesSet : MonoBehaviour
         }
         else
         {
-            m_UIRunePlaceMain.Init();
-            m_UIRunePlaceMain.setMaxEquipNum(UserInfo.RuneSlotThatLevel(level));
-            if (group != null)
-            {
-                foreach (string id in group.GetUserRuneIDs())
-                {
-                    m_UIRunePlaceMain.EquipRune(id);
-                }
-            }
             foreach (string id in UserData.Instance.Runes.GetUserRuneIDs())
             {
                 GameObject tile = Instantiate(m_objRuneElement) as GameObject;
@@ -98,6 +97,7 @@ public class UICardsRunesSet : MonoBehaviour
             }
             m_RuneGrid.Reposition();
         }
+        Singleton<GuideSystem>.Instance.OnEvent(m_bShowCards ? GuideCondition.EnterSetCard : GuideCondition.EnterSetRune);
     }
 
     /// <summary>A listed card tapped: into the first free slot, or out of its slot.</summary>
@@ -151,8 +151,45 @@ public class UICardsRunesSet : MonoBehaviour
         }
     }
 
+    /// <summary>The back button: saves the set unless it costs more than the leadership.</summary>
     void OnClickBack()
     {
-        UISystem.Instance.Backward(gameObject);
+        if (m_UICardPlaceMain.NowCost > m_UICardPlaceMain.AllCost)
+        {
+            Singleton<GuideSystem>.Instance.OnEvent(GuideCondition.LackOfCost);
+            return;
+        }
+        SaveGroup(IsCreateNewGroud ? "0" : m_UICardGroup.NowGroupId, m_UICardPlaceMain.GetEquipCards(), m_UIRunePlaceMain.GetEquipRunes(), delegate(Response res)
+        {
+            if (res.Success)
+            {
+                // A new group becomes the default, the group the deck screen shows.
+                if (IsCreateNewGroud)
+                {
+                    UserData.Instance.Info.DefaultGroup = res.Data["GroupId"].ToString();
+                }
+                UISystem.Instance.Backward(gameObject);
+                m_UICardGroup.OnGUIUpdateCardGroup();
+            }
+        });
+    }
+
+    /// <summary>
+    /// Saves a group's cards and runes (card.php?do=SetCardGroup), the ids of the filled slots joined
+    /// "A_B_C"; GroupId "0" makes a new group, whose id the reply gives.
+    /// </summary>
+    public static void SaveGroup(string groupId, string[] cards, string[] runes, HttpClient.OnResponse callback)
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("GroupId", groupId);
+        form.AddField("Cards", Join(cards));
+        form.AddField("Runes", Join(runes));
+        HttpClient.Instance.Request("card.php?do=SetCardGroup", form, callback);
+    }
+
+    /// <summary>The ids joined by "_", empty slots (null, or no slots at all) left out.</summary>
+    static string Join(string[] ids)
+    {
+        return ids == null ? "" : string.Join("_", System.Array.FindAll(ids, id => id != null));
     }
 }

@@ -7,9 +7,12 @@
 // each request, so it can be edited while the server runs. Besides that it keeps its players: a
 // login gets a fresh AuthSerial (the client sends it back with every request), a player who has set
 // a nickname logs in with isSetNick 0 and finds that name in GetUserinfo, and an empty nickname is
-// refused; the players are kept in "<state file name>.players.json" beside the state file. A ticket
-// with an empty title or text and a player search with an empty nickname are refused; a search
-// answers the entries whose NickName holds the text. A legion with an empty name is refused.
+// refused; the decks a player saves (card.php?do=SetCardGroup, GroupId 0 making a new one, its cards
+// and runes taken from the state's GetUserCards and GetUserRunes) and the deck slots bought are kept
+// and answered in the card-group replies; the players are kept in "<state file name>.players.json"
+// beside the state file. A ticket with an empty title or text and a player search with an empty
+// nickname are refused; a search answers the entries whose NickName holds the text. A legion with an
+// empty name is refused.
 // Requests that reach it as an HTTP proxy (HTTP_PROXY pointing here) get the reCAPTCHA v1 challenge
 // script with a fresh token; any other picture (captcha image, ad, banner) is a blank PNG; CONNECT
 // (https) is refused. The chat port accepts connections and discards what they send.
@@ -301,15 +304,15 @@ namespace GameServerStandIn
                             reply[pair.Key] = pair.Value != null ? pair.Value.DeepClone() : null;
                         }
                     }
-                    Player(endpoint, fields, reply);
+                    Player(endpoint, fields, reply, state);
                 }
                 reply["Time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 return reply.ToJsonString();
             }
         }
 
-        /// <summary>What the server keeps of its players: the session of a login, the nickname set.</summary>
-        void Player(string endpoint, Dictionary<string, string> fields, JsonObject reply)
+        /// <summary>What the server keeps of its players: the session of a login, the nickname set, the decks.</summary>
+        void Player(string endpoint, Dictionary<string, string> fields, JsonObject reply, JsonObject state)
         {
             JsonObject data = reply["Data"] as JsonObject;
             string uid;
@@ -321,7 +324,7 @@ namespace GameServerStandIn
                 m_sessions[serial.ToString()] = uid;
                 data["Uid"] = uid;
                 data["AuthSerial"] = serial;
-                if (m_players.ContainsKey(uid))
+                if (m_players[uid]?["NickName"] != null)
                 {
                     data["isSetNick"] = 0;
                 }
@@ -335,8 +338,55 @@ namespace GameServerStandIn
                 }
                 else if (uid != null)
                 {
-                    m_players[uid] = new JsonObject { ["NickName"] = nick, ["Sex"] = Field(fields, "Sex") };
+                    Kept(m_players, uid)["NickName"] = nick;
+                    Kept(m_players, uid)["Sex"] = Field(fields, "Sex");
                     File.WriteAllText(m_playersFile, m_players.ToJsonString());
+                }
+            }
+            else if (endpoint == "card.php?do=SetCardGroup" && data != null && uid != null)
+            {
+                JsonObject groups = Kept(Kept(m_players, uid), "Groups");
+                string id = Field(fields, "GroupId");
+                if (id == "0")
+                {
+                    int last = 0;
+                    foreach (JsonNode group in (JsonArray)state["card.php?do=GetNewCardGroup"]["Data"]["Groups"])
+                    {
+                        last = Math.Max(last, int.Parse(Text(group["GroupId"])));
+                    }
+                    foreach (KeyValuePair<string, JsonNode> group in groups)
+                    {
+                        last = Math.Max(last, int.Parse(group.Key));
+                    }
+                    id = (last + 1).ToString();
+                }
+                groups[id] = new JsonObject { ["Cards"] = Field(fields, "Cards"), ["Runes"] = Field(fields, "Runes") };
+                data["GroupId"] = id;
+                File.WriteAllText(m_playersFile, m_players.ToJsonString());
+            }
+            else if (endpoint == "card.php?do=BuyCardGroup" && uid != null)
+            {
+                Kept(m_players, uid)["RmbGroupNum"] = (int)(m_players[uid]["RmbGroupNum"] ?? 0) + 1;
+                File.WriteAllText(m_playersFile, m_players.ToJsonString());
+            }
+            else if ((endpoint == "card.php?do=GetNewCardGroup" || endpoint == "card.php?do=GetCardGroup") && data != null && uid != null && m_players[uid] != null)
+            {
+                data["RmbGroupNum"] = (int)(data["RmbGroupNum"] ?? 0) + (int)(m_players[uid]["RmbGroupNum"] ?? 0);
+                JsonArray list = (JsonArray)data["Groups"];
+                foreach (KeyValuePair<string, JsonNode> saved in m_players[uid]["Groups"] as JsonObject ?? new JsonObject())
+                {
+                    int at = 0;
+                    while (at < list.Count && Text(list[at]["GroupId"]) != saved.Key)
+                    {
+                        at++;
+                    }
+                    if (at < list.Count)
+                    {
+                        list.RemoveAt(at);
+                    }
+                    list.Insert(at, new JsonObject { ["GroupId"] = saved.Key,
+                        ["UserCardInfo"] = Items(state, "card.php?do=GetUserCards", "Cards", "UserCardId", Text(saved.Value["Cards"])),
+                        ["UserRuneInfo"] = Items(state, "rune.php?do=GetUserRunes", "Runes", "UserRuneId", Text(saved.Value["Runes"])) });
                 }
             }
             else if (endpoint == "ticket.php?do=SetTicket" && (Field(fields, "Title").Trim().Length == 0 || Field(fields, "Content").Trim().Length == 0))
@@ -370,12 +420,40 @@ namespace GameServerStandIn
             {
                 data["Uid"] = uid;
                 JsonObject player = m_players[uid] as JsonObject;
-                if (player != null)
+                if (player?["NickName"] != null)
                 {
                     data["NickName"] = Text(player["NickName"]);
                     data["Sex"] = Text(player["Sex"]) == "1" ? 1 : 0;
                 }
             }
+        }
+
+        /// <summary>The object kept under that key (made when there is none).</summary>
+        static JsonObject Kept(JsonObject parent, string key)
+        {
+            if (!(parent[key] is JsonObject))
+            {
+                parent[key] = new JsonObject();
+            }
+            return (JsonObject)parent[key];
+        }
+
+        /// <summary>The items of that list in the state whose key is one of the ids ("A_B_C"), in the ids' order.</summary>
+        static JsonArray Items(JsonObject state, string endpoint, string list, string key, string ids)
+        {
+            JsonArray items = new JsonArray();
+            foreach (string id in ids.Split('_', StringSplitOptions.RemoveEmptyEntries))
+            {
+                foreach (JsonNode item in (JsonArray)state[endpoint]["Data"][list])
+                {
+                    if (Text(item[key]) == id)
+                    {
+                        items.Add(item.DeepClone());
+                        break;
+                    }
+                }
+            }
+            return items;
         }
 
         /// <summary>Turns the reply into an error (a refused request has ErrorType 1).</summary>

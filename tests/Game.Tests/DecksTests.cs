@@ -1,4 +1,4 @@
-// Issue 8: the deck screen (UICardGroup), the card and rune set editor (UICardsRunesSet) and the picker (SelectGroup).
+// Issues 8 and 19: the deck screen (UICardGroup), the card and rune set editor (UICardsRunesSet) and its save, and the picker (SelectGroup).
 using System.IO;
 using LitJson;
 using UnityEngine;
@@ -215,6 +215,91 @@ namespace Game.Tests
             Tap(TIP, "OnClickButton1");
             Assert.Null(Find(slots + "slot2/icon"));
             Assert.Null(Find(grid + "2/m_uisprIsSelect"));
+        }
+
+        const string CARDS = SET + "/m_objCardPanel/m_CardList/m_CardGrid/";
+
+        /// <summary>LoggedIn, with the game server's session kept as the login screens keep it (the
+        /// stand-in keeps a player's decks by it).</summary>
+        static StringWriter Session(System.Action<JsonData> edit = null)
+        {
+            StringWriter log = LoggedIn(edit);
+            GameServerLogin.Login(res => Common.AuthSerial = System.Convert.ToInt64(res.Data["AuthSerial"].ToString()));
+            Engine.Settle();
+            return log;
+        }
+
+        [Fact]
+        public void LeavingTheCardEditorSavesTheSetAndTheDeckShowsIt()
+        {
+            StringWriter log = Session();
+            OpenDeck();
+            Tap(DECK, "OnGUIShowGroupSet");
+            Tap(CARDS + "5");
+            Tap(CARDS + "7");
+            Tap(CARDS + "5");
+            Tap(SET, "OnClickBack");
+            Assert.Contains("card.php?do=SetCardGroup", log.ToString());
+            Assert.Contains("GroupId=1 Cards=1_2_3_7 Runes=1", log.ToString());
+            Assert.Null(Find(SET));
+            Assert.Equal("Kingdom Footman", CardName(4));
+            Assert.Equal("17/25", Text(DECK + "/m_UICardUserInfo/m_uilabCost"));
+        }
+
+        [Fact]
+        public void LeavingTheRuneEditorSavesTheRunesAndTheDeckShowsThem()
+        {
+            StringWriter log = Session();
+            OpenDeck();
+            Tap(DECK, "OnGUIShowRunesSet");
+            Tap(SET + "/m_objRunePanel/m_RuneList/m_RuneGrid/2");
+            Tap(SET, "OnClickBack");
+            Assert.Contains("GroupId=1 Cards=1_2_3 Runes=1_2", log.ToString());
+            Assert.NotNull(Find(DECK + "/m_UIRuneMain/rune2/icon"));
+        }
+
+        [Fact]
+        public void ADeckOverTheLeadershipIsNotSavedAndTheCostTutorialShows()
+        {
+            StringWriter log = LoggedIn(state => state["user.php?do=GetUserinfo"]["Data"]["FreshStep"] = JsonMapper.ToObject(
+                "{\"1\":21,\"2\":16,\"3\":17,\"4\":9,\"5\":16,\"6\":5,\"7\":7,\"8\":3,\"9\":9,\"11\":5,\"12\":5,\"13\":1,\"14\":3}"));
+            OpenDeck();
+            Tap(DECK, "OnGUIShowGroupSet");
+            Tap(CARDS + "4");
+            Tap(SET, "OnClickBack");
+            Assert.DoesNotContain("SetCardGroup", log.ToString());
+            Assert.NotNull(Find(SET));
+            Assert.Equal("Your deck's total COST is too high!", Text("UIRoot/Cost1_Dialog(Clone)/m_pobjContent"));
+        }
+
+        [Fact]
+        public void CardsSetInABoughtSlotMakeANewGroupThatTheDeckShows()
+        {
+            StringWriter log = Session();
+            OpenDeck();
+            for (int i = 0; i < 4; i++)
+            {
+                Tap(DECK, "OnCardGroupRightBtn"); // the last slot, for sale
+            }
+            Tap(DECK, "OnGUIShowCardGroupBuy");
+            Tap("UIRoot/Agree_Cancel_Buy_MsgBox(Clone)", "OnSureButton");
+            Tap(DECK, "OnGUIShowGroupSet");
+            Tap(CARDS + "5");
+            Tap(SET, "OnClickBack");
+            Assert.Contains("GroupId=0 Cards=5 Runes=", log.ToString());
+            Assert.Equal("No.2   Deck 3", Text(DECK + "/m_CardName"));
+            Assert.Equal("Ember Imp", CardName(1));
+        }
+
+        [Fact]
+        public void TakingARuneOffOnTheDeckScreenSavesTheGroupWithoutIt()
+        {
+            StringWriter log = Session();
+            OpenDeck();
+            Tap(DECK + "/m_UIRuneMain/rune1");
+            Tap(TIP, "OnClickButton1");
+            Assert.Contains("GroupId=1 Cards=1_2_3 Runes=" + System.Environment.NewLine, log.ToString());
+            Assert.Null(Find(DECK + "/m_UIRuneMain/rune1/icon"));
         }
 
         [Fact]

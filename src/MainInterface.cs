@@ -41,4 +41,38 @@ public class MainInterface : MonoBehaviour
         m_objActiveness.SetActive(true);
         m_objActiveness.GetComponent<Activeness>().Init();
     }
+
+    /// <summary>The events button (m_pobActivityButton): the events screen, entered at its first
+    /// state.</summary>
+    void OnActivity()
+    {
+        UISystem.Instance.CreateLayer("Activity/ActivityInterfaceEx", delegate(GameObject layer)
+        {
+            layer.GetComponent<ActivityInterface>().Enter(0);
+        });
+    }
+
+    /// <summary>The timed-reward button (m_pobRegisteredButton): the time and login rewards.</summary>
+    void OnRegistered()
+    {
+        UISystem.Instance.CreateLayer("Activity/SevenInterface");
+    }
+
+    /// <summary>The event-ranking button (m_Btn_ActionRank).</summary>
+    void OnActionRank()
+    {
+        UISystem.Instance.CreateLayer("Activity/ActionRankView");
+    }
+
+    /// <summary>The world-boss button (m_BossNoticeButton).</summary>
+    void OnBossWar()
+    {
+        UISystem.Instance.CreateLayer("BossWar/BossWar");
+    }
+
+    /// <summary>The strengthen-room button (m_buttonStrength).</summary>
+    void OnStrength()
+    {
+        UISystem.Instance.CreateLayer("StrengthenRoom/StrengthenMainInterface");
+    }
 }

@@ -72,6 +72,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MainInterfaceButtonsOpenTheirScreensAndTheBackButtonsReturn()
+        {
+            LoggedIn(state =>
+            {
+                JsonData info = state["user.php?do=GetUserinfo"]["Data"];
+                info["Boss"] = 1;
+                info["showAcionView"] = 1;
+            });
+            Open("MainInterface/MainInterface");
+            string[,] buttons =
+            {
+                { "m_pobActivityButton", "ActivityInterfaceEx", "OnClickClose", "m_objUIGrid/0000" },
+                { "m_pobRegisteredButton", "SevenInterface", "OnClickClose", "m_objGrid/0" },
+                { "m_Btn_ActionRank", "ActionRankView", "OnClickBack", "m_objGrid/000" },
+                { "m_BossNoticeButton", "BossWar", "OnReturn", "m_labelHP" },
+                { "m_buttonStrength", "StrengthenMainInterface", "OnBackButton", "m_Buttion_CardTreating" },
+            };
+            for (int i = 0; i < buttons.GetLength(0); i++)
+            {
+                Tap("UIRoot/MainInterface(Clone)/" + buttons[i, 0]);
+                string screen = "UIRoot/" + buttons[i, 1] + "(Clone)";
+                Assert.NotNull(Find(screen + "/" + buttons[i, 3]));
+                Tap(screen, buttons[i, 2]);
+                Assert.Null(Find(screen));
+                Assert.NotNull(Find("UIRoot/MainInterface(Clone)"));
+            }
+        }
+
+        [Fact]
         public void HeaderWelfareThievesAndMailFollowTheirValues()
         {
             LoggedIn(state =>

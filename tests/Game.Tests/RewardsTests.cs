@@ -243,8 +243,7 @@ namespace Game.Tests
         {
             StringWriter log = LoggedIn();
             Open("MainInterface/MainInterface");
-            UISystem.Instance.CreateLayer("Activity/ActivityInterfaceEx", layer => layer.GetComponent<ActivityInterface>().Enter(0));
-            Engine.Settle();
+            Tap("UIRoot/MainInterface(Clone)/m_pobActivityButton");
             Assert.Contains("picture /public/images/activity/spring.png", log.ToString());
             Assert.Contains("picture /public/images/activity/arena.png", log.ToString());
             Assert.True(UserData.Instance.m_objTextureData.ContainsKey("spring.png"));

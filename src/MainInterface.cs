@@ -10,6 +10,11 @@ public class MainInterface : MonoBehaviour
     /// first tap of its button and kept, hidden by its own close.</summary>
     public GameObject m_objActivenessPrefab;
     GameObject m_objActiveness;
+    /// <summary>The menu and society panels, hidden until their buttons show them.</summary>
+    public GameObject m_objMenu;
+    public GameObject m_objSociety;
+    /// <summary>The views that the panels' entries open, each entry named after its view.</summary>
+    public string[] m_strPanelViews;
 
     void OnLoad(UISystem.LoadOperation op)
     {
@@ -74,5 +79,30 @@ public class MainInterface : MonoBehaviour
     void OnStrength()
     {
         UISystem.Instance.CreateLayer("StrengthenRoom/StrengthenMainInterface");
+    }
+
+    /// <summary>The Menu button (m_pobjMenuButton): shows the menu panel, or hides it.</summary>
+    void OnMenu()
+    {
+        m_objMenu.SetActive(!m_objMenu.activeSelf);
+    }
+
+    /// <summary>The Society button (m_pobjSocietyButton): shows the society panel, or hides it.</summary>
+    void OnSociety()
+    {
+        m_objSociety.SetActive(!m_objSociety.activeSelf);
+    }
+
+    /// <summary>An entry of the menu or society panel: hides the panel and opens the entry's view.</summary>
+    void OnPanelEntry(GameObject entry)
+    {
+        entry.transform.parent.gameObject.SetActive(false);
+        UISystem.Instance.CreateLayer(System.Array.Find(m_strPanelViews, view => view.EndsWith("/" + entry.name)));
+    }
+
+    /// <summary>The map button (m_buttonMap).</summary>
+    void OnMap()
+    {
+        UISystem.Instance.CreateLayer("MapStage/MapUI");
     }
 }

@@ -80,7 +80,7 @@ namespace Game.Tests
             // Only the map finishes the map step.
             Raise(GuideCondition.EnterStageUI);
             Assert.NotNull(Dialog("Map_Dialog"));
-            Open("MapStage/MapUI");
+            Tap("UIRoot/MainInterface(Clone)/m_buttonMap");
             Assert.Null(Dialog("Map_Dialog"));
             Assert.Equal(1, Count(log, "LostPoint=4"));
             TapDialog("White_Dialog", "战斗引导第三句");

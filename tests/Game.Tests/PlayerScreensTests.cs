@@ -81,6 +81,13 @@ namespace Game.Tests
                 info["showAcionView"] = 1;
             });
             Open("MainInterface/MainInterface");
+            const string MAIN = "UIRoot/MainInterface(Clone)/";
+            Tap(MAIN + "m_pobjMenuButton");
+            Assert.Equal(11, Find(MAIN + "m_objMenu").transform.childCount);
+            Tap(MAIN + "m_pobjMenuButton");
+            Assert.Null(Find(MAIN + "m_objMenu"));
+            // The buttons tapped, the screen opened, its back (after the page that holds it) and a
+            // part of it that shows the screen's data.
             string[,] buttons =
             {
                 { "m_pobActivityButton", "ActivityInterfaceEx", "OnClickClose", "m_objUIGrid/0000" },
@@ -88,13 +95,32 @@ namespace Game.Tests
                 { "m_Btn_ActionRank", "ActionRankView", "OnClickBack", "m_objGrid/000" },
                 { "m_BossNoticeButton", "BossWar", "OnReturn", "m_labelHP" },
                 { "m_buttonStrength", "StrengthenMainInterface", "OnBackButton", "m_Buttion_CardTreating" },
+                { "m_pobjMenuButton,m_objMenu/Menu_SetInterface", "Menu_SetInterface", "OnRetrun", "m_uiTexHeader" },
+                { "m_pobjMenuButton,m_objMenu/Menu_Mail", "Menu_Mail", "OnClickBack", "m_objMailRecordList/m_objDraagablePanel/m_objListGrids/0002" },
+                { "m_pobjMenuButton,m_objMenu/Menu_Cards", "Menu_Cards", "OnBackButton", "ListPostion/m_objGrids/1_1_0000000101" },
+                { "m_pobjMenuButton,m_objMenu/Menu_Runes", "Menu_Runes", "OnBackButton", "ListPostion/m_objGrids/1_1_0000000001" },
+                { "m_pobjMenuButton,m_objMenu/Menu_FightRecord", "Menu_FightRecord", "OnClickBack", "m_objDraagablePanel/m_objGrids/000000" },
+                { "m_pobjMenuButton,m_objMenu/Menu_HelpInterface", "Menu_HelpInterface", "OnClickBack", "m_objHelpRecordList/list/m_objListGrids/0004" },
+                { "m_pobjMenuButton,m_objMenu/UpdateRecordInterface", "UpdateRecordInterface", "OnClickBack", "m_objUpdateList/m_objListGrids/001" },
+                { "m_pobjMenuButton,m_objMenu/AchieveIterface", "AchieveIterface", "OnClickBack", "lisach/AchieveList(Clone)/grid" },
+                { "m_pobjMenuButton,m_objMenu/MenuGiftCard", "MenuGiftCard", "OnClickBack", "Input1" },
+                { "m_pobjMenuButton,m_objMenu/GiftCodeMainView", "GiftCodeMainView", "OnBack", "m_Input_Label4" },
+                { "m_pobjMenuButton,m_objMenu/AccountManager", "AccountManager", "OnReturn", "bindingEmail" },
+                { "m_pobjSocietyButton,m_objSociety/friendList", "friendList", "OnClickBack", "list/m_objGrids/001" },
+                { "m_pobjSocietyButton,m_objSociety/LegionTabControl", "LegionTabControl", "MyLegionInterface(Clone)/OnClickBack", "MyLegionInterface(Clone)/m_objLegionName" },
+                { "m_buttonMap", "MapUI", "OnClickBack", "m_pobjMapContent/MapInstance_1" },
             };
             for (int i = 0; i < buttons.GetLength(0); i++)
             {
-                Tap("UIRoot/MainInterface(Clone)/" + buttons[i, 0]);
+                foreach (string button in buttons[i, 0].Split(','))
+                {
+                    Tap(MAIN + button);
+                }
                 string screen = "UIRoot/" + buttons[i, 1] + "(Clone)";
                 Assert.NotNull(Find(screen + "/" + buttons[i, 3]));
-                Tap(screen, buttons[i, 2]);
+                Assert.Null(Find(MAIN + "m_objMenu") ?? Find(MAIN + "m_objSociety"));
+                int page = buttons[i, 2].LastIndexOf('/');
+                Tap(page < 0 ? screen : screen + "/" + buttons[i, 2].Substring(0, page), buttons[i, 2].Substring(page + 1));
                 Assert.Null(Find(screen));
                 Assert.NotNull(Find("UIRoot/MainInterface(Clone)"));
             }

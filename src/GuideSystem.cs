@@ -1107,8 +1107,7 @@ public class GuideSystem : Singleton<GuideSystem>
         step.opDialog = ("Guide/Cost1_Dialog");
         step.startCondition = GuideCondition.LackOfCost;
         step.finishCondition = GuideCondition.Tap;
-        // The pause set here is undone when this step stops, because Stop resumes whenever
-        // bPauseUIonStart is set.
+        // The pause set here holds through the next steps until the last one resumes.
         step.bPauseUIonStart = true;
         m_objGuidesData["10"].AddStep(step);
 
@@ -2279,9 +2278,9 @@ public class GuideSystem : Singleton<GuideSystem>
         private void Stop()
         {
             m_bActive = false;
-            // Steps that paused the wrapper on start always resume it here, whatever
-            // bResumeUIonFInish holds.
-            if (bPauseUIonStart && uiWrapper != null)
+            // Only a step with bResumeUIonFInish resumes the wrapper; a pause from an earlier step
+            // holds until then.
+            if (bResumeUIonFInish && uiWrapper != null)
             {
                 uiWrapper.Resume();
             }

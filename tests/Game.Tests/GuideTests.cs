@@ -16,13 +16,16 @@ namespace Game.Tests
         class Wrapper : IUIWrapper
         {
             public List<string> m_listControls = new List<string>();
+            public bool m_bPaused;
 
             public void Pause()
             {
+                m_bPaused = true;
             }
 
             public void Resume()
             {
+                m_bPaused = false;
             }
 
             public void Control(string param)
@@ -164,6 +167,22 @@ namespace Game.Tests
             Raise(GuideCondition.EnterSetCard, wrapper);
             Raise(GuideCondition.ClickCard, wrapper);
             Assert.Equal(new[] { "EquipCard_31", "UserCard_7" }, wrapper.m_listControls);
+        }
+
+        [Fact]
+        public void LackOfCostGuideKeepsTheScreenPausedUntilItsLastStepCloses()
+        {
+            LoggedIn(state => Progress(state, "{\"1\":\"21\",\"2\":\"17\"}"));
+            Wrapper wrapper = new Wrapper();
+            Raise(GuideCondition.LackOfCost, wrapper);
+            TapDialog("Cost1_Dialog", "cost引导第一句");
+            Assert.True(wrapper.m_bPaused);
+            TapDialog("Cost2_Dialog", "cost引导第二句");
+            TapDialog("Cost2_Dialog", "cost引导第三句");
+            Assert.True(wrapper.m_bPaused);
+            TapDialog("Cost3_Dialog", "cost引导第四句");
+            Assert.False(wrapper.m_bPaused);
+            Assert.True(GuideSystem.Instance.IsGuideComplete("10"));
         }
 
         [Fact]

@@ -20,8 +20,18 @@ public class MapInstance : MonoBehaviour
     {
         m_pobjMap = pMap;
         MapDataBase.MapData pObjMapData = Singleton<MapDataBase>.Instance.GetMapData(pMap.SelectMapID);
-        // The array is sized only on the first call, so a later map with more stages overflows it
-        // and throws.
+        // A map with another stage count drops every old button and sizes the array anew.
+        if (m_szButtons != null && m_szButtons.Length != pObjMapData.StageCount)
+        {
+            foreach (ButtonStage pButton in m_szButtons)
+            {
+                if (pButton != null)
+                {
+                    Destroy(pButton.gameObject);
+                }
+            }
+            m_szButtons = null;
+        }
         if (m_szButtons == null)
         {
             m_szButtons = new ButtonStage[pObjMapData.StageCount];

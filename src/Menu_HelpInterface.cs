@@ -63,7 +63,7 @@ public class Menu_HelpInterface : MonoBehaviour
             BoxCollider objTempBox = m_objDetailContent.transform.gameObject.GetComponent<BoxCollider>();
             // Width is the background width in the label's own scale; height is the rendered text
             // height, so the drag area grows with the content.
-            objTempBox.size = new Vector3( m_objContentBackground.transform.localScale.x / m_objDetailContent.transform.localScale.x, m_objDetailContent.relativeSize.y * m_objDetailContent.transform.localScale.y, objTempBox.size.z );
+            objTempBox.size = new Vector3( m_objContentBackground.transform.localScale.x / m_objDetailContent.transform.localScale.x, m_objDetailContent.relativeSize.y, objTempBox.size.z );
             // The offset pins the box's top-left corner to the label's origin, because the text
             // grows right and down.
             objTempBox.center = new Vector3( objTempBox.size.x / 2, -objTempBox.size.y / 2, objTempBox.center.z );

@@ -85,9 +85,9 @@ public class UpdateRecordInterface : MonoBehaviour {
             m_objDetailContent.lineWidth = (int)(m_objContentBackground.transform.localScale.x - m_objDetailContent.gameObject.transform.localPosition.x - 10);
 
             BoxCollider collider = m_objDetailContent.transform.gameObject.GetComponent<BoxCollider>();
-            // The collider is sized to the text in local units, dividing by the label scale. It is
-            // then centred down and to the right of the label's top-left pivot.
-            collider.size = new Vector3(m_objContentBackground.transform.localScale.x / m_objDetailContent.transform.localScale.x, m_objDetailContent.relativeSize.y * m_objDetailContent.transform.localScale.y, collider.size.z);
+            // The collider is sized to the text in local units, the background width divided by the
+            // label scale. It is then centred down and to the right of the label's top-left pivot.
+            collider.size = new Vector3(m_objContentBackground.transform.localScale.x / m_objDetailContent.transform.localScale.x, m_objDetailContent.relativeSize.y, collider.size.z);
             collider.center = new Vector3(collider.size.x / 2, -collider.size.y/2, collider.center.z);
 
         }

@@ -99,16 +99,16 @@ public class NewRecharge : MonoBehaviour
 		int vipLevel = int.Parse(ret.Data["VipLevel"].ToString());
 		VipMainView.Vip = vipLevel;
 		
-		// Level 0 shows progress toward entry 1 with an empty bar.
+		// Level 0 shows the deposit's progress toward entry 1.
 		if(vipLevel==0)
 		{
 			BeforeVipSp.gameObject.SetActive(false);
-			ExpR.fillAmount=0;
-			ExpLabel.text="0/"+ret.Data["VipLevelDeposit"][1].ToString();
+			ExpR.fillAmount=(float)DepositCount/(float)int.Parse(ret.Data["VipLevelDeposit"][1].ToString());
+			ExpLabel.text=DepositCount.ToString()+"/"+ret.Data["VipLevelDeposit"][1].ToString();
 
 
 			BeforeLabel.gameObject.SetActive(true);
-			BeforeLabel.text=Singleton<LanguageSystem>.Instance.IDTable.GetUIString("RechargeInfo")+" "+ret.Data["VipLevelDeposit"][1].ToString();
+			BeforeLabel.text=Singleton<LanguageSystem>.Instance.IDTable.GetUIString("RechargeInfo")+" "+(int.Parse(ret.Data["VipLevelDeposit"][1].ToString())-DepositCount).ToString();
 			AfterLabel.gameObject.SetActive(true);
 			AfterLabel.text=Singleton<LanguageSystem>.Instance.IDTable.GetUIString("RechargeResult");
 			AfterVipSp.gameObject.SetActive(true);
@@ -279,7 +279,7 @@ public class NewRecharge : MonoBehaviour
 										{
 											DebugLog.Log("webPay : OK---");
 											MATPlugins.MATtrackAction("Purchase",
-											double.Parse(proinfo.productDefaultPrice),
+											double.Parse(proinfo.productDefaultPrice, System.Globalization.CultureInfo.InvariantCulture),
 											proinfo.productDefaultCurrency);
 										}
 										else

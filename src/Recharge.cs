@@ -148,7 +148,7 @@ public class Recharge : MonoBehaviour
 										{
 											DebugLog.Log("webPay : OK---");
 											MATPlugins.MATtrackAction("Purchase",
-											                          double.Parse(proinfo.productDefaultPrice),
+											                          double.Parse(proinfo.productDefaultPrice, System.Globalization.CultureInfo.InvariantCulture),
 											                          proinfo.productDefaultCurrency);
 										}
 										else

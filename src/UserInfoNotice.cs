@@ -307,8 +307,8 @@ public class UserInfoNotice : MonoBehaviour
             m_activenessButtonEff.SetActive(true);
         }
 
-        // The friend badge and the legion badge share one object; the legion check runs second, so
-        // when the player is in a legion its result wins over the friend-request result.
+        // The friend badge and the legion badge share one object; the legion check runs second and
+        // leaves it while friend requests are pending.
         if (info.FriendApplyNum > 0)
         {
             if (m_objLabelNew == null)
@@ -338,7 +338,7 @@ public class UserInfoNotice : MonoBehaviour
             }
             else
             {
-                if (m_objLabelNew != null)
+                if (m_objLabelNew != null && info.FriendApplyNum == 0)
                 {
                     GameClient.Instance.NextTick(DestroyNewFriendLabel);
                 }

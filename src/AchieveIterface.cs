@@ -142,6 +142,12 @@ public class AchieveIterface : MonoBehaviour
        // RewardTag.
        for (int i = 0; i < AchieveMentData.Count; i++)
         {
+            // With no progress records at all, every definition is not done.
+            if (res.Data["Achievement"].Count == 0)
+            {
+                hasNoFinishModeData.Add(AchieveMentData[i]["AchievementId"].ToString(), AchieveMentData[i]);
+                hasNoFinishUserData.Add(AchieveMentData[i]["AchievementId"].ToString(), null);
+            }
             for (int j = 0; j < res.Data["Achievement"].Count; j++)
             {
                 // The first match ends the inner loop, so only the first progress entry for an id

@@ -123,8 +123,8 @@ public class ActionAwardInfo : MonoBehaviour
 			RuneInfo temprune=Singleton<RuneDataBase>.Instance.GetRuneForID(data["WelfareId"].ToString());
 			
 			m_objTexHeader.gameObject.SetActive(true);
-			// Unlike the card branch, temprune is not checked for null.
-			tempdataname[0]=temprune.RuneName;
+			// As in the card branch, a rune missing from the database leaves an empty name.
+			tempdataname[0]=temprune != null ? temprune.RuneName : string.Empty;
 			m_strAward.stringID="activity5";
 			m_strAward.Format(tempdataname);			
 		}
@@ -159,7 +159,7 @@ public class ActionAwardInfo : MonoBehaviour
 			}else if(atypeall=="RegWelfare"){
 					tempreceivetype =3;
 					// The registration button is marked done before the reply arrives; a failed
-					// reply does not reset it.
+					// reply makes it claimable again.
 					ChangeButtonSta(2);
 				}
 				form.AddField("type",tempreceivetype);
@@ -178,6 +178,9 @@ public class ActionAwardInfo : MonoBehaviour
 		if (res.NetError || !res.Success) {
 			UISystem.Instance.Backward(gameObject);
 			isclkck=false;
+			if(atypeall=="RegWelfare"){
+				ChangeButtonSta(1);
+			}
 			return;
 		}
 

@@ -87,9 +87,9 @@ public class ActionAwardInfoEx : MonoBehaviour {
                 }
             });
             CardInfo card = Singleton<CardDataBase>.Instance.GetCardForID(data["WelfareId"].ToString());
-            // card is dereferenced here before the null check below, and stars needs at least
-            // card.Star children.
-            for (int j = 0; j < card.Star; j++)
+            // A card missing from the database shows no stars and an empty name; stars needs at
+            // least card.Star children.
+            for (int j = 0; card != null && j < card.Star; j++)
             {
                 stars.GetChild(j).gameObject.SetActive(true);
             }
@@ -108,11 +108,11 @@ public class ActionAwardInfoEx : MonoBehaviour {
             if (data.Contains("WelfareNum"))
             {
                 // WelfareNum is optional; without it the label reads "X1", for example "Name X1".
-                m_strAward.text = card.CardName + " X" + data["WelfareNum"].ToString();
+                m_strAward.text = param[0] + " X" + data["WelfareNum"].ToString();
             }
             else
             {
-                m_strAward.text = card.CardName + " X1";
+                m_strAward.text = param[0] + " X1";
             }
 
 
@@ -130,7 +130,7 @@ public class ActionAwardInfoEx : MonoBehaviour {
             RuneInfo rune = Singleton<RuneDataBase>.Instance.GetRuneForID(data["WelfareId"].ToString());
 
             m_objTexHeader.gameObject.SetActive(true);
-            param[0] = rune.RuneName;
+            param[0] = rune != null ? rune.RuneName : string.Empty;
             // Rune rows show their text through the activity5 string with the rune name as its
             // only parameter, and not through Name.
             m_strAward.stringID = "activity5";

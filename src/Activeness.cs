@@ -25,8 +25,8 @@ public class Activeness: MonoBehaviour
 
 	private Dictionary<string, GameObject> _items = new Dictionary<string, GameObject>();
 	/// <summary>
-	/// Set to true for each threshold the server lists as already claimed; never cleared here, so
-	/// they stay true across later Init calls.
+	/// Set to true for each threshold the server lists as already claimed; cleared before each
+	/// reply's list is read.
 	/// </summary>
 	private bool _reward1 = false;
 	private bool _reward2 = false;
@@ -94,6 +94,7 @@ public class Activeness: MonoBehaviour
 				Reset (false, false, false, false);
 				UpdateNumber (res.Data ["Point"].ToString (), false, false, false, false);
 			} else {
+				_reward1 = _reward2 = _reward3 = _reward4 = false;
 				for (int i = 0; i < res.Data ["Rewarded"].Count; ++ i) {
 					if ((int) res.Data["Rewarded"][i] == 40) {
 						_reward1 = true;

@@ -42,6 +42,8 @@ public class BossHonorAwards : MonoBehaviour {
         AddRandWinAward();
         //荣誉奖励
         AddRandHonorAwards();
+        // The grid lays the new rows out in its next Update.
+        m_Rankparent.repositionNow = true;
     }
 
     //享有的奖励
@@ -59,7 +61,7 @@ public class BossHonorAwards : MonoBehaviour {
                 hae.SetTexHead(card_id, "0");
                 hae.SetAwardType(HonorAwardElement.AwardType.Card);
                 // For card awards the card name goes into the number label in place of a count.
-                hae.SetAwardNum(cardInfo.CardName);
+                hae.SetAwardNum(cardInfo != null ? cardInfo.CardName : string.Empty);
             } else if (type == (int)AwardType.AT_MagicStone) {
                 hae.SetAwardType(HonorAwardElement.AwardType.Magic);
                 hae.SetAwardNum(m_pobjRankAwards[i]["AwardValue"].ToString());
@@ -85,7 +87,7 @@ public class BossHonorAwards : MonoBehaviour {
             CardInfo cardInfo = Singleton<CardDataBase>.Instance.GetCardForID(card_id);
             hae.SetTexHead(card_id, "0");
             hae.SetAwardType(HonorAwardElement.AwardType.Card);
-            hae.SetAwardNum(cardInfo.CardName);
+            hae.SetAwardNum(cardInfo != null ? cardInfo.CardName : string.Empty);
             hae.SetRankNum(string.Empty);
         }
     }

@@ -108,6 +108,7 @@ public class BossWar : MonoBehaviour {
 	/// </summary>
 	void NetRGetBoss(Response ret) {
         if (ret.NetError || !ret.Success) {
+            m_Text.shader = n_AText;
             UISystem.Instance.OnLoadOK(gameObject);
             UISystem.Instance.Backward(gameObject);
             return;

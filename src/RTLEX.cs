@@ -33,6 +33,7 @@ public class RTLEX:MonoBehaviour
 	}
 	public static string htmlTest(string input,RTL.NumberFormat numberFormat = RTL.NumberFormat.ASCII,bool isLtrText = false,int wordWrapBias = 0,bool fullenglish=true)
 	{
+		string text=input;
 		try
 		{
 			// This matches link markup ending in </u></a>.
@@ -46,7 +47,7 @@ public class RTLEX:MonoBehaviour
 					input=regaTem.Replace(input," RoT ");
 					input=string.Empty;
 					// This needs at least two links and eight words; fewer throws, and the catch
-					// returns an empty string.
+					// returns the text as it came.
 					input=maTemc[1].Value+" "+wordNew[6]+" "+wordNew[7]+" "+maTemc[0].Value+" "+wordNew[0]+" "+wordNew[1]+" "+wordNew[2];
 				}else if(wordNew[0]=="!"){
 					input=regaTem.Replace(input," RoT ");
@@ -66,8 +67,8 @@ public class RTLEX:MonoBehaviour
 			}else
 			{
 				string[] wordNew=input.Split(' ');
-				// A single-word input throws here and ends up empty.
-				if(wordNew[1]=="قد")
+				// A single-word input is returned as it is.
+				if(wordNew.Length>1&&wordNew[1]=="قد")
 				{
 					input=string.Empty;
 					// The first eight words move to the end.
@@ -85,7 +86,7 @@ public class RTLEX:MonoBehaviour
 		catch(Exception)
 		{
 			Debug.LogError("RTL文字错误");
-			input=string.Empty;
+			input=text;
 		}
 		return input;
 	}

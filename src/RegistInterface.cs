@@ -19,8 +19,7 @@ public class RegistInterface : MonoBehaviour
     //初始化（类型， 小银元显示）
     private string type;
     /// <summary>
-    /// Loading is shown before m_objTabControl is assigned, so the entry loading indicator receives
-    /// the previous value of that field.
+    /// The entry loading indicator is shown on the given tab control, which SetMoney clears.
     /// </summary>
     public void Init(GameObject parent, GameObject control, string type)
     {
@@ -29,7 +28,7 @@ public class RegistInterface : MonoBehaviour
         if (type == "baoming")
         {
             HttpClient.Instance.Request("legion.php?do=GetLegions", null, SetMoney);
-            UISystem.Instance.ShowLoading(m_objTabControl);
+            UISystem.Instance.ShowLoading(control);
         }
         if (type == "shengji")
         {
@@ -115,8 +114,8 @@ public class RegistInterface : MonoBehaviour
 
         spr.spriteName = "round_cansai_hui";
 
-        // Parses fail if no entry cost was stored before saving.
-        Money.text = (int.Parse(Money.text) - int.Parse(paramList[0])).ToString();
+        // Without the cost reply, the cost of the legion list loaded with the screen is used.
+        Money.text = (int.Parse(Money.text) - int.Parse(paramList != null ? paramList[0] : UserData.Instance.Legions.m_pobjData["MyLegion"]["join_legion_fight"].ToString())).ToString();
 
         Destroy(this.gameObject);
     }

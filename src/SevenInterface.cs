@@ -131,16 +131,22 @@ public class SevenInterface : MonoBehaviour {
 		// one unclaimed login and one claimed login give T0, L0, T1, L-claimed.
 		if(hastimelist == true && hasloginlist == false) {
 			datas.Add(LoginOneNoGet[0]);
+			for(int j = 1; j < LoginOneNoGet.Count; j++) {
+				datas.Add(LoginOneNoGet[j]);
+			}
 			for(int j = 0; j < TimeTwoGet.Count; j++) {
 				datas.Add(TimeTwoGet[j]);
 			}
-			for(int j = 1; j < LoginOneNoGet.Count; j++) {
-				datas.Add(LoginOneNoGet[j]);
+			for(int j = 0; j < LoginOneGet.Count; j++) {
+				datas.Add(LoginOneGet[j]);
 			}
 		} else if(hastimelist == false && hasloginlist == true) {
 			datas.Add(TimeOneNoGet[0]);
 			for(int j = 1; j < TimeOneNoGet.Count; j++) {
 				datas.Add(TimeOneNoGet[j]);
+			}
+			for(int j = 0; j < TimeTwoGet.Count; j++) {
+				datas.Add(TimeTwoGet[j]);
 			}
 			for(int j = 0; j < LoginOneGet.Count; j++) {
 				datas.Add(LoginOneGet[j]);

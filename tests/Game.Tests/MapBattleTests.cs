@@ -233,6 +233,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFailedBossRequestClosesTheScreenAndPutsTheShaderBack()
+        {
+            LoggedIn(state => Fail(state, "boss.php?do=GetBoss"));
+            Open("MainInterface/MainInterface");
+            // the view's material, shared by every copy, with a shader of its own
+            Material material = ((GameObject)Resources.Load("BossWar/BossWar")).GetComponent<BossWar>().m_Text;
+            Shader shader = material.shader = new Shader();
+            Open("BossWar/BossWar");
+            Assert.Null(Find(BOSS));
+            Assert.Same(shader, material.shader);
+        }
+
+        [Fact]
         public void AutoModeFightsAgainWhenTheCooldownEndsAndLeavingAsksFirst()
         {
             StringWriter log = LoggedIn(state => state["boss.php?do=GetBoss"]["Data"]["CanFightTime"] = 20);

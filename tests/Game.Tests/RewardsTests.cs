@@ -82,6 +82,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithNoProgressYetEveryAchievementIsListedAsNotReached()
+        {
+            LoggedIn(state => state["achievement.php?do=GetUserAchievement"]["Data"]["Achievement"] = JsonMapper.ToObject("[]"));
+            Open("Achieve/AchieveIterface");
+            Assert.Equal(4, Find(ACHIEVE + "/lisach/AchieveList(Clone)/grid").transform.childCount);
+            Assert.Equal("Achieve_WDC", Sprite(ROWS + "hasNoFinishModeData2/m_objBackground"));
+            Assert.Equal("0/50", Text(ROWS + "hasNoFinishModeData4/m_objAmount"));
+        }
+
+        [Fact]
         public void AFailedAchievementListClosesTheScreen()
         {
             LoggedIn(state => Fail(state, "achievement.php?do=GetUserAchievement"));
@@ -151,6 +161,49 @@ namespace Game.Tests
             Assert.NotNull(Find(WELFARE + "004"));
             Tap(WELFARE + "004/buttoncollider");
             Assert.Equal(2, Count(log, "shop.php?do=RecieveAward"));
+        }
+
+        [Fact]
+        public void WelfareRowsOfACardOrRuneMissingFromTheTablesShowNoName()
+        {
+            LoggedIn(state =>
+            {
+                JsonData data = state["shop.php?do=GetWelfare"]["Data"];
+                data["PayWelfare"][1]["WelfareId"] = "99";
+                data["LoginWelfare"][0]["WelfareId"] = "999";
+                data["LoginWelfare"][2]["WelfareId"] = "98";
+            });
+            Open("MainInterface/MainInterface");
+            Open("Activity/SevenInterface");
+            Assert.Equal("Rune: ", Text(SEVEN + "3/m_strAward"));
+            Assert.Equal(" X2", Text(SEVEN + "4/m_strAward"));
+            Assert.Equal("Log in on 2 days.", Text(SEVEN + "4/m_strDate"));
+            Tap("UIRoot/SevenInterface(Clone)", "OnClickSoftBlog");
+            Assert.Equal("Rune: ", Text(WELFARE + "005/m_strAward"));
+            Assert.Equal("Recharge 500 gems in total.", Text(WELFARE + "005/m_strDate"));
+        }
+
+        [Theory]
+        [InlineData("2,2", "2,0,0", "200 Gems|Rune: Tide Rune|20 Gems|Exp Potion|Moss Druid X2")]
+        [InlineData("2,0", "2,2,2", "Exp Potion|20 Gems|Moss Druid X2|200 Gems|Rune: Tide Rune")]
+        public void SevenDayWelfareKeepsTheClaimedRowsWhenOneKindIsAllClaimed(string time, string login, string rows)
+        {
+            LoggedIn(state =>
+            {
+                JsonData data = state["shop.php?do=GetWelfare"]["Data"];
+                string[] gets = (time + "," + login).Split(',');
+                for (int i = 0; i < gets.Length; i++)
+                {
+                    data[i < 2 ? "TimeWelfare" : "LoginWelfare"][i < 2 ? i : i - 2]["Get"] = int.Parse(gets[i]);
+                }
+            });
+            Open("Activity/SevenInterface");
+            string[] names = rows.Split('|');
+            Assert.Equal(names.Length, Find("UIRoot/SevenInterface(Clone)/m_objGrid").transform.childCount);
+            for (int i = 0; i < names.Length; i++)
+            {
+                Assert.Equal(names[i], Text(SEVEN + i + "/m_strAward"));
+            }
         }
 
         [Fact]
@@ -236,6 +289,20 @@ namespace Game.Tests
             Assert.Equal("Claimed", Text(TASKS + "/_silver/_text"));
             Assert.NotNull(Find(TASKS + "/_gold/_effect"));
             Assert.NotNull(Find(TASKS + "/_top/_effect"));
+        }
+
+        [Fact]
+        public void DailyTasksOpenedAgainShowOnlyTheChestsClaimedInTheNewReply()
+        {
+            LoggedIn();
+            Open("MainInterface/MainInterface");
+            Tap("UIRoot/MainInterface(Clone)/m_activeness");
+            Assert.Equal("Claimed", Text(TASKS + "/_wood/_text"));
+            Tap(TASKS, "OnClose");
+            EditState(state => state["task.php?do=GetDailyTaskInfo"]["Data"]["Rewarded"] = JsonMapper.ToObject("[60]"));
+            Tap("UIRoot/MainInterface(Clone)/m_activeness");
+            Assert.NotNull(Find(TASKS + "/_wood/_effect"));
+            Assert.Equal("Claimed", Text(TASKS + "/_silver/_text"));
         }
 
         [Fact]

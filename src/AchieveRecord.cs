@@ -37,8 +37,7 @@ public class AchieveRecord : MonoBehaviour
         });
         m_strAmount = data["Amount"].ToString();
         // Achievements that need only one step hide the counter.
-        if (data["Amount"].ToString() == "1")
-            m_objAmount.gameObject.SetActive(false);
+        m_objAmount.gameObject.SetActive(data["Amount"].ToString() != "1");
 
         // Reward types not listed here keep the prefab's sprite.
         switch (data["RewardType"].ToString())
@@ -225,6 +224,7 @@ public class AchieveRecord : MonoBehaviour
         if (res.Data["Achievement"].ToString() != "0")
         {
             Init(res.Data["Achievement"], parentctrl);
+            m_objAmount.text = firstnum + "/" + m_strAmount;
             // The buttons are turned off first and turned back on only if the new state is
             // claimable.
             m_objBackground.transform.parent.GetComponent<UIButtonScale>().enabled = false;

@@ -54,7 +54,7 @@ public class AwardInfo : MonoBehaviour {
                     DebugLog.Log("header pic " + data["AwardValue"].ToString() + " is Null");
                 }
             });
-            // Unlike the rune branch, a missing card leaves an empty name instead of throwing.
+            // A missing card leaves an empty name instead of throwing, as a missing rune does.
             CardInfo card = Singleton<CardDataBase>.Instance.GetCardForID(data["AwardValue"].ToString());
             if (card != null)
             {
@@ -83,7 +83,7 @@ public class AwardInfo : MonoBehaviour {
             RuneInfo rune = Singleton<RuneDataBase>.Instance.GetRuneForID(data["AwardValue"].ToString());
 
             m_objTexHeader.gameObject.SetActive(true);
-            param[0] = rune.RuneName;
+            param[0] = rune != null ? rune.RuneName : string.Empty;
             m_strAward.stringID = "activity5";
             m_strAward.Format(param);
         }

@@ -91,7 +91,7 @@ public class AwardTechInfo : MonoBehaviour
     private string m_AwardState;
 
     /// <summary>
-    /// Only a claimable reward sends the request. m_AwardState is not changed after claiming.
+    /// Only a claimable reward sends the request; a successful claim marks it claimed.
     /// </summary>
     private void getClick()
     {
@@ -117,6 +117,8 @@ public class AwardTechInfo : MonoBehaviour
         }
 
         m_objSpriteGet.spriteName = "rect_yidacheng";
+        m_objSpriteGet.transform.parent.collider.enabled = false;
+        m_AwardState = "2";
     }
     #endregion
 

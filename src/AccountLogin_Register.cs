@@ -861,8 +861,8 @@ public class AccountLogin_Register : MonoBehaviour {
 	}
 
    /// <summary>
-   /// Only a successful user info request opens the update screen; failure leaves this screen as it
-   /// is.
+   /// Only a successful user info request opens the update screen; failure shows the network error
+   /// and leaves this screen open.
    /// </summary>
    private void OnCheckVersion(Response ret)
     {
@@ -870,6 +870,10 @@ public class AccountLogin_Register : MonoBehaviour {
         if (ret.Success)
         {
             UISystem.Instance.CreateLayer("Update/UpdateUI", null);
+        }
+        else
+        {
+            UISystem.ShowAlphaMsgBox("http_io");
         }
 
 

@@ -259,6 +259,8 @@ public class LoginRegisterUI: MonoBehaviour
         else
         {
             DebugLog.Log("OnCheckVersion __________________IS Wrong");
+            UISystem.Instance.OnLoadOK(gameObject);
+            UISystem.ShowAlphaMsgBox("http_io");
         }
     }
 

@@ -111,6 +111,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFailedUserInfoAfterTheLoginClosesTheLoadingAndSaysSo()
+        {
+            StringWriter log = WithServer(state =>
+            {
+                state["user.php?do=Login"]["Data"]["isSetNick"] = 0;
+                Fail(state, "user.php?do=GetUserinfo");
+            });
+            ToLoginScreen(log);
+            Run(log, "tap UIRoot/login(Clone) OnClickUDIDLogin");
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
+            Assert.Equal(Say("http_io"), TakeInfoBox());
+
+            Run(log, "tap UIRoot/login(Clone) OnClickAccountLogin", "type " + Register + "/Captcha/m_objResponse w7x");
+            FillRegister(log, "ursula", "secret", "secret");
+            ConfirmIfAsked();
+            Assert.Null(Find("UIRoot/Loading(Clone)"));
+            Assert.Equal(Say("http_io"), TakeInfoBox());
+            Assert.True(UISystem.Instance.InLayer("LoginRegister/AccountLogin/AccountLogin"));
+        }
+
+        [Fact]
         public void TheServerListReturnsThePickedServer()
         {
             StringWriter log = WithServer();

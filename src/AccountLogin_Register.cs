@@ -818,6 +818,7 @@ public class AccountLogin_Register : MonoBehaviour {
 		if (!ret.Success) 
 		{
 			DebugLog.Log("Login Game Server Failed!");
+			UISystem.ShowAlphaMsgBox("http_io");
 			return;
 		}
 		

@@ -100,6 +100,7 @@ public class ArcInterface : MonoBehaviour
         {
             UISystem.Instance.OnLoadOK(gameObject);
             ShowBox();
+            UISystem.ShowAlphaMsgBox("http_io");
             return;
         }
 
@@ -145,6 +146,8 @@ public class ArcInterface : MonoBehaviour
         else
         {
             Debug.Log("OnCheckVersion __________________IS Wrong");
+            UISystem.Instance.OnLoadOK(gameObject);
+            UISystem.ShowAlphaMsgBox("http_io");
         }
     }
 

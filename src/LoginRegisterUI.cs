@@ -212,6 +212,7 @@ public class LoginRegisterUI: MonoBehaviour
         {
             UISystem.Instance.OnLoadOK(gameObject);
             ShowBox();
+            UISystem.ShowAlphaMsgBox("http_io");
             return;
         }
 

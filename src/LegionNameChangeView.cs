@@ -180,6 +180,7 @@ public class LegionNameChangeView : MonoBehaviour {
 		if (res.NetError || !res.Success)
 		{
 			DebugLog.Log("agree friend apply failure");
+			UISystem.ShowAlphaMsgBox("http_io");
 			return;
 		}
         // Listeners get the new name, and user info is fetched again.

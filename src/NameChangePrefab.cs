@@ -165,6 +165,7 @@ public class NameChangePrefab : MonoBehaviour
         if (res.NetError == true || res.Success == false)
         {
             DebugLog.Log("agree friend apply failure");
+            UISystem.ShowAlphaMsgBox("http_io");
             return;
         }
         UserData.Instance.RequestUserInfo();

@@ -216,6 +216,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RefusedRenameSaysSoAndKeepsTheName()
+        {
+            StringWriter log = OpenLegion(state => Fail(state, "legion.php?do=ChangeName", "taken", "2"));
+            Tap(MY + "/LegionChangeNameBtnView(Clone)", "OnShowChangeLegionNameView");
+            Type(MY + "/ChangeLegionViewName(Clone)/newNameInput", "NightOwls");
+            Tap(MY + "/ChangeLegionViewName(Clone)", "OnClickConfirm");
+            Agree();
+            Assert.Contains("legion.php?do=ChangeName Name=NightOwls", log.ToString());
+            Assert.Equal(Say("http_io"), TakeInfoBox());
+            Assert.Equal("Dawn Wardens", Text(MY + "/m_objLegionName"));
+        }
+
+        [Fact]
         public void MailNeedsATitleAndATextAndIsClearedWhenSent()
         {
             StringWriter log = OpenLegion();

@@ -286,6 +286,7 @@ namespace Game.Tests
             int before = Count(log, "user.php?do=GetUserinfo");
             Agree();
             Assert.Contains("NickName=Cora", log.ToString());
+            Assert.Equal(Say("http_io"), TakeInfoBox());
             Assert.Equal(before, Count(log, "user.php?do=GetUserinfo"));
             Assert.NotNull(Find(SET + "/NameChangePrefab(Clone)"));
         }

@@ -249,6 +249,10 @@ public class AccountLogin_Register : MonoBehaviour {
 			//判断请求是否成功
 			if(!string.IsNullOrEmpty(www.error))
 			{
+				if (m_pobjCaptchaTex.collider != null)
+				{
+					m_pobjCaptchaTex.collider.enabled = true;
+				}
 				return;
 			}
 			
@@ -257,10 +261,18 @@ public class AccountLogin_Register : MonoBehaviour {
 			
 			//从google服务器取得验证码challenge和验证图片URL
 			int i = returnData.IndexOf("challenge : '");
-			// Moves i past the marker to the first character of the challenge value; if the marker
-			// is missing IndexOf gives -1 and i lands on a wrong offset.
+			// Moves i past the marker to the first character of the challenge value; a reply
+			// without the marker or its closing quote is dropped like a failed request.
 			i = i + "challenge : '".Length;
 			int j = returnData.IndexOf("',", i);
+			if (i < "challenge : '".Length || j < 0)
+			{
+				if (m_pobjCaptchaTex.collider != null)
+				{
+					m_pobjCaptchaTex.collider.enabled = true;
+				}
+				return;
+			}
 			m_strCaptchaChallange = returnData.Substring(i, j - i);
 			
 			//请求验证码图片

@@ -31,9 +31,9 @@ public class HeadersInterface : MonoBehaviour
         }
         // Four headers fit per row and each row is 140 units tall, so the integer division counts
         // only full rows; 280 is subtracted for the rows already visible. For example, 13 active
-        // headers give 140*3-280 = 140, and anything under 12 gives zero or a negative limit.
+        // headers give 140*3-280 = 140, and anything under 12 gives a limit of zero.
         float f = 140 * (n32ObjCount / 4) - 280;
-        return f;
+        return Mathf.Max(f, 0f);
     }
 
     /// <summary>
@@ -47,8 +47,7 @@ public class HeadersInterface : MonoBehaviour
             ListPostion.localPosition = new Vector3(ListPostion.localPosition.x, 0, ListPostion.localPosition.z);
         }
 
-		// When bottomPostion is negative (fewer than 12 headers), this second clamp wins over the
-		// first one and pins y to that negative value.
+		// This second clamp holds y at or under bottomPostion, which is never negative.
 		if(ListPostion.localPosition.y > bottomPostion)
 		{
 			ListPostion.localPosition = new Vector3(ListPostion.localPosition.x, bottomPostion, ListPostion.localPosition.z);

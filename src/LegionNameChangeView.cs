@@ -55,10 +55,10 @@ public class LegionNameChangeView : MonoBehaviour {
             // The filter works on a copy. The request sends the untouched newname.text, not
             // chatstr.
             string chatstr = (string)newname.text;
-            // Existing <br> tags are removed first. Each newline then becomes "<br>", which the
-            // later "<" and ">" replacements turn into "*", so any newline rejects the name.
-            chatstr = chatstr.Replace("<br>", "");
-            chatstr = chatstr.Replace("<br/>", "");
+            // Existing <br> tags become "*" first. Each newline then becomes "<br>", which the
+            // later "<" and ">" replacements turn into "*", so any tag or newline rejects the name.
+            chatstr = chatstr.Replace("<br>", "*");
+            chatstr = chatstr.Replace("<br/>", "*");
 
             chatstr = chatstr.Replace("\n", "<br>");
             // Lowercased before the pattern passes. reg_en8 and reg_en9 also ignore case.

@@ -46,8 +46,8 @@ public class NameChangePrefab : MonoBehaviour
         if (newname.text != string.Empty)
         {
             string strChatString = newname.text;
-            strChatString = strChatString.Replace("<br>", string.Empty);
-            strChatString = strChatString.Replace("<br/>", string.Empty);
+            strChatString = strChatString.Replace("<br>", "*");
+            strChatString = strChatString.Replace("<br/>", "*");
             strChatString = strChatString.Replace("\n", "<br>");
 
             //亚洲区 敏感字过滤

@@ -136,10 +136,10 @@ public class SetNickInterface : MonoBehaviour
     {
         //判断昵称敏感字检测
         String str = m_objName.text;
-        // Existing <br> tags are removed before newlines become <br>. The later '<' and '>'
-        // replacements then turn any newline into '*', which rejects the name.
-        str = str.Replace("<br>", string.Empty);
-        str = str.Replace("<br/>", string.Empty);
+        // Existing <br> tags become '*' and newlines become <br>. The later '<' and '>'
+        // replacements then turn any newline into '*', so either rejects the name.
+        str = str.Replace("<br>", "*");
+        str = str.Replace("<br/>", "*");
         str = str.Replace("\n", "<br>");
         // Patterns run against the lowercased text; reg_en8 and reg_en9 also ignore case.
         str = str.ToLower();
@@ -186,8 +186,8 @@ public class SetNickInterface : MonoBehaviour
         str = str.Replace("!", "*");
         str = str.Replace("！", "*");
         str = str.Replace("|", "*");
-        str = str.Replace("''", "*");
-        str = str.Replace("'/'", "*");
+        str = str.Replace("'", "*");
+        str = str.Replace("/", "*");
         str = str.Replace("$", "*");
         str = str.Replace("€", "*");
         str = str.Replace("W", "*");        
@@ -298,15 +298,15 @@ public class SetNickInterface : MonoBehaviour
     /// </summary>
     void OnClickRandom()
     {
-        String n1 = m_objLastNameTable["name"][UnityEngine.Random.Range(0, m_objLastNameTable["name"].Count - 1)].ToString();
+        String n1 = m_objLastNameTable["name"][UnityEngine.Random.Range(0, m_objLastNameTable["name"].Count)].ToString();
         String n2;
         if (m_n32Sex == 0)
         {
-            n2 = m_objManNameTable["name"][UnityEngine.Random.Range(0, m_objManNameTable["name"].Count - 1)].ToString();
+            n2 = m_objManNameTable["name"][UnityEngine.Random.Range(0, m_objManNameTable["name"].Count)].ToString();
         }
         else
         {
-            n2 = m_objWomanNameTable["name"][UnityEngine.Random.Range(0, m_objWomanNameTable["name"].Count - 1)].ToString();
+            n2 = m_objWomanNameTable["name"][UnityEngine.Random.Range(0, m_objWomanNameTable["name"].Count)].ToString();
         }
 
         m_objName.text = n1 + n2;

@@ -212,6 +212,7 @@ public class LoginRegisterUI: MonoBehaviour
         {
             UISystem.Instance.OnLoadOK(gameObject);
             ShowBox();
+            UISystem.ShowAlphaMsgBox("http_io");
             return;
         }
 
@@ -259,6 +260,8 @@ public class LoginRegisterUI: MonoBehaviour
         else
         {
             DebugLog.Log("OnCheckVersion __________________IS Wrong");
+            UISystem.Instance.OnLoadOK(gameObject);
+            UISystem.ShowAlphaMsgBox("http_io");
         }
     }
 

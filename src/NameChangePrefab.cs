@@ -46,8 +46,8 @@ public class NameChangePrefab : MonoBehaviour
         if (newname.text != string.Empty)
         {
             string strChatString = newname.text;
-            strChatString = strChatString.Replace("<br>", string.Empty);
-            strChatString = strChatString.Replace("<br/>", string.Empty);
+            strChatString = strChatString.Replace("<br>", "*");
+            strChatString = strChatString.Replace("<br/>", "*");
             strChatString = strChatString.Replace("\n", "<br>");
 
             //亚洲区 敏感字过滤
@@ -165,6 +165,7 @@ public class NameChangePrefab : MonoBehaviour
         if (res.NetError == true || res.Success == false)
         {
             DebugLog.Log("agree friend apply failure");
+            UISystem.ShowAlphaMsgBox("http_io");
             return;
         }
         UserData.Instance.RequestUserInfo();

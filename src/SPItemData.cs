@@ -766,11 +766,11 @@ public class UserInfo
     public static int RuneNextSlotLevel (int level)
     {
         int nSlotCount = (int)m_zn32LevelruneSlotNum.Length / m_zn32LevelruneSlotNum.Rank;
-        // Defaults to the first threshold (6) and also returns it when the level is at or above
-        // 40. It is not int.MaxValue as in CardNextSlotLevel.
+        // Defaults to the first threshold (6); at or above the last threshold (40) it returns
+        // int.MaxValue, as CardNextSlotLevel does.
         int nNextLevel = m_zn32LevelruneSlotNum [0, 0];
         if (level >= m_zn32LevelruneSlotNum [nSlotCount - 1, 0])
-            return nNextLevel;
+            return int.MaxValue;
         for (int nLoop = nSlotCount - 2; nLoop >= 0; nLoop--) {
             if (level >= m_zn32LevelruneSlotNum [nLoop, 0]) {
                 nNextLevel = m_zn32LevelruneSlotNum [nLoop + 1, 0];

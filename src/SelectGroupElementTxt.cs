@@ -28,9 +28,9 @@ public class SelectGroupElementTxt : MonoBehaviour
         UICenterOnChild comp = transform.parent.parent.GetComponent<UICenterOnChild>();
         if (comp != null)
         {
-            // The int-mode pick fires only when the entry is the centered one. An entry that is
-            // not centered sends nothing in int mode.
-            if (comp.centeredObject == transform.parent.gameObject)
+            // The int-mode pick fires only for an int-mode entry that is the centered one. An entry
+            // that is not centered sends nothing in int mode.
+            if (comp.centeredObject == transform.parent.gameObject && m_SelectGroupElement.ID1 == string.Empty)
             {
                 SendMessageUpwards("OnSelectGroupClickElement", m_SelectGroupElement.ID);
             }

@@ -121,7 +121,7 @@ public class UICardGroup : MonoBehaviour {
                 // number.
                 if(i==0)
                 {
-                    if (int.Parse(CardGroupIdIndexList[0]) == countryWarGroupId)
+                    if (CardGroupIdIndexList[0] == countryWarGroupId.ToString())
                         selectGroup.AddElement1(Singleton<LanguageSystem>.Instance.IDTable.GetUIString("势力战卡组"), countryWarGroupId.ToString());
                     else if (!PlayerPrefs.HasKey(CardGroupIdIndexList[i]))
                     {
@@ -476,6 +476,12 @@ public class UICardGroup : MonoBehaviour {
         m_ChangeCardGroupName.gameObject.SetActive(false);
         m_SetCard.gameObject.SetActive(true);
         m_SetRune.gameObject.SetActive(true);
+        if (groupID == null)
+        {
+            m_CardName.text = string.Empty;
+            m_UICardMain.ClearInfo();
+            return;
+        }
         int count;
         if (!PlayerPrefs.HasKey(groupID))
         {
@@ -687,12 +693,14 @@ public class UICardGroup : MonoBehaviour {
 
     /// <summary>
     /// Only real group ids become the new default; "g" and "d" just reload the view, and CurrentId
-    /// keeps the target.
+    /// keeps the target. The default before is kept as the group a refusal goes back to, as the
+    /// shown one may be "0" or "d".
     /// </summary>
     void DealDefaultCardGroup(string id)
     {
         Debug.Log("CurrentIdxxxxxxxxxxxxxxxxxxx:" + id);
         CurrentId = id;
+        m_strNowGroupId = UserData.Instance.Info.DefaultGroup;
         if (id.StartsWith("g"))
         {
             ShowCardGroupView();

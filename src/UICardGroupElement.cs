@@ -76,10 +76,12 @@ public class UICardGroupElement : MonoBehaviour
         // The evolution frame is hidden before the lookup so a reused slot never keeps the last
         // card's frame.
         UserCardInfo userCardInfo = UserData.Instance.CardGroup.GetUserCardInfo(m_n32ID.ToString());
-        // With no owned-card record the slot is marked equipped but its labels are left unchanged,
-        // and the cost stays as before.
+        // With no owned-card record the slot is emptied.
         if (userCardInfo == null)
+        {
+            setCardID(null);
             return;
+        }
         CardInfo info = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
         
         if(info != null)

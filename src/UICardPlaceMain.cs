@@ -134,9 +134,8 @@ public class UICardPlaceMain : MonoBehaviour
 	/// <returns></returns>
 	public bool UnEquipCard(string id)
 	{
-        // Entries are never removed from m_dicEquipCards, so a second unequip of the same id
-        // subtracts that slot's cost again. The cost is subtracted before setCardID(null) clears
-        // it.
+        // The entry is removed with the card, so a second unequip of the same id finds nothing.
+        // The cost is subtracted before setCardID(null) clears it.
         if (m_dicEquipCards.ContainsKey(id))
         {
             m_n32NowCost -= m_UICardPlaceElements[m_dicEquipCards[id]].CardCost;
@@ -151,6 +150,7 @@ public class UICardPlaceMain : MonoBehaviour
                 m_uilabNowCost.color = Color.white;
             }
             m_UICardPlaceElements[m_dicEquipCards[id]].setCardID(null);
+            m_dicEquipCards.Remove(id);
 
             return true;
         }
@@ -167,7 +167,7 @@ public class UICardPlaceMain : MonoBehaviour
     /// </summary>
     public void setMaxEquipNum(int num, int nextLevel)
     {
-        m_32MaxEquipNum = num;
+        m_32MaxEquipNum = num > m_UICardPlaceElements.Length ? m_UICardPlaceElements.Length : num;
         m_n32NowCost = 0;
         int index = num > m_UICardPlaceElements.Length ? m_UICardPlaceElements.Length : num;
         for (int i = 0; i < index; i++)

@@ -92,6 +92,8 @@ public class UIRunePlaceElement : MonoBehaviour
         if (userRuneInfo == null)
         {
             DebugLog.LogError("userruneInfo == null---: " + m_n32ID);
+            setRuneID(null);
+            return;
         }
 
         // The icon only appears once the load callback runs, so the slot reports IsEquipRune

@@ -57,8 +57,8 @@ public class UIRunePlaceMain : MonoBehaviour
                 UserRuneInfo oldRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(m_UIRunePlaceElements[i].RuneID);
                 UserRuneInfo newRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(id);
                 // Compares RuneId rather than the slot ID, so two different IDs of the same rune
-                // type count as duplicates.
-                if (oldRuneInfo.RuneId == newRuneInfo.RuneId)
+                // type count as duplicates; a rune missing from the list matches none.
+                if (oldRuneInfo != null && newRuneInfo != null && oldRuneInfo.RuneId == newRuneInfo.RuneId)
                 {
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
                     {
@@ -88,7 +88,7 @@ public class UIRunePlaceMain : MonoBehaviour
 
 
     /// <summary>
-    /// The map entry stays after the slot is emptied; clean() clears the map.
+    /// The map entry goes with the rune; clean() clears the map.
     /// </summary>
     public bool UnEquipRune(String id)
     {
@@ -96,6 +96,7 @@ public class UIRunePlaceMain : MonoBehaviour
         if (m_dicEquipRunes.ContainsKey(id))
         {
             m_UIRunePlaceElements[m_dicEquipRunes[id]].setRuneID(null);
+            m_dicEquipRunes.Remove(id);
             return true;
         }
 
@@ -106,7 +107,7 @@ public class UIRunePlaceMain : MonoBehaviour
     //set Lock Element
     public void setMaxEquipNum(int num)
     {
-        m_32MaxEquipNum = num;
+        m_32MaxEquipNum = num > m_UIRunePlaceElements.Length ? m_UIRunePlaceElements.Length : num;
         //更新
         int unlockNum = num > m_UIRunePlaceElements.Length ? m_UIRunePlaceElements.Length : num;
         for (int i = 0; i < unlockNum; ++i )

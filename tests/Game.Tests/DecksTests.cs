@@ -110,6 +110,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARefusedMoveFromAnEmptySlotKeepsTheDefaultGroup()
+        {
+            LoggedIn();
+            OpenDeck();
+            Tap(DECK, "OnCardGroupRightBtn");
+            Tap(DECK, "OnCardGroupRightBtn"); // an empty slot
+            EditState(state => Fail(state, "card.php?do=SetDefalutGroup", "no"));
+            Tap(DECK, "OnCardGroupLeftBtn");
+            Assert.Equal("2", UserData.Instance.Info.DefaultGroup);
+            Tap(DECK, "OnGUIExitGardGroup");
+            OpenDeck();
+            Assert.Equal("Crowned Paladin", CardName(1));
+        }
+
+        [Fact]
         public void ARenamedGroupKeepsItsNameAfterARestart()
         {
             LoggedIn();
@@ -215,6 +230,17 @@ namespace Game.Tests
             Tap(TIP, "OnClickButton1");
             Assert.Null(Find(slots + "slot2/icon"));
             Assert.Null(Find(grid + "2/m_uisprIsSelect"));
+        }
+
+        [Fact]
+        public void ADeckRuneMissingFromTheRuneListLetsOtherRunesIn()
+        {
+            LoggedIn(state => state["rune.php?do=GetUserRunes"]["Data"]["Runes"] = JsonMapper.ToObject("[{\"UserRuneId\":\"2\",\"RuneId\":\"3\",\"Level\":0,\"Exp\":0}]"));
+            OpenDeck();
+            Tap(DECK, "OnGUIShowRunesSet");
+            Tap(SET + "/m_objRunePanel/m_RuneList/m_RuneGrid/2");
+            Assert.NotNull(Find(SET + "/m_objRunePanel/m_UIRunePlaceMain/slot1/icon"));
+            Assert.NotNull(Find(SET + "/m_objRunePanel/m_UIRunePlaceMain/slot2/icon"));
         }
 
         const string CARDS = SET + "/m_objCardPanel/m_CardList/m_CardGrid/";

@@ -17,6 +17,7 @@ public class RuneElement : MonoBehaviour
         m_strID = string.Empty;
         m_StarNumManager.setStarNum( runeInfo.Star );
         m_StarNumManager.gameObject.SetActive( false );
+        m_uitexRuneTex.gameObject.SetActive( false );
         m_uiHeaderSprite.spriteName = "runeIcon" + runeInfo.Property;
         m_uiHeaderSprite.gameObject.SetActive( true );
     }

@@ -141,6 +141,10 @@ public class SellMsg : MonoBehaviour
     private int calculateCradCoins(string id)
     {
         UserCardInfo userCard = UserData.Instance.Cards.GetUserCardInfo(id);
+        if (userCard == null)
+        {
+            return 0;
+        }
         CardInfo cardInfo = Singleton<CardDataBase>.Instance.GetCardForID(userCard.CardId);
         return cardInfo.Price;
     }
@@ -148,6 +152,10 @@ public class SellMsg : MonoBehaviour
     private int calculateRuneCoins(string id)
     {
         UserRuneInfo userRune = UserData.Instance.Runes.GetUserRuneInfo(id);
+        if (userRune == null)
+        {
+            return 0;
+        }
         RuneInfo runeInfo = Singleton<RuneDataBase>.Instance.GetRuneForID(userRune.RuneId);
         return runeInfo.Price;
     }

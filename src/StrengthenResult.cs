@@ -334,12 +334,12 @@ public class StrengthenResult : MonoBehaviour
     {
         if (m_bIsCard)
         {
-            UserCardInfo userCard = UserData.Instance.Cards.GetUserCardInfo(m_strID);
+            UserCardInfo userCard = UserData.Instance.Cards != null ? UserData.Instance.Cards.GetUserCardInfo(m_strID) : UserData.Instance.CardGroup.GetUserCardInfo(m_strID);
             TiptopCardDetails.CreateBaseCardID(userCard.CardId, m_n32level, 0, userCard.Evolution, userCard.SkillNew, userCard.WashTime);
         }
         else 
         {
-            UserRuneInfo userRune = UserData.Instance.Runes.GetUserRuneInfo(m_strID);
+            UserRuneInfo userRune = UserData.Instance.Runes != null ? UserData.Instance.Runes.GetUserRuneInfo(m_strID) : UserData.Instance.CardGroup.GetUserRuneInfo(m_strID);
             TiptopCardDetails.CreateBaseRuneID(userRune.RuneId, m_n32level, m_n32exp);
         }
     }

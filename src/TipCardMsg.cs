@@ -65,7 +65,7 @@ public class TipCardMsg : MonoBehaviour {
 
 	/// <summary>
 	/// Everything here starts hidden, and only the setters turn it on. The faction markers are
-	/// never turned off again after this.
+	/// turned off again by the four-argument setCardID before it shows one.
 	/// </summary>
 	private void Awake()
 	{
@@ -212,6 +212,10 @@ public class TipCardMsg : MonoBehaviour {
 		m_labelLevel.text = level.ToString();
 		
 		m_labelLevel.gameObject.SetActive(false);
+		m_BingYuan.gameObject.SetActive(false);
+		m_HuoShan.gameObject.SetActive(false);
+		m_SenLin.gameObject.SetActive(false);
+		m_ZhaoZe.gameObject.SetActive(false);
 		if (level <= 9)
 		{
 			m_Level1_1.gameObject.SetActive(false);
@@ -230,8 +234,8 @@ public class TipCardMsg : MonoBehaviour {
 			// last digit, and a negative level takes the single-digit branch.
 			m_Level1_1.spriteName = "num_" + str[0].ToString();
 			m_Level1_2.spriteName = "num_" + str[1].ToString();
-			// The faction marker is shown only at level 15, and only for races 1 to 4. Nothing in
-			// this method hides it again; only Awake does.
+			// The faction marker is shown only at level 15, and only for races 1 to 4; the
+			// markers were all hidden above.
 			if(15 == level)
 			{
 				switch(cardInfo.Race)

@@ -130,12 +130,18 @@ public class TipRuneMsg : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Unlike the card panel, old icons are never cleared and m_n32SkillNum is never reset. Each
-	/// call stacks its icons above those of the previous call.
+	/// As on the card panel, old icons are cleared and m_n32SkillNum is reset, so each call
+	/// places its icons from the first position.
 	/// </summary>
 	private void setCardSkill(string id, int level)
 	{
 		RuneInfo cardInfo = Singleton<RuneDataBase>.Instance.GetRuneForID(id);
+		for(int i =0;i < m_Skills.transform.childCount ;i++)
+		{
+			Destroy(m_Skills.transform.GetChild(i).gameObject);
+		}
+		m_Skills.transform.DetachChildren();
+		m_n32SkillNum = 0;
 		string[] strMsg = null;
 
 		// Each level shows only its own skill list, from LockSkill1 at level 0 up to LockSkill5 at

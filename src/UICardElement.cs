@@ -126,10 +126,8 @@ public class UICardElement : MonoBehaviour
         if (myCardInfo == null)
         {
             DebugLog.LogError("usercardInfo == null---: " + id);
-            
+            return;
         }
-        // If no record was found above, the error is only logged and this line then dereferences
-        // null.
         CardInfo temp = Singleton<CardDataBase>.Instance.GetCardForID(myCardInfo.CardId);
         int count = temp.Cost;
         // Cost bonus by evolution: 1 or 2 add 1, 3 or 4 add 2, 5 adds 3. Values above 5 read "Max"
@@ -161,27 +159,27 @@ public class UICardElement : MonoBehaviour
                 m_EvolveBG.mainTexture = EvolveMax_Cu;
                 count++;
             }
-            // Costs up to 9 use one digit sprite. Larger costs use two, taken from the first two
-            // characters of the decimal string, so a cost of 100 or more would show only its first
-            // two digits.
-            if (count <= 9)
-            {
-                m_Sprite_cost0.gameObject.SetActive(true);
-                m_Sprite_cost1.gameObject.SetActive(false);
-                m_Sprite_cost2.gameObject.SetActive(false);
+        }
+        // Costs up to 9 use one digit sprite. Larger costs use two, taken from the first two
+        // characters of the decimal string, so a cost of 100 or more would show only its first
+        // two digits.
+        if (count <= 9)
+        {
+            m_Sprite_cost0.gameObject.SetActive(true);
+            m_Sprite_cost1.gameObject.SetActive(false);
+            m_Sprite_cost2.gameObject.SetActive(false);
 
-                m_Sprite_cost0.spriteName = "num_" + count;
-            }
-            else
-            {
-                m_Sprite_cost0.gameObject.SetActive(false);
-                m_Sprite_cost1.gameObject.SetActive(true);
-                m_Sprite_cost2.gameObject.SetActive(true);
+            m_Sprite_cost0.spriteName = "num_" + count;
+        }
+        else
+        {
+            m_Sprite_cost0.gameObject.SetActive(false);
+            m_Sprite_cost1.gameObject.SetActive(true);
+            m_Sprite_cost2.gameObject.SetActive(true);
 
-                string strcount = count.ToString();
-                m_Sprite_cost1.spriteName = "num_" + strcount[0];
-                m_Sprite_cost2.spriteName = "num_" + strcount[1];
-            }
+            string strcount = count.ToString();
+            m_Sprite_cost1.spriteName = "num_" + strcount[0];
+            m_Sprite_cost2.spriteName = "num_" + strcount[1];
         }
     }
 
@@ -221,6 +219,7 @@ public class UICardElement : MonoBehaviour
         if (myCardInfo == null)
         {
             DebugLog.LogError("usercardInfo == null---: " + id);
+            return;
         }
         // temp is used in this block before the null check further down, so a missing database
         // entry fails here rather than at that early return.

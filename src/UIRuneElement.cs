@@ -27,7 +27,7 @@ public class UIRuneElement : MonoBehaviour {
 	#endregion
 	#region 方法实现
 	/// <summary>
-	/// A missing rune record is only logged and then dereferenced. A level of 10 or more asks for a
+	/// A missing rune record is logged and the tile left as it was. A level of 10 or more asks for a
 	/// single "num_" sprite named with both digits.
 	/// </summary>
 	public void setRune(string id, int level, bool isSelect)
@@ -44,6 +44,7 @@ public class UIRuneElement : MonoBehaviour {
 		if (myCardInfo == null)
 		{
 			DebugLog.LogError("usercardInfo == null---: " + id);
+			return;
 		}
 		RuneInfo temp = Singleton<RuneDataBase>.Instance.GetRuneForID(myCardInfo.RuneId);
 		m_n32ID = id;

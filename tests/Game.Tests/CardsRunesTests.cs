@@ -298,6 +298,8 @@ namespace Game.Tests
                 costs[evolves] = card.m_Sprite_cost0.spriteName;
             }
             Assert.Equal(new[] { "num_4", "num_5", "num_5", "num_6", "num_6", "num_7" }, costs);
+            card.setCard("4", 10, false, 0); // Crowned Paladin, cost 14, stored at +1
+            Assert.Equal(new[] { "num_1", "num_4" }, new[] { card.m_Sprite_cost1.spriteName, card.m_Sprite_cost2.spriteName });
         }
 
         [Fact]

@@ -134,14 +134,17 @@ public class Menu_Runes : MonoBehaviour
 
     void OnBackButton()
     {
-        // Rows are destroyed before going back, so a reload starts with an empty grid.
+        // Rows are destroyed and forgotten, and every element shown again, before going back,
+        // so a reload starts with an empty grid.
         for ( int j = 0 ; j < m_objRunes.Length ; j++ )
         {
             for ( int i = 0 ; i < m_objRunes[j].Count ; i++ )
             {
                 Destroy( m_objRunes[j][i] );
             }
+            m_objRunes[j].Clear();
         }
+        m_bChangeColor1 = m_bChangeColor2 = m_bChangeColor3 = m_bChangeColor4 = false;
         
 
         UISystem.Instance.Backward( this.gameObject );

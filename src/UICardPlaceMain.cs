@@ -169,7 +169,7 @@ public class UICardPlaceMain : MonoBehaviour
     {
         m_32MaxEquipNum = num > m_UICardPlaceElements.Length ? m_UICardPlaceElements.Length : num;
         m_n32NowCost = 0;
-        int index = num > m_UICardPlaceElements.Length ? m_UICardPlaceElements.Length : num;
+        int index = m_32MaxEquipNum;
         for (int i = 0; i < index; i++)
         {
             m_UICardPlaceElements[i].setLock(false, true);

@@ -109,7 +109,7 @@ public class UIRunePlaceMain : MonoBehaviour
     {
         m_32MaxEquipNum = num > m_UIRunePlaceElements.Length ? m_UIRunePlaceElements.Length : num;
         //更新
-        int unlockNum = num > m_UIRunePlaceElements.Length ? m_UIRunePlaceElements.Length : num;
+        int unlockNum = m_32MaxEquipNum;
         for (int i = 0; i < unlockNum; ++i )
         {
             m_UIRunePlaceElements[i].setLock(false);

@@ -1,6 +1,4 @@
 using System;
-using System;
-using System;
 using RTLService;
 using UnityEngine;
 using System.Text.RegularExpressions;
@@ -10,7 +8,7 @@ public class RTLEX:MonoBehaviour
 	public static string GetText(string input, RTL.NumberFormat numberFormat = RTL.NumberFormat.ASCII, bool isLtrText = false, int wordWrapBias = 0, bool fullenglish = true)
 	{
 		// The result always starts with a space.
-		string spacer=" ";
+		string result=" ";
 		MatchCollection world_list;
 		Regex regWord=new Regex(@"([a-zA-Z ?.,!&<>/':0-9]+)");
 		Regex regTem=new Regex(@"ttt");
@@ -22,14 +20,14 @@ public class RTLEX:MonoBehaviour
 		input = RTL.GetText(input, numberFormat, isLtrText, wordWrapBias);
 		string[] words = regTem.Split (input);
 		for(int i=0;i<words.Length;i++) {
-			spacer +=words[i];
+			result +=words[i];
 			if(i!=words.Length-1){
 				// Saved runs are put back last-first, because the reshaped text comes back in
 				// reverse order.
-				spacer+=world_list[world_list.Count-1-i].Value;
+				result+=world_list[world_list.Count-1-i].Value;
 			}
 		}
-		return spacer;
+		return result;
 	}
 	public static string htmlTest(string input,RTL.NumberFormat numberFormat = RTL.NumberFormat.ASCII,bool isLtrText = false,int wordWrapBias = 0,bool fullenglish=true)
 	{
@@ -37,26 +35,26 @@ public class RTLEX:MonoBehaviour
 		try
 		{
 			// This matches link markup ending in </u></a>.
-			Regex regaTem=new Regex(@"<a(?<=<a).*?(?=</u></a>)</u></a>");
-			MatchCollection maTemc=regaTem.Matches(input);
-			if(maTemc.Count>0)
+			Regex regLink=new Regex(@"<a(?<=<a).*?(?=</u></a>)</u></a>");
+			MatchCollection links=regLink.Matches(input);
+			if(links.Count>0)
 			{
 				Regex regWord=new Regex(@"RoT");
 				string[] wordNew=input.Split(' ');
 				if(wordNew[0]=="ب"){
-					input=regaTem.Replace(input," RoT ");
+					input=regLink.Replace(input," RoT ");
 					input=string.Empty;
 					// This needs at least two links and eight words; fewer throws, and the catch
 					// returns the text as it came.
-					input=maTemc[1].Value+" "+wordNew[6]+" "+wordNew[7]+" "+maTemc[0].Value+" "+wordNew[0]+" "+wordNew[1]+" "+wordNew[2];
+					input=links[1].Value+" "+wordNew[6]+" "+wordNew[7]+" "+links[0].Value+" "+wordNew[0]+" "+wordNew[1]+" "+wordNew[2];
 				}else if(wordNew[0]=="!"){
-					input=regaTem.Replace(input," RoT ");
+					input=regLink.Replace(input," RoT ");
 					if(wordNew[1]=="10"){
 						input=string.Empty;
-						input=wordNew[12]+" "+wordNew[13]+" "+maTemc[1].Value+" "+wordNew[9]+" "+maTemc[0].Value+" "+wordNew[6]+" "+wordNew[5]+" "+wordNew[2]+" "+wordNew[3]+" "+wordNew[4]+" "+wordNew[0]+wordNew[1];
+						input=wordNew[12]+" "+wordNew[13]+" "+links[1].Value+" "+wordNew[9]+" "+links[0].Value+" "+wordNew[6]+" "+wordNew[5]+" "+wordNew[2]+" "+wordNew[3]+" "+wordNew[4]+" "+wordNew[0]+wordNew[1];
 					}else if(wordNew[1]=="نجوم"){
 						input=string.Empty;
-						input=wordNew[13]+" "+wordNew[14]+" "+maTemc[1].Value+" "+wordNew[10]+" "+maTemc[0].Value+" "+wordNew[6]+" "+wordNew[5]+" "+wordNew[1]+" "+wordNew[2]+" "+wordNew[3]+" "+wordNew[4]+wordNew[0];
+						input=wordNew[13]+" "+wordNew[14]+" "+links[1].Value+" "+wordNew[10]+" "+links[0].Value+" "+wordNew[6]+" "+wordNew[5]+" "+wordNew[1]+" "+wordNew[2]+" "+wordNew[3]+" "+wordNew[4]+wordNew[0];
 					}
 				}else if(wordNew[2]=="سيظهر"){
 					input=input.Replace("[النظام]",string.Empty);
@@ -93,14 +91,14 @@ public class RTLEX:MonoBehaviour
 	public static string ProgressTest(string oldstring)
 	{
 		string newstring=oldstring;
-		MatchCollection maTemc;
-		Regex regaTem=new Regex(@"[0-9]+ COST");
-		maTemc=regaTem.Matches(oldstring);
-		if(maTemc.Count==1)
+		MatchCollection costMatches;
+		Regex regCost=new Regex(@"[0-9]+ COST");
+		costMatches=regCost.Matches(oldstring);
+		if(costMatches.Count==1)
 		{
 			// Only one "N COST" match is rearranged: the text after it, then " COST", then the
 			// text before it, then N.
-			newstring=oldstring.Substring(maTemc[0].Index+maTemc[0].Length)+maTemc[0].Value.Substring(maTemc[0].Value.Length-5)+oldstring.Substring(0,maTemc[0].Index)+maTemc[0].Value.Substring(0,maTemc[0].Value.Length-5);
+			newstring=oldstring.Substring(costMatches[0].Index+costMatches[0].Length)+costMatches[0].Value.Substring(costMatches[0].Value.Length-5)+oldstring.Substring(0,costMatches[0].Index)+costMatches[0].Value.Substring(0,costMatches[0].Value.Length-5);
 		}else{
 			DebugLog.Log("匹配失败");
 

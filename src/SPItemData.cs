@@ -643,8 +643,7 @@ public class UserInfo
             return int.Parse(m_pobjData["Boss"].ToString()) == 1;
         }
         set{
-            bool v = value;
-            if(v)
+            if(value)
                 m_pobjData["Boss"] = 1;
             else
                 m_pobjData["Boss"] = 0;
@@ -657,8 +656,7 @@ public class UserInfo
             return int.Parse(m_pobjData["CountryWar"].ToString()) == 1;
         }
         set{
-            bool v = value;
-            if(v)
+            if(value)
                 m_pobjData["CountryWar"] = 1;
             else
                 m_pobjData["CountryWar"] = 0;
@@ -709,7 +707,7 @@ public class UserInfo
     {
         // Length divided by Rank gives the row count, because each row holds exactly 2 columns: 14
         // / 2 = 7.
-        int nNumber = (int)m_zn32LevelCardSlotNum.Length / m_zn32LevelCardSlotNum.Rank;
+        int nNumber = m_zn32LevelCardSlotNum.Length / m_zn32LevelCardSlotNum.Rank;
         int nSlotCount = 0;
         // Keeps the slot count of the last row whose level has been reached. For example, level 25
         // gives 7, and a level below 1 gives 0.
@@ -725,7 +723,7 @@ public class UserInfo
     //返回下一个卡槽对应的等级
     public static int CardNextSlotLevel (int level)
     {
-        int nCount = (int)m_zn32LevelCardSlotNum.Length / m_zn32LevelCardSlotNum.Rank;
+        int nCount = m_zn32LevelCardSlotNum.Length / m_zn32LevelCardSlotNum.Rank;
         // Returns int.MaxValue when the level is at or above the last threshold (40), meaning no
         // further slot unlocks.
         int nNextLevel = int.MaxValue;
@@ -753,7 +751,7 @@ public class UserInfo
     };
     public static int RuneSlotThatLevel (int level)
     {
-        int nNumber = (int)m_zn32LevelruneSlotNum.Length / m_zn32LevelruneSlotNum.Rank;
+        int nNumber = m_zn32LevelruneSlotNum.Length / m_zn32LevelruneSlotNum.Rank;
         int nSlotCount = 0;
         for (int nLoop = 0; nLoop < nNumber; nLoop++) {
             if (level < m_zn32LevelruneSlotNum [nLoop, 0])
@@ -765,13 +763,13 @@ public class UserInfo
     
     public static int RuneNextSlotLevel (int level)
     {
-        int nSlotCount = (int)m_zn32LevelruneSlotNum.Length / m_zn32LevelruneSlotNum.Rank;
+        int nCount = m_zn32LevelruneSlotNum.Length / m_zn32LevelruneSlotNum.Rank;
         // Defaults to the first threshold (6); at or above the last threshold (40) it returns
         // int.MaxValue, as CardNextSlotLevel does.
         int nNextLevel = m_zn32LevelruneSlotNum [0, 0];
-        if (level >= m_zn32LevelruneSlotNum [nSlotCount - 1, 0])
+        if (level >= m_zn32LevelruneSlotNum [nCount - 1, 0])
             return int.MaxValue;
-        for (int nLoop = nSlotCount - 2; nLoop >= 0; nLoop--) {
+        for (int nLoop = nCount - 2; nLoop >= 0; nLoop--) {
             if (level >= m_zn32LevelruneSlotNum [nLoop, 0]) {
                 nNextLevel = m_zn32LevelruneSlotNum [nLoop + 1, 0];
                 break;
@@ -791,15 +789,15 @@ public class UserInfo
     //等级对应的阵法数量
     public static int CardGroupNumThatLevel (int level)
     {
-        int nNumber = (int)m_zn32LevelCardGroupNum.Length / m_zn32LevelCardGroupNum.Rank;
-        int nSlotCount = 0;
+        int nNumber = m_zn32LevelCardGroupNum.Length / m_zn32LevelCardGroupNum.Rank;
+        int nGroupCount = 0;
         for (int nLoop = 0; nLoop < nNumber; nLoop++) {
             if (level < m_zn32LevelCardGroupNum [nLoop, 0])
                 break;
-            nSlotCount = m_zn32LevelCardGroupNum [nLoop, 1];
+            nGroupCount = m_zn32LevelCardGroupNum [nLoop, 1];
         }
         
-        return nSlotCount;
+        return nGroupCount;
     }
 
 

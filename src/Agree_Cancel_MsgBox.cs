@@ -43,19 +43,19 @@ public class Agree_Cancel_MsgBox : MessageBox
     /// gets "[ffff00" put back in front. The panel then scrolls back to the top with a fixed clip
     /// range.
     /// </summary>
-    void Resettext(int count)
+    void Resettext(int page)
     {
-        if (count == 0)
+        if (page == 0)
         {
-            info.GetComponent<StringIDLabel>().text = textgroup[count].Substring(0, textgroup[count].Length - 2);
+            info.GetComponent<StringIDLabel>().text = textgroup[page].Substring(0, textgroup[page].Length - 2);
         }
-        else if(count == textgroup.Length-1)
+        else if(page == textgroup.Length-1)
         {
-            info.GetComponent<StringIDLabel>().text = "[ffff00" + textgroup[count];
+            info.GetComponent<StringIDLabel>().text = "[ffff00" + textgroup[page];
         }
         else
         {
-            info.GetComponent<StringIDLabel>().text = "[ffff00" + textgroup[count].Substring(0, textgroup[count].Length-2);
+            info.GetComponent<StringIDLabel>().text = "[ffff00" + textgroup[page].Substring(0, textgroup[page].Length-2);
         }
        
         _panel.transform.localPosition = new Vector3(0, 0, 0);

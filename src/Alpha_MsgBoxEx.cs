@@ -20,7 +20,7 @@ Alpha_MsgBoxEx : MessageBox
     /// Clones one grid item for each card ID and names each clone by its index. An empty array adds
     /// no items.
     /// </summary>
-    public void Init(string strInfo_id, string strHints_id, string[] id)
+    public void Init(string strInfo_id, string strHints_id, string[] cardIds)
     {
         StringIDLabel label = info.GetComponent<StringIDLabel>();
 
@@ -30,7 +30,7 @@ Alpha_MsgBoxEx : MessageBox
 
         label.stringID = strHints_id;
 
-        for (int i = 0; i < id.Length; i++)
+        for (int i = 0; i < cardIds.Length; i++)
         {
             GameObject obj = Instantiate(_item) as GameObject;
 
@@ -42,7 +42,7 @@ Alpha_MsgBoxEx : MessageBox
             obj.transform.localPosition = new Vector3(0, 0, 0);
             // The head texture fills in when the load finishes. Each delegate captures the clone
             // from its own iteration.
-            ResourceSystem.Load(Common.GetCardHeadPath(id[i]), delegate(UnityEngine.Object asset)
+            ResourceSystem.Load(Common.GetCardHeadPath(cardIds[i]), delegate(UnityEngine.Object asset)
             {
                 obj.transform.FindChild("cardHead/headmsg/_headImg").GetComponent<UITexture>().mainTexture = asset as Texture;
             });

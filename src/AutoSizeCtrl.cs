@@ -31,17 +31,17 @@ public class AutoSizeCtrl : MonoBehaviour {
         float x = 1.0f;
         if (camera != null)
         {
-            float heightRote = (float)Screen.width / (float)Screen.height;
+            float aspectRatio = (float)Screen.width / (float)Screen.height;
             //最小屏幕的分辨率
-            if (heightRote < 1.499)
+            if (aspectRatio < 1.499)
             {
                 // ChangeRote must stay between 0 and 1, or this loop never ends.
                 while (true)
                 {
-                    if (heightRote < 1.499f)
+                    if (aspectRatio < 1.499f)
                     {
                         height *= ChangeRote;
-                        heightRote = (float)Screen.width / height;
+                        aspectRatio = (float)Screen.width / height;
                         y *= ChangeRote;
                     }
                     else
@@ -49,14 +49,14 @@ public class AutoSizeCtrl : MonoBehaviour {
                 }
                 camera.rect = new Rect(0, (1 - y) / 2, 1, y);
             }
-            else if (heightRote > 1.78)
+            else if (aspectRatio > 1.78)
             {
                 while (true)
                 {
-                    if (heightRote > 1.78)
+                    if (aspectRatio > 1.78)
                     {
                         width *= ChangeRote;
-                        heightRote = width / (float)Screen.height;
+                        aspectRatio = width / (float)Screen.height;
                         x *= ChangeRote;
                     }
                     else

@@ -102,10 +102,10 @@ public class DynamisObj : MonoBehaviour
         int n32ContentRecord;
         if (m_fLastY < m_objPanel.transform.localPosition.y)
         {
-            float f = m_objPanel.transform.localPosition.y - m_fOrignalY;
+            float fScrolled = m_objPanel.transform.localPosition.y - m_fOrignalY;
             // This is the first visible row, minus 2 rows kept above as a buffer. For example,
             // with 300 units scrolled and a cell height of 100, rows 1 and up are kept.
-            n32ContentRecord = (int)(f / m_objGrids.cellHeight);
+            n32ContentRecord = (int)(fScrolled / m_objGrids.cellHeight);
             m_fLastY = m_objPanel.transform.localPosition.y;
             n32ContentRecord -= 2;
             while(m_objRecords[0].m_n32Index < n32ContentRecord)
@@ -141,8 +141,8 @@ public class DynamisObj : MonoBehaviour
         }
         else if (m_fLastY > m_objPanel.transform.localPosition.y)
         {
-            float f = m_objPanel.transform.localPosition.y - m_fOrignalY;
-            n32ContentRecord = (int)(f / m_objGrids.cellHeight);
+            float fScrolled = m_objPanel.transform.localPosition.y - m_fOrignalY;
+            n32ContentRecord = (int)(fScrolled / m_objGrids.cellHeight);
             m_fLastY = m_objPanel.transform.localPosition.y;
             n32ContentRecord -= 2;
             // The last row allowed is the top buffer row plus the pool of 10, so the window always

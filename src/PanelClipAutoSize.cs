@@ -50,11 +50,11 @@ public class PanelClipAutoSize:MonoBehaviour
 			// 1024x768 gives 853.
 			float _width=(Screen.width)*640/(Screen.height);
 			// This is the ratio to the 960 design width, e.g. 1136/960 ≈ 1.18.
-			float _bodry=(_width)/960.0f;
+			float _ratio=(_width)/960.0f;
 			Vector4 _cliparg=m_pobjPanel.clipRange;
 			if(m_eStrechType==StrechType.Aspectratio)
 			{
-				_cliparg.z=m_vec4CachedClip.z*_bodry;
+				_cliparg.z=m_vec4CachedClip.z*_ratio;
 			}
 			else if(m_eStrechType==StrechType.FixedBorder)
 			{

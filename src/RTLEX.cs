@@ -11,14 +11,14 @@ public class RTLEX:MonoBehaviour
 		string result=" ";
 		MatchCollection world_list;
 		Regex regWord=new Regex(@"([a-zA-Z ?.,!&<>/':0-9]+)");
-		Regex regTem=new Regex(@"ttt");
+		Regex regMark=new Regex(@"ttt");
 		
 		world_list=regWord.Matches(input);
 		// Latin runs become "ttt" so RTL.GetText only reshapes the Arabic; input that already
 		// contains "ttt" would split wrongly.
 		input =regWord.Replace(input,"ttt");
 		input = RTL.GetText(input, numberFormat, isLtrText, wordWrapBias);
-		string[] words = regTem.Split (input);
+		string[] words = regMark.Split (input);
 		for(int i=0;i<words.Length;i++) {
 			result +=words[i];
 			if(i!=words.Length-1){

@@ -1,4 +1,4 @@
-// Issue 7: the card and rune codices, the card and rune detail popups, and the card and rune tiles.
+// The card and rune codices, the card and rune detail popups, and the card and rune tiles.
 using LitJson;
 using UnityEngine;
 using Xunit;

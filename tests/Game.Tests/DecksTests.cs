@@ -1,4 +1,4 @@
-// Issues 8 and 19: the deck screen (UICardGroup), the card and rune set editor (UICardsRunesSet) and its save, and the picker (SelectGroup).
+// The deck screen (UICardGroup), the card and rune set editor (UICardsRunesSet) and its save, and the picker (SelectGroup).
 using System.IO;
 using LitJson;
 using UnityEngine;

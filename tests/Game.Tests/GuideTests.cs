@@ -1,4 +1,4 @@
-// Issue 14: the tutorials (GuideSystem), their start, dialogs and progress.
+// The tutorials (GuideSystem), their start, dialogs and progress.
 using System.Collections.Generic;
 using System.IO;
 using LitJson;

@@ -1,4 +1,4 @@
-// Issue 12: the world map, stages, maze, world boss, battles and battle records.
+// The world map, stages, maze, world boss, battles and battle records.
 using System.IO;
 using LitJson;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 6: mail, support ticket, help, update notes, web view, friends, soft-blog tab.
+// Mail, support ticket, help, update notes, web view, friends, soft-blog tab.
 using LitJson;
 using UnityEngine;
 using Xunit;

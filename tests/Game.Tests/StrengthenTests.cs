@@ -1,4 +1,4 @@
-// Issue 9: the strengthen room: its hub, card and rune strengthening, selling and evolving.
+// The strengthen room: its hub, card and rune strengthening, selling and evolving.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;

@@ -8,4 +8,3 @@ namespace JALVEDOR.Protocol.HTTP { class Imported { } }
 namespace IFacebook { class Imported { } }
 namespace com.tapjoy { class Imported { } }
 namespace MixpanelExtensionMethods { class Imported { } }
-namespace Ifree { class Imported { } }

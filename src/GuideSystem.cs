@@ -1883,28 +1883,28 @@ public class GuideSystem : Singleton<GuideSystem>
         {
             if (UserData.Instance.GuideBulid1Start)
             {
-                var m_CurrStep = m_listSteps[m_n32CurrStep - 1];
-                if (m_CurrStep.opDialog == "Guide/Map_Dialog")
+                var finishedStep = m_listSteps[m_n32CurrStep - 1];
+                if (finishedStep.opDialog == "Guide/Map_Dialog")
                 {
                     KontagentManager.Instance.trackTutorial(4);
                 }
-                else if (m_CurrStep.opDialog == "Guide/Dialog_ClickStage1_1")
+                else if (finishedStep.opDialog == "Guide/Dialog_ClickStage1_1")
                 {
                     KontagentManager.Instance.trackTutorial(10);
                 }
-                else if (m_CurrStep.opDialog == "Guide/Battle_Dialog")
+                else if (finishedStep.opDialog == "Guide/Battle_Dialog")
                 {
                     KontagentManager.Instance.trackTutorial(11);
                 }
-                else if (m_CurrStep.opDialog == "Guide/Battle_Card1_Dialog")
+                else if (finishedStep.opDialog == "Guide/Battle_Card1_Dialog")
                 {
                     KontagentManager.Instance.trackTutorial(14);
                 }
-                else if (m_CurrStep.opDialog == "Guide/Battle_Card2_Dialog")
+                else if (finishedStep.opDialog == "Guide/Battle_Card2_Dialog")
                 {
                     KontagentManager.Instance.trackTutorial(16);
                 }
-                else if (m_CurrStep.opDialog == "Guide/Battle_Card4_Dialog")
+                else if (finishedStep.opDialog == "Guide/Battle_Card4_Dialog")
                 {
                     KontagentManager.Instance.trackTutorial(101);
                     UserData.Instance.GuideBulid1Start = false;
@@ -1912,20 +1912,20 @@ public class GuideSystem : Singleton<GuideSystem>
             }
             if (UserData.Instance.GuideBulid2Start && !UserData.Instance.GuideBulid1Start)
             {
-                var m_CurrStep = m_listSteps[m_n32CurrStep - 1];
-                if (m_CurrStep.opDialog == "Guide/Dialog_ClickButtonCardGroup")
+                var finishedStep = m_listSteps[m_n32CurrStep - 1];
+                if (finishedStep.opDialog == "Guide/Dialog_ClickButtonCardGroup")
                 {
                     KontagentManager.Instance.trackTutorial(12);
                 }
-                else if (m_CurrStep.opDialog == "Guide/Dialog_ClickButtonSave")
+                else if (finishedStep.opDialog == "Guide/Dialog_ClickButtonSave")
                 {
                     KontagentManager.Instance.trackTutorial(166);
                 }
-                else if (m_CurrStep.opDialog == "Guide/Dialog_ClickStage1_2")
+                else if (finishedStep.opDialog == "Guide/Dialog_ClickStage1_2")
                 {
                     KontagentManager.Instance.trackTutorial(167);
                 }
-                else if (m_CurrStep.opDialog == "Guide/Battle_Dialog")
+                else if (finishedStep.opDialog == "Guide/Battle_Dialog")
                 {
                 }
             }
@@ -1936,12 +1936,12 @@ public class GuideSystem : Singleton<GuideSystem>
             {
                 // m_n32CurrStep has already been advanced by StepOver at this point, so index - 1
                 // is the step that just finished.
-                var m_CurrStep = m_listSteps[m_n32CurrStep - 1];
-                if (m_CurrStep.strId == "guidesystem_BuyCard1")
+                var finishedStep = m_listSteps[m_n32CurrStep - 1];
+                if (finishedStep.strId == "guidesystem_BuyCard1")
                 {
                     UISystem.Instance.BroadcastMessage("HideMainSceneCashSprite");
                 }
-                if (m_CurrStep.finishCondition == GuideCondition.CkickBuyOk)
+                if (finishedStep.finishCondition == GuideCondition.CkickBuyOk)
                 {
                 }
             }
@@ -2202,7 +2202,7 @@ public class GuideSystem : Singleton<GuideSystem>
                     // and queues "Card_62" four times. A value without '_' throws at cards[1].
                     string[] cards = localAwards["Card_Merger"].ToString().Split('_');
                     BonusShow.AddBonus("Cards_" + cards[0] + "_" + cards[1]);
-                    for (int i = 0; i < int.Parse(cards[1].ToString()); ++i)
+                    for (int i = 0; i < int.Parse(cards[1]); ++i)
                     {
                         if (fresh)
                         {

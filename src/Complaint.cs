@@ -16,16 +16,16 @@ public class Complaint : MonoBehaviour
     {
         m_objInputConentBox = m_objInputContent.gameObject.GetComponent<BoxCollider>();
         m_objInputTitleBox = m_objInputTitle.gameObject.GetComponent<BoxCollider>();
-        UISprite[] objTempSpriteArray = this.gameObject.transform.GetComponentsInChildren<UISprite>();
-        foreach ( UISprite objTemp in objTempSpriteArray )
+        UISprite[] sprites = this.gameObject.transform.GetComponentsInChildren<UISprite>();
+        foreach ( UISprite sprite in sprites )
         {
             // Only sprites from the "ui_text" atlas are snapped to pixel size; all other sprites
             // keep their authored scale.
-            if ( objTemp.atlas.name != "ui_text" )
+            if ( sprite.atlas.name != "ui_text" )
             {
                 continue;
             }
-            objTemp.MakePixelPerfect();
+            sprite.MakePixelPerfect();
         }
     }
     string m_strOldContent = string.Empty;

@@ -9,9 +9,9 @@ public class HelpRecord : MonoBehaviour
     private string m_strContent;
     private GameObject m_objInterface;
 
-    public void Init(LitJson.JsonData data, GameObject obj)
+    public void Init(LitJson.JsonData data, GameObject objInterface)
     {
-        m_objInterface = obj;
+        m_objInterface = objInterface;
         m_objRecordName.text = data[0].ToString();
         m_strContent = data[1].ToString();
     }

@@ -251,9 +251,9 @@ public class Menu_FightRecord : MonoBehaviour
     /// Only one row is highlighted at a time. Passing null clears the selection, and choosing the
     /// row that is already selected does nothing.
     /// </summary>
-    public void SelectRecord(FightRecord obj)
+    public void SelectRecord(FightRecord record)
     {
-        if (obj == m_objSelectRecord)
+        if (record == m_objSelectRecord)
             return;
 
         if (m_objSelectRecord != null)
@@ -261,7 +261,7 @@ public class Menu_FightRecord : MonoBehaviour
             m_objSelectRecord.Cancel();
         }
 
-        m_objSelectRecord = obj;
+        m_objSelectRecord = record;
     }
 
     void RefreshList()

@@ -27,15 +27,15 @@ public class Menu_HelpInterface : MonoBehaviour
             // The JSON must carry a "name" array; each entry becomes one row, in file order.
             for ( int i = 0 ; i < result["name"].Count ; ++i )
             {
-                GameObject tempObject = GameObject.Instantiate( m_objHelpRecordPrefab ) as GameObject;
-                tempObject.transform.parent = m_objListGrids.gameObject.transform;
-                tempObject.transform.localScale = Vector3.one;
-                tempObject.transform.localPosition = new Vector3( 0, 0, 0 );
+                GameObject row = GameObject.Instantiate( m_objHelpRecordPrefab ) as GameObject;
+                row.transform.parent = m_objListGrids.gameObject.transform;
+                row.transform.localScale = Vector3.one;
+                row.transform.localPosition = new Vector3( 0, 0, 0 );
                 // Zero-padded names such as "0007" keep the grid's name-based order equal to the
                 // index order past row 9.
-                tempObject.name = i.ToString( "0000" );
-                HelpRecord tempCtrl = tempObject.GetComponent<HelpRecord>();
-                tempCtrl.Init( result["name"][i], gameObject );
+                row.name = i.ToString( "0000" );
+                HelpRecord record = row.GetComponent<HelpRecord>();
+                record.Init( result["name"][i], gameObject );
 
             }
             m_objListGrids.Reposition();
@@ -60,13 +60,13 @@ public class Menu_HelpInterface : MonoBehaviour
     {
         if ( m_objDetailObj.activeSelf )
         {
-            BoxCollider objTempBox = m_objDetailContent.transform.gameObject.GetComponent<BoxCollider>();
+            BoxCollider box = m_objDetailContent.transform.gameObject.GetComponent<BoxCollider>();
             // Width is the background width in the label's own scale; height is the rendered text
             // height, so the drag area grows with the content.
-            objTempBox.size = new Vector3( m_objContentBackground.transform.localScale.x / m_objDetailContent.transform.localScale.x, m_objDetailContent.relativeSize.y, objTempBox.size.z );
+            box.size = new Vector3( m_objContentBackground.transform.localScale.x / m_objDetailContent.transform.localScale.x, m_objDetailContent.relativeSize.y, box.size.z );
             // The offset pins the box's top-left corner to the label's origin, because the text
             // grows right and down.
-            objTempBox.center = new Vector3( objTempBox.size.x / 2, -objTempBox.size.y / 2, objTempBox.center.z );
+            box.center = new Vector3( box.size.x / 2, -box.size.y / 2, box.center.z );
         }	
     }
     void ResetContentPos()

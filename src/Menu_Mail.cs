@@ -11,14 +11,14 @@ public class MailRecord : MonoBehaviour
     public UISprite m_objStatusIcon;
     public JsonData m_objData;
     GameObject m_objInterface = null;
-    public void Init( JsonData data, GameObject obj )
+    public void Init( JsonData data, GameObject objInterface )
     {
-        m_objInterface = obj;
+        m_objInterface = objInterface;
         m_objRecordName.text = data["AddDate"]+" "+data["Title"].ToString();
-        string lscString=m_objRecordName.text;
+        string recordName=m_objRecordName.text;
         // Rows of 55 chars or more are cut to 55 and given "  ..." so each fits one line.
-        if(lscString.Length>=55)
-            m_objRecordName.text=lscString.Substring(0,55)+"  ...";
+        if(recordName.Length>=55)
+            m_objRecordName.text=recordName.Substring(0,55)+"  ...";
 
         m_objData = data;
         // Status "1" means read and "0" means new; any other value keeps the prefab's icon.
@@ -180,24 +180,24 @@ public class Menu_Mail : MonoBehaviour
     }
     string ARMailStringReFormat( string content )
     {
-        string new_str = string.Empty;
-        string[] arr = content.Split( '\r', '\n' );
-        for ( int i = 0 ; i < arr.Length ; i++ )
+        string text = string.Empty;
+        string[] lines = content.Split( '\r', '\n' );
+        for ( int i = 0 ; i < lines.Length ; i++ )
         {
-            arr[i] = RTLService.RTL.GetText( arr[i], RTLService.RTL.NumberFormat.European, false, 70 );
-            if ( arr[i].Trim() != string.Empty )
+            lines[i] = RTLService.RTL.GetText( lines[i], RTLService.RTL.NumberFormat.European, false, 70 );
+            if ( lines[i].Trim() != string.Empty )
             {
-                new_str += arr[i] + "\r\n";
+                text += lines[i] + "\r\n";
             }
         }
-        return new_str;
+        return text;
 
     }
     
-    public void ShowContent( MailRecord obj, string content, string title )
+    public void ShowContent( MailRecord record, string content, string title )
     {
 
-        m_objOpeanMail = obj;
+        m_objOpeanMail = record;
         m_objMailRecordList.SetActive( false );
         m_objDetailObj.SetActive( true );
 
@@ -222,9 +222,9 @@ public class Menu_Mail : MonoBehaviour
         if ( m_objDetailObj.activeSelf )
         {
             m_objDetailContent.lineWidth = ( int )( m_objContentBackground.transform.localScale.x - m_objDetailContent.gameObject.transform.localPosition.x - 10 );
-            BoxCollider objTempBox = m_objDetailContent.transform.gameObject.GetComponent<BoxCollider>();
-            objTempBox.size = new Vector3( m_objContentBackground.transform.localScale.x / m_objDetailContent.transform.localScale.x, m_objDetailContent.relativeSize.y * m_objDetailContent.transform.localScale.y, objTempBox.size.z );
-            objTempBox.center = new Vector3( objTempBox.size.x / 2, -objTempBox.size.y / 2, objTempBox.center.z );
+            BoxCollider box = m_objDetailContent.transform.gameObject.GetComponent<BoxCollider>();
+            box.size = new Vector3( m_objContentBackground.transform.localScale.x / m_objDetailContent.transform.localScale.x, m_objDetailContent.relativeSize.y * m_objDetailContent.transform.localScale.y, box.size.z );
+            box.center = new Vector3( box.size.x / 2, -box.size.y / 2, box.center.z );
             m_objContentTitleBackground.transform.localScale = new Vector3( m_objContentBackground.transform.localScale.x, m_objContentTitleBackground.transform.localScale.y, m_objContentTitleBackground.transform.localScale.z );
         }
     }
@@ -297,11 +297,11 @@ public class Menu_Mail : MonoBehaviour
         }
         else
         {
-            GameObject tempObject = GameObject.Instantiate( m_objComplaintPrefab ) as GameObject;
-            tempObject.transform.parent = this.gameObject.transform;
-            tempObject.transform.localScale = Vector3.one;
+            GameObject complaint = GameObject.Instantiate( m_objComplaintPrefab ) as GameObject;
+            complaint.transform.parent = this.gameObject.transform;
+            complaint.transform.localScale = Vector3.one;
             // z of -15 puts the form in front of the mailbox.
-            tempObject.transform.localPosition = new Vector3( 0, 0, -15 );
+            complaint.transform.localPosition = new Vector3( 0, 0, -15 );
 
         }
     }

@@ -16,9 +16,9 @@ public class Record : MonoBehaviour {
 	/// <summary>
 	/// data must have "Title" and "Content" keys, or the JsonData indexer fails.
 	/// </summary>
-	public void Init(JsonData data, GameObject obj)
+	public void Init(JsonData data, GameObject objInterface)
     {
-        m_objInterface = obj;
+        m_objInterface = objInterface;
         m_objRecordName.text = data["Title"].ToString();
         m_strContent = data["Content"].ToString();
 

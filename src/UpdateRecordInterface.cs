@@ -50,16 +50,16 @@ public class UpdateRecordInterface : MonoBehaviour {
         {
             for (int i = 0; i < res.Data["UpdateRecords"].Count; ++i )
             {
-                GameObject obj = GameObject.Instantiate(m_objRecordPrefab) as GameObject;
-                obj.transform.parent = m_objListGrids.gameObject.transform;
+                GameObject row = GameObject.Instantiate(m_objRecordPrefab) as GameObject;
+                row.transform.parent = m_objListGrids.gameObject.transform;
                 
-                obj.transform.localScale = Vector3.one;
-                obj.transform.localPosition = new Vector3(0, 0, 0);
+                row.transform.localScale = Vector3.one;
+                row.transform.localPosition = new Vector3(0, 0, 0);
                 // Names are three-digit indexes so the grid keeps the server order. Past 999, the
                 // order breaks.
-                obj.name = i.ToString("000");
+                row.name = i.ToString("000");
 
-                obj.GetComponent<Record>().Init(res.Data["UpdateRecords"][i], gameObject);
+                row.GetComponent<Record>().Init(res.Data["UpdateRecords"][i], gameObject);
             }
             m_objListGrids.Reposition();
         }

@@ -103,7 +103,7 @@ public class ButtonMap  : MonoBehaviour {
 
             int n32Star = pObjUserStage == null ? 0 : pObjUserStage.Star;
 
-            if (pObjStageData.Type == 3 || pObjStageData.Type == 4)
+            if (pObjStageData.isMaze || pObjStageData.isBranch)
             {
                 continue;
             }
@@ -120,7 +120,6 @@ public class ButtonMap  : MonoBehaviour {
 		if (selected) 
 		{
             DestroyEffect();
-            Vector3 v3 = m_pobjButton.transform.localPosition;
 			m_pobjButton.defaultColor = m_colorSelected;
 			m_pobjBackground.spriteName = "button_map";
             m_pobjBackground1.spriteName = "button_map1";

@@ -42,13 +42,13 @@ public class ButtonStage : MonoBehaviour
         // 设置位置。
         gameObject.SetActive(true);
         
-        Vector3 v3 = transform.localPosition;
+        Vector3 position = transform.localPosition;
         
         // Converts top-left stage coordinates to a centred UI position: data (480, 320) becomes
         // (0, 0), and y is flipped.
-        v3.x = data.X - 480;
-        v3.y = 320 - data.Y;
-        transform.localPosition = v3;
+        position.x = data.X - 480;
+        position.y = 320 - data.Y;
+        transform.localPosition = position;
         
         // 设置选项类型。
         UserStage pObjUserStage = UserData.Instance.Stages.GetStage(data.ID);
@@ -100,13 +100,13 @@ public class ButtonStage : MonoBehaviour
         // 设置星级。
         for (int i = 0; i < starCount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(m_pobjStarPrefab);
+            GameObject star = (GameObject)Instantiate(m_pobjStarPrefab);
             
-            obj.transform.parent = m_pobjGrid.transform;
+            star.transform.parent = m_pobjGrid.transform;
             
-            obj.transform.localPosition = new Vector3(0, 0, -1);
-            obj.transform.localScale = new Vector3(28, 28, 1);
-            obj.name = "Star";
+            star.transform.localPosition = new Vector3(0, 0, -1);
+            star.transform.localScale = new Vector3(28, 28, 1);
+            star.name = "Star";
         }
 
         if (starCount == 3)

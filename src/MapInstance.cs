@@ -60,13 +60,13 @@ public class MapInstance : MonoBehaviour
             int n32Star = pObjUserStage == null ? 0 : pObjUserStage.Star;
 
             // 生成按钮。
-            GameObject obj = (GameObject)Instantiate(m_pobjButtonPrefab);
+            GameObject objButton = (GameObject)Instantiate(m_pobjButtonPrefab);
 
-            obj.transform.parent = m_pobjContent;
-            obj.transform.localScale = Vector3.one;
-            obj.transform.localPosition = Vector3.zero;
+            objButton.transform.parent = m_pobjContent;
+            objButton.transform.localScale = Vector3.one;
+            objButton.transform.localPosition = Vector3.zero;
 
-            m_szButtons[i] = obj.GetComponent<ButtonStage>();
+            m_szButtons[i] = objButton.GetComponent<ButtonStage>();
             m_szButtons[i].Init(m_pobjMap);
             m_szButtons[i].SetUnlock(pObjStageData, n32Star);
 

@@ -250,8 +250,8 @@ public class Activeness: MonoBehaviour
 	{
 		UISystem.Instance.CreateMessageBox ("CommonWindows/Alpha_MsgBox", UISystem.Layer.Layer_MessageBox_High, delegate(GameObject layer) 
 		                                                                                                      {
-			Alpha_MsgBox withabuff = layer.GetComponent<Alpha_MsgBox>();
-			withabuff.Init("Activeness_40", "dialog_sclose");
+			Alpha_MsgBox box = layer.GetComponent<Alpha_MsgBox>();
+			box.Init("Activeness_40", "dialog_sclose");
 			UISystem.Instance.DestroyMessageBox(gameObject);	
 		});
 		return;
@@ -261,8 +261,8 @@ public class Activeness: MonoBehaviour
 	{
 		UISystem.Instance.CreateMessageBox ("CommonWindows/Alpha_MsgBox", UISystem.Layer.Layer_MessageBox_High, delegate(GameObject layer) 
 		                                                                                                      {
-			Alpha_MsgBox withabuff = layer.GetComponent<Alpha_MsgBox>();
-			withabuff.Init("Activeness_60", "dialog_sclose");
+			Alpha_MsgBox box = layer.GetComponent<Alpha_MsgBox>();
+			box.Init("Activeness_60", "dialog_sclose");
 			UISystem.Instance.DestroyMessageBox(gameObject);	
 		});
 		return;
@@ -272,8 +272,8 @@ public class Activeness: MonoBehaviour
 	{
 		UISystem.Instance.CreateMessageBox ("CommonWindows/Alpha_MsgBox", UISystem.Layer.Layer_MessageBox_High, delegate(GameObject layer) 
 		                                                                                                      {
-			Alpha_MsgBox withabuff = layer.GetComponent<Alpha_MsgBox>();
-			withabuff.Init("Activeness_80", "dialog_sclose");
+			Alpha_MsgBox box = layer.GetComponent<Alpha_MsgBox>();
+			box.Init("Activeness_80", "dialog_sclose");
 			UISystem.Instance.DestroyMessageBox(gameObject);	
 		});
 		return;
@@ -286,11 +286,11 @@ public class Activeness: MonoBehaviour
 	{
 		UISystem.Instance.CreateMessageBox ("CommonWindows/Alpha_MsgBoxEx", UISystem.Layer.Layer_MessageBox_High, delegate(GameObject layer) 
 		                                                                                                      {
-			Alpha_MsgBoxEx withAitem = layer.GetComponent<Alpha_MsgBoxEx>();
+			Alpha_MsgBoxEx box = layer.GetComponent<Alpha_MsgBoxEx>();
 			string[] strArgs = new string[1];
 			strArgs[0] = _strNum;
-			withAitem.Init("Activeness_100", "dialog_sclose", _cardID);
-			withAitem.setFormatInfo(strArgs);
+			box.Init("Activeness_100", "dialog_sclose", _cardID);
+			box.setFormatInfo(strArgs);
 			UISystem.Instance.DestroyMessageBox(gameObject);	
 		});
 		return;

@@ -86,8 +86,8 @@ public class ActivenessEle : MonoBehaviour
 			_text.color = Color.gray;
 			UISystem.Instance.CreateMessageBox ("CommonWindows/Alpha_MsgBox", UISystem.Layer.Layer_MessageBox_High, delegate(GameObject layer) 
 			                                                                                                      {
-				Alpha_MsgBox withabuff = layer.GetComponent<Alpha_MsgBox>();
-				withabuff.Init("已领取奖励", "dialog_sclose");
+				Alpha_MsgBox box = layer.GetComponent<Alpha_MsgBox>();
+				box.Init("已领取奖励", "dialog_sclose");
 				UISystem.Instance.DestroyMessageBox(gameObject);
 			});
 		}

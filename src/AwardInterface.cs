@@ -78,9 +78,9 @@ public class AwardInterface: MonoBehaviour
         }
         UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", (layer) =>
         {
-            Alpha_MsgBox sc = layer.GetComponent<Alpha_MsgBox>();
-            sc.Init("award_success", "dialog_sclose");
-            sc.SetCallback(click);
+            Alpha_MsgBox box = layer.GetComponent<Alpha_MsgBox>();
+            box.Init("award_success", "dialog_sclose");
+            box.SetCallback(click);
         });
 
 

@@ -100,8 +100,8 @@ public class BossWarRanks : MonoBehaviour {
 
     void OnAwards() {
         UISystem.Instance.CreateLayer("BossWar/BossHonorAwards", (layer) => {
-            BossHonorAwards bwr = layer.GetComponent<BossHonorAwards>();
-            bwr.Init(m_n32MyHonor, m_pobjRankAwards, m_pobjWinAward, m_pobjHonorAwards);
+            BossHonorAwards awards = layer.GetComponent<BossHonorAwards>();
+            awards.Init(m_n32MyHonor, m_pobjRankAwards, m_pobjWinAward, m_pobjHonorAwards);
         });
     }
 

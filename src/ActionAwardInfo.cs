@@ -38,8 +38,8 @@ public class ActionAwardInfo : MonoBehaviour
 	/// </summary>
 	public void Init (JsonData data,int i,string atype,ActionAwardInterface father)
 	{
-		string temptype = data["WelfareType"].ToString();
-		string[] tempdataname = new string[1];
+		string type = data["WelfareType"].ToString();
+		string[] param = new string[1];
 		this.dataall = data;
 		this.atypeall = atype;
 		m_father = father;
@@ -65,26 +65,26 @@ public class ActionAwardInfo : MonoBehaviour
 				ChangeButtonSta(0);
 			}
 		}
-		if(temptype=="4"){
+		if(type=="4"){
 			m_objSpriteHeader.spriteName="gem.jpg";
 			m_objSpriteHeader.transform.parent.gameObject.SetActive(true);
-			tempdataname[0]=data["Name"].ToString();
+			param[0]=data["Name"].ToString();
 			m_strAward.text=data["Name"].ToString();
 			m_objSpriteHeader.gameObject.SetActive(true);
 			
-		}else if (temptype=="5"){
+		}else if (type=="5"){
 			m_objSpriteHeader.spriteName="coin.jpg";
 			m_objSpriteHeader.transform.parent.gameObject.SetActive(true);
 			m_strAward.text=data["Name"].ToString();
 			m_objSpriteHeader.gameObject.SetActive(true);
 			
-		}else if (temptype=="3"){
+		}else if (type=="3"){
 			m_objSpriteHeader.spriteName="cash.jpg";
 			m_objSpriteHeader.transform.parent.gameObject.SetActive(true);
 			m_strAward.text=data["Name"].ToString();
 			m_objSpriteHeader.gameObject.SetActive(true);
 			
-		}else if (temptype=="1"){
+		}else if (type=="1"){
 			// The texture loads asynchronously; if it comes back null, a log line is written and
 			// the header stays empty.
 			ResourceSystem.Load (Common.GetCardHeadPath(data["WelfareId"].ToString()), delegate(UnityEngine.Object texture) {
@@ -95,23 +95,23 @@ public class ActionAwardInfo : MonoBehaviour
 				}
 
 		});
-			CardInfo cardtemp=Singleton<CardDataBase>.Instance.GetCardForID(data["WelfareId"].ToString());
-			if (cardtemp != null) {
+			CardInfo card=Singleton<CardDataBase>.Instance.GetCardForID(data["WelfareId"].ToString());
+			if (card != null) {
 				// Turns on one star child per card star; stars must have at least that many
 				// children.
-				for(int g=0;g<cardtemp.Star;g++){
+				for(int g=0;g<card.Star;g++){
 					stars.GetChild(g).gameObject.SetActive(true);
 				}
 			}
 			labbuttonmessage.enabled=true;
-			if (cardtemp != null) {
-				tempdataname[0] = cardtemp.CardName;
+			if (card != null) {
+				param[0] = card.CardName;
 			} else {
-				tempdataname[0] = string.Empty;
+				param[0] = string.Empty;
 			}
 			m_objTexHeader.gameObject.SetActive(true);
-			m_strAward.text=tempdataname[0];
-		}else if (temptype=="2"){
+			m_strAward.text=param[0];
+		}else if (type=="2"){
 			ResourceSystem.Load (Common.GetRuneImgPath(data["WelfareId"].ToString()), delegate(UnityEngine.Object texture) {
 				m_objTexHeader.mainTexture = texture as Texture;
 				if (m_objTexHeader.mainTexture == null) {
@@ -120,13 +120,13 @@ public class ActionAwardInfo : MonoBehaviour
 				}
 				
 			});
-			RuneInfo temprune=Singleton<RuneDataBase>.Instance.GetRuneForID(data["WelfareId"].ToString());
+			RuneInfo rune=Singleton<RuneDataBase>.Instance.GetRuneForID(data["WelfareId"].ToString());
 			
 			m_objTexHeader.gameObject.SetActive(true);
 			// As in the card branch, a rune missing from the database leaves an empty name.
-			tempdataname[0]=temprune != null ? temprune.RuneName : string.Empty;
+			param[0]=rune != null ? rune.RuneName : string.Empty;
 			m_strAward.stringID="activity5";
-			m_strAward.Format(tempdataname);			
+			m_strAward.Format(param);			
 		}
 		
 		m_strDate.text=data["Content"].ToString();
@@ -149,20 +149,20 @@ public class ActionAwardInfo : MonoBehaviour
 		UISystem.Instance.ShowLoading (gameObject);
 		if(!isclkck)
 		{
-			int tempreceivetype = 0;
+			int receiveType = 0;
 				WWWForm form=new WWWForm();
 				form.AddField("id",int.Parse(dataall["Id"].ToString()));
 				if(atypeall=="PayWelfare"){
-					tempreceivetype =1;
+					receiveType =1;
 				}else if(atypeall=="LevelWelfare"){
-				tempreceivetype =2;
+				receiveType =2;
 			}else if(atypeall=="RegWelfare"){
-					tempreceivetype =3;
+					receiveType =3;
 					// The registration button is marked done before the reply arrives; a failed
 					// reply makes it claimable again.
 					ChangeButtonSta(2);
 				}
-				form.AddField("type",tempreceivetype);
+				form.AddField("type",receiveType);
 			
 			// Set before sending so further taps send no duplicate request until the reply comes
 			// back.

@@ -161,17 +161,17 @@ public class ActionAwardInfoEx : MonoBehaviour {
         if (!isclkck)
         {
             int type = 0;
-            var gooddate = new WWWForm();
+            var form = new WWWForm();
             // Id must parse as an int or this throws before the request is sent. TimeWelfare sends
             // type 4, LoginWelfare sends type 5, and any other list sends 0.
-            gooddate.AddField("id", int.Parse(dataall["Id"].ToString()));
+            form.AddField("id", int.Parse(dataall["Id"].ToString()));
             if (atypeall == "TimeWelfare")
                 type = 4;
             else if (atypeall == "LoginWelfare")
                 type = 5;
-            gooddate.AddField("type",type);
+            form.AddField("type",type);
             isclkck = true;
-            HttpClient.Instance.Request("shop.php?do=RecieveAward", gooddate, OnAckGetSignAward);
+            HttpClient.Instance.Request("shop.php?do=RecieveAward", form, OnAckGetSignAward);
         }
     }
 

@@ -59,10 +59,10 @@ public class SevenInterface : MonoBehaviour {
 
 		DebugLog.Log ("11111======"+res.Data.ToJson());
 		List<JsonData> datas = new List<JsonData>();
-		List<JsonData> TimeTwoGet = new List<JsonData>();
-		List<JsonData> TimeOneNoGet = new List<JsonData>();
-		List<JsonData> LoginOneGet = new List<JsonData>();
-		List<JsonData> LoginOneNoGet = new List<JsonData>();
+		List<JsonData> timeClaimed = new List<JsonData>();
+		List<JsonData> timeUnclaimed = new List<JsonData>();
+		List<JsonData> loginClaimed = new List<JsonData>();
+		List<JsonData> loginUnclaimed = new List<JsonData>();
 
 		bool hastimenotget = false;
 		bool haslogonnotget = false;
@@ -76,15 +76,15 @@ public class SevenInterface : MonoBehaviour {
 			if(res.Data ["TimeWelfare"] [i] != null){
 				if(res.Data ["TimeWelfare"] [i].Contains("Get")) {
 					if(res.Data ["TimeWelfare"] [i]["Get"].ToString() == "2") {
-						TimeTwoGet.Add(res.Data ["TimeWelfare"] [i]);
+						timeClaimed.Add(res.Data ["TimeWelfare"] [i]);
 					} else {
 						if(res.Data ["TimeWelfare"] [i]["Get"].ToString() == "1") {
 							m_isEffect = true;
 						}
-						TimeOneNoGet.Add (res.Data ["TimeWelfare"] [i]);
+						timeUnclaimed.Add (res.Data ["TimeWelfare"] [i]);
 					}
 				} else {
-					TimeOneNoGet.Add (res.Data ["TimeWelfare"] [i]);
+					timeUnclaimed.Add (res.Data ["TimeWelfare"] [i]);
 				}
 			}
 		}
@@ -99,15 +99,15 @@ public class SevenInterface : MonoBehaviour {
 			if(res.Data ["LoginWelfare"] [i] != null){
 				if(res.Data ["LoginWelfare"] [i].Contains("Get")) {
 					if(res.Data ["LoginWelfare"] [i]["Get"].ToString() == "2") {
-						LoginOneGet.Add(res.Data ["LoginWelfare"] [i]);
+						loginClaimed.Add(res.Data ["LoginWelfare"] [i]);
 					} else {
 						if(res.Data ["LoginWelfare"] [i]["Get"].ToString() == "1") {
 							m_isEffect = true;
 						}
-						LoginOneNoGet.Add (res.Data ["LoginWelfare"] [i]);
+						loginUnclaimed.Add (res.Data ["LoginWelfare"] [i]);
 					}
 				} else {
-					LoginOneNoGet.Add (res.Data ["LoginWelfare"] [i]);
+					loginUnclaimed.Add (res.Data ["LoginWelfare"] [i]);
 				}
 			}
 		}
@@ -116,62 +116,62 @@ public class SevenInterface : MonoBehaviour {
 		i = 0;
 
 
-		// Despite the names, these flags are true when the list of unclaimed items is empty.
-		bool hastimelist = false;
-		bool hasloginlist = false;
-		if(TimeOneNoGet.Count == 0) {
-			hastimelist = true;
+		// These flags are true when the list of unclaimed items is empty.
+		bool timeAllClaimed = false;
+		bool loginAllClaimed = false;
+		if(timeUnclaimed.Count == 0) {
+			timeAllClaimed = true;
 		}
-		if(LoginOneNoGet.Count == 0) {
-			hasloginlist = true;
+		if(loginUnclaimed.Count == 0) {
+			loginAllClaimed = true;
 		}
 		
 		// Row order is: unclaimed time rewards, unclaimed login rewards, then claimed ones, with
 		// the first unclaimed item of each kind pulled to the top. For example two unclaimed time,
 		// one unclaimed login and one claimed login give T0, L0, T1, L-claimed.
-		if(hastimelist == true && hasloginlist == false) {
-			datas.Add(LoginOneNoGet[0]);
-			for(int j = 1; j < LoginOneNoGet.Count; j++) {
-				datas.Add(LoginOneNoGet[j]);
+		if(timeAllClaimed == true && loginAllClaimed == false) {
+			datas.Add(loginUnclaimed[0]);
+			for(int j = 1; j < loginUnclaimed.Count; j++) {
+				datas.Add(loginUnclaimed[j]);
 			}
-			for(int j = 0; j < TimeTwoGet.Count; j++) {
-				datas.Add(TimeTwoGet[j]);
+			for(int j = 0; j < timeClaimed.Count; j++) {
+				datas.Add(timeClaimed[j]);
 			}
-			for(int j = 0; j < LoginOneGet.Count; j++) {
-				datas.Add(LoginOneGet[j]);
+			for(int j = 0; j < loginClaimed.Count; j++) {
+				datas.Add(loginClaimed[j]);
 			}
-		} else if(hastimelist == false && hasloginlist == true) {
-			datas.Add(TimeOneNoGet[0]);
-			for(int j = 1; j < TimeOneNoGet.Count; j++) {
-				datas.Add(TimeOneNoGet[j]);
+		} else if(timeAllClaimed == false && loginAllClaimed == true) {
+			datas.Add(timeUnclaimed[0]);
+			for(int j = 1; j < timeUnclaimed.Count; j++) {
+				datas.Add(timeUnclaimed[j]);
 			}
-			for(int j = 0; j < TimeTwoGet.Count; j++) {
-				datas.Add(TimeTwoGet[j]);
+			for(int j = 0; j < timeClaimed.Count; j++) {
+				datas.Add(timeClaimed[j]);
 			}
-			for(int j = 0; j < LoginOneGet.Count; j++) {
-				datas.Add(LoginOneGet[j]);
+			for(int j = 0; j < loginClaimed.Count; j++) {
+				datas.Add(loginClaimed[j]);
 			}
-		} else if(hastimelist == false && hasloginlist == false) {
-			datas.Add(TimeOneNoGet[0]);
-			datas.Add(LoginOneNoGet[0]);
-			for(int j = 1; j < TimeOneNoGet.Count; j++) {
-				datas.Add(TimeOneNoGet[j]);
+		} else if(timeAllClaimed == false && loginAllClaimed == false) {
+			datas.Add(timeUnclaimed[0]);
+			datas.Add(loginUnclaimed[0]);
+			for(int j = 1; j < timeUnclaimed.Count; j++) {
+				datas.Add(timeUnclaimed[j]);
 			}
-			for(int j = 1; j < LoginOneNoGet.Count; j++) {
-				datas.Add(LoginOneNoGet[j]);
+			for(int j = 1; j < loginUnclaimed.Count; j++) {
+				datas.Add(loginUnclaimed[j]);
 			}
-			for(int j = 0; j < TimeTwoGet.Count; j++) {
-				datas.Add(TimeTwoGet[j]);
+			for(int j = 0; j < timeClaimed.Count; j++) {
+				datas.Add(timeClaimed[j]);
 			}
-			for(int j = 0; j < LoginOneGet.Count; j++) {
-				datas.Add(LoginOneGet[j]);
+			for(int j = 0; j < loginClaimed.Count; j++) {
+				datas.Add(loginClaimed[j]);
 			}
-		} else if(hastimelist == true && hasloginlist == true) {
-			for(int j = 0; j < TimeTwoGet.Count; j++) {
-				datas.Add(TimeTwoGet[j]);
+		} else if(timeAllClaimed == true && loginAllClaimed == true) {
+			for(int j = 0; j < timeClaimed.Count; j++) {
+				datas.Add(timeClaimed[j]);
 			}
-			for(int j = 0; j < LoginOneGet.Count; j++) {
-				datas.Add(LoginOneGet[j]);
+			for(int j = 0; j < loginClaimed.Count; j++) {
+				datas.Add(loginClaimed[j]);
 			}
 		}
 

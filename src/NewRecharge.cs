@@ -160,14 +160,14 @@ public class NewRecharge : MonoBehaviour
 		foreach (string key in data.Keys)
 		{
 			LitJson.JsonData arrDataJsonData = data[key];
-			Dictionary<string, LitJson.JsonData> bbb = new Dictionary<string, LitJson.JsonData>();
-			foreach (string key2 in arrDataJsonData.Keys)
+			Dictionary<string, LitJson.JsonData> levels = new Dictionary<string, LitJson.JsonData>();
+			foreach (string level in arrDataJsonData.Keys)
 			{
-				LitJson.JsonData cc = new LitJson.JsonData(LitJson.JsonType.Object);
-				cc["Info"] = arrDataJsonData[key2];
-				bbb.Add(key2, cc);
+				LitJson.JsonData info = new LitJson.JsonData(LitJson.JsonType.Object);
+				info["Info"] = arrDataJsonData[level];
+				levels.Add(level, info);
 			}
-			VipMainView.arrData.Add(key, bbb);
+			VipMainView.arrData.Add(key, levels);
 		}
 
 		

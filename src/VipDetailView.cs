@@ -82,10 +82,10 @@ public class VipDetailView : MonoBehaviour {
         int index = -1;
         foreach (string key in VipMainView.arrData.Keys)
         {
-            Dictionary<string, JsonData> dicInfoTemp = VipMainView.arrData[key];
-            foreach (string key2 in dicInfoTemp.Keys)
+            Dictionary<string, JsonData> levels = VipMainView.arrData[key];
+            foreach (string level in levels.Keys)
             {
-                if (int.Parse(key2) == VipMainView.Vip)
+                if (int.Parse(level) == VipMainView.Vip)
                 {
                     index++;
                     ListData[index] = Instantiate(m_ItemView) as GameObject;
@@ -96,7 +96,7 @@ public class VipDetailView : MonoBehaviour {
                     // the insertion order.
                     ListData[index].name = (index + 1).ToString("00000000");
                     ListData[index].GetComponent<VipDetailItemLabel>().m_Label.text = string.Empty;
-                    ListData[index].GetComponent<VipDetailItemLabel>().m_Label.text = dicInfoTemp[key2]["Info"].ToString();
+                    ListData[index].GetComponent<VipDetailItemLabel>().m_Label.text = levels[level]["Info"].ToString();
                     break;
                 }
             }

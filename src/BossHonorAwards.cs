@@ -134,8 +134,7 @@ public class BossHonorAwards : MonoBehaviour {
         go.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         go.name = "Award_" + m_n32Num.ToString();
         ++m_n32Num;
-        HonorAwardElement hae = go.GetComponent<HonorAwardElement>();
-        return hae;
+        return go.GetComponent<HonorAwardElement>();
     }
 
     void OnReturn() {

@@ -210,8 +210,7 @@ public class BossWar : MonoBehaviour {
     /// </summary>
     void NetRFight(Response ret) {
         if (ret.Success) {
-            int TIME = int.Parse(ret.Data["CanFightTime"].ToString());
-            m_TimeCount.setTime(TIME);
+            m_TimeCount.setTime(int.Parse(ret.Data["CanFightTime"].ToString()));
             m_bInWaiting = true;
             m_n32LoopNum = 0;
             waitServerFight();

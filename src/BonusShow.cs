@@ -61,7 +61,7 @@ public class BonusShow
                     box.Set("SetCoins", values[1]);
                     box.Set("SetExp", values[2]);   
                     
-                    if (int.Parse(values[2].ToString()) > 0)
+                    if (int.Parse(values[2]) > 0)
                     {
                     }
                     break;
@@ -74,7 +74,7 @@ public class BonusShow
                     box.Set("SetHonor", values[3]);
                     box.AutoOnClick();
 
-                    if (int.Parse(values[2].ToString()) > 0)
+                    if (int.Parse(values[2]) > 0)
                     {
                     }
                     break;
@@ -87,7 +87,7 @@ public class BonusShow
                     MessageBoxContent content = box.m_pobjContent.GetComponent<MessageBoxContent>();
                     // A zero experience value hides both the experience sprite and its label.
                     // "MazeCoinsExp_100_0" shows only the coins.
-                    if (int.Parse(values[2].ToString()) == 0)
+                    if (int.Parse(values[2]) == 0)
                     {
                         content.m_Sprite_Exp.gameObject.SetActive(false);
                         content.m_pobjLabelExp.gameObject.SetActive(false);
@@ -104,9 +104,9 @@ public class BonusShow
                 case "Lvup":   // Lvup_1_100_100
                     box.Init("Title_Brief");
                     box.Set("SetTitle", "恭喜您升到了$0级");
-                    string[] strLevel2 = new string[1];
-                    strLevel2[0] = UserData.Instance.Info.Level.ToString();
-                    box.Set("FillTitle", strLevel2);
+                    string[] fillArgs = new string[1];
+                    fillArgs[0] = UserData.Instance.Info.Level.ToString();
+                    box.Set("FillTitle", fillArgs);
 
 
                     box.Set("SetTexture", Common.GetCardHeadPath(UserData.Instance.Info.Avatar, UserData.Instance.Info.Sex.ToString()));
@@ -118,19 +118,19 @@ public class BonusShow
 
                     // The one-element array is reused for each fill. At that point it holds the
                     // hero health value.
-                    strLevel2[0] = values[2];
+                    fillArgs[0] = values[2];
                     // Health is filled before the friend text is appended, so each FillString call
                     // meets only one $0. "Lvup_1_100_5" gives "COST+1", the health text with 100,
                     // then the friend text with 5.
-                    strArguments = Common.FillString(strArguments, strLevel2);
+                    strArguments = Common.FillString(strArguments, fillArgs);
 
                     // The friend-limit part is optional. It is added only when a fourth field
                     // exists.
                     if (values.Length >= 4)
                     {
                         strArguments += ", " + Singleton<LanguageSystem>.Instance.IDTable.GetUIString("好友数量上限+$0");
-                        strLevel2[0] = values[3];
-                        strArguments = Common.FillString(strArguments, strLevel2);
+                        fillArgs[0] = values[3];
+                        strArguments = Common.FillString(strArguments, fillArgs);
                     }
                     box.Set("SetDiscp", strArguments);
                     break;

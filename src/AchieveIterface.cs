@@ -33,7 +33,7 @@ public class AchieveIterface : MonoBehaviour
     public UILabel m_labelCnt;
     public StringIDLabel m_achivepoint;
     public UILabel m_page;
-    private GameObject temp;
+    private GameObject listCopy;
     public GameObject listtranshfrom;
     public Transform lisach;
     private AchiveType achivetype;
@@ -75,16 +75,16 @@ public class AchieveIterface : MonoBehaviour
     /// </summary>
     void IniList()
     {
-        if (temp != null)
+        if (listCopy != null)
         {
-            Destroy(temp.gameObject);
+            Destroy(listCopy.gameObject);
         }
-        temp = Instantiate(listtranshfrom) as GameObject;
-        temp.transform.parent = lisach;
-        temp.transform.localScale = listtranshfrom.transform.localScale;
-        temp.transform.localPosition = listtranshfrom.transform.localPosition;
+        listCopy = Instantiate(listtranshfrom) as GameObject;
+        listCopy.transform.parent = lisach;
+        listCopy.transform.localScale = listtranshfrom.transform.localScale;
+        listCopy.transform.localPosition = listtranshfrom.transform.localPosition;
         // The template's first child must carry the UIGrid that the rows are placed in.
-        m_objListGrids = temp.transform.GetChild(0).GetComponent<UIGrid>();
+        m_objListGrids = listCopy.transform.GetChild(0).GetComponent<UIGrid>();
 
         WWWForm form = new WWWForm();
         form.AddField("PageNum", pagenow);

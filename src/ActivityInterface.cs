@@ -168,9 +168,9 @@ public class ActivityInterface : MonoBehaviour {
 
         if (www.texture != null)
         {
-            char[] arr = {'/', '\\'};
-            string[] arr_url = www.url.Split(arr);
-            string strName = arr_url[arr_url.Length - 1];
+            char[] separators = {'/', '\\'};
+            string[] urlParts = www.url.Split(separators);
+            string strName = urlParts[urlParts.Length - 1];
 
             UserData.Instance.AddTexture(strName, www.texture);
 
@@ -179,9 +179,9 @@ public class ActivityInterface : MonoBehaviour {
             {
                 if (m_objActivity.ContainsKey(strName))
                 {
-                    ActivityPrefab _res = m_objActivity[strName].GetComponent<ActivityPrefab>();
-                    _res.Init(www.texture);
-                    _res.SetButton(true);
+                    ActivityPrefab banner = m_objActivity[strName].GetComponent<ActivityPrefab>();
+                    banner.Init(www.texture);
+                    banner.SetButton(true);
                 }
             }
             else

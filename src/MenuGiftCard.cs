@@ -20,16 +20,16 @@ public class MenuGiftCard : MonoBehaviour
     //UI调用接口
     void OnSendTOSever()
     {
-        string pickStr = Input1.text;
-        Debug.Log("game gift info +:" + Input1.text + "length:" + pickStr.Length);
+        string code = Input1.text;
+        Debug.Log("game gift info +:" + Input1.text + "length:" + code.Length);
         // Only codes exactly 10 characters long are sent; anything else shows the wrong-code
         // message without a request.
-        if (pickStr != null && pickStr.Length == 10)
+        if (code != null && code.Length == 10)
         {
             string giftcodemessage = Input1.text;
-            WWWForm message = new WWWForm();
-            message.AddField("code", giftcodemessage);
-            HttpClient.Instance.Request("activity.php?do=GiftCodeReward", message, GiftcodeBack);
+            WWWForm form = new WWWForm();
+            form.AddField("code", giftcodemessage);
+            HttpClient.Instance.Request("activity.php?do=GiftCodeReward", form, GiftcodeBack);
         }
         else
         {

@@ -194,47 +194,47 @@ public class ActionAwardInfo : MonoBehaviour
 			UISystem.Instance.CreateMessageBox("CommonWindows/Slider_MsgBox", UISystem.Layer.Layer_MessageBox_High, delegate(GameObject layer) {
 				Slider_MsgBox slider = layer.GetComponent<Slider_MsgBox>();
 				slider.Init("Coin_Brief");
-				MessageBoxContent tsbcontent=slider.m_pobjContent.GetComponent<MessageBoxContent>();
-				tsbcontent.m_pobjLabelDiscp.text=dataall["Name"].ToString();
-				tsbcontent.m_pobjTextureIcon.mainTexture=this.m_objTexHeader.mainTexture;
-				tsbcontent.m_pobjSpriteIcon.enabled=false;
+				MessageBoxContent content=slider.m_pobjContent.GetComponent<MessageBoxContent>();
+				content.m_pobjLabelDiscp.text=dataall["Name"].ToString();
+				content.m_pobjTextureIcon.mainTexture=this.m_objTexHeader.mainTexture;
+				content.m_pobjSpriteIcon.enabled=false;
 			});
 			break;
 			case 3:
 			UISystem.Instance.CreateMessageBox("CommonWindows/Slider_MsgBox", UISystem.Layer.Layer_MessageBox_High, delegate(GameObject layer) {
 				Slider_MsgBox slider = layer.GetComponent<Slider_MsgBox>();
 				slider.Init("Coin_Brief");
-				MessageBoxContent tsbcontent=slider.m_pobjContent.GetComponent<MessageBoxContent>();
-				tsbcontent.m_pobjLabelDiscp.text=dataall["Name"].ToString();
-				tsbcontent.m_pobjSpriteIcon.spriteName="cash.jpg";
+				MessageBoxContent content=slider.m_pobjContent.GetComponent<MessageBoxContent>();
+				content.m_pobjLabelDiscp.text=dataall["Name"].ToString();
+				content.m_pobjSpriteIcon.spriteName="cash.jpg";
 			});
 			break;
 			case 4:
 			UISystem.Instance.CreateMessageBox("CommonWindows/Slider_MsgBox", UISystem.Layer.Layer_MessageBox_High, delegate(GameObject layer) {
 				Slider_MsgBox slider = layer.GetComponent<Slider_MsgBox>();
 				slider.Init("Coin_Brief");
-				MessageBoxContent tsbcontent=slider.m_pobjContent.GetComponent<MessageBoxContent>();
-				tsbcontent.m_pobjLabelDiscp.text=dataall["Name"].ToString();
-				tsbcontent.m_pobjSpriteIcon.spriteName="gem.jpg";
+				MessageBoxContent content=slider.m_pobjContent.GetComponent<MessageBoxContent>();
+				content.m_pobjLabelDiscp.text=dataall["Name"].ToString();
+				content.m_pobjSpriteIcon.spriteName="gem.jpg";
 			});
 			break;
 			case 5:
 			UISystem.Instance.CreateMessageBox("CommonWindows/Slider_MsgBox", UISystem.Layer.Layer_MessageBox_High, delegate(GameObject layer) {
 				Slider_MsgBox slider = layer.GetComponent<Slider_MsgBox>();
 				slider.Init("Coin_Brief");
-				MessageBoxContent tsbcontent=slider.m_pobjContent.GetComponent<MessageBoxContent>();
-				tsbcontent.m_pobjLabelDiscp.text=dataall["Name"].ToString();
-				tsbcontent.m_pobjSpriteIcon.spriteName="icon_crash3";
+				MessageBoxContent content=slider.m_pobjContent.GetComponent<MessageBoxContent>();
+				content.m_pobjLabelDiscp.text=dataall["Name"].ToString();
+				content.m_pobjSpriteIcon.spriteName="icon_crash3";
 			});
 			break;
 			case 2:
 			UISystem.Instance.CreateMessageBox("CommonWindows/Slider_MsgBox", UISystem.Layer.Layer_MessageBox_High, delegate(GameObject layer) {
 				Slider_MsgBox slider = layer.GetComponent<Slider_MsgBox>();
 				slider.Init("Coin_Brief");
-				MessageBoxContent tsbcontent=slider.m_pobjContent.GetComponent<MessageBoxContent>();
-				tsbcontent.m_pobjLabelDiscp.text=dataall["Name"].ToString();
-				tsbcontent.m_pobjTextureIcon.mainTexture=this.m_objTexHeader.mainTexture;
-				tsbcontent.m_pobjSpriteIcon.enabled=false;
+				MessageBoxContent content=slider.m_pobjContent.GetComponent<MessageBoxContent>();
+				content.m_pobjLabelDiscp.text=dataall["Name"].ToString();
+				content.m_pobjTextureIcon.mainTexture=this.m_objTexHeader.mainTexture;
+				content.m_pobjSpriteIcon.enabled=false;
 				
 			});
 			break;

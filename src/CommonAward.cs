@@ -9,11 +9,11 @@ public class CommonAward : MonoBehaviour {
 	private float m_fScale = 1.5f;
 
 	/// <summary>
-	/// Type "1" to "3" pick a currency icon, "4" and "5" both build a small card from v; two nulls
+	/// Type "1" to "3" pick a currency icon, "4" and "5" both build a small card from value; two nulls
 	/// mean an empty calendar slot.
 	/// </summary>
-	public void Init(string type, string v) {
-		if (type == null && v == null) {
+	public void Init(string type, string value) {
+		if (type == null && value == null) {
 			return;
 		}
 		if (type == "1") {
@@ -34,13 +34,13 @@ public class CommonAward : MonoBehaviour {
 			go.transform.parent = gameObject.transform;
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = new Vector3(0, 0, -1f);
-			go.GetComponent<SmallCardAward>().Init(v);
+			go.GetComponent<SmallCardAward>().Init(value);
 		} else if (type == "5") {
 			GameObject go = Instantiate(m_objSmallCardAwardPrefab) as GameObject;
 			go.transform.parent = gameObject.transform;
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = new Vector3(0, 0, -1f);
-			go.GetComponent<SmallCardAward>().Init(v);
+			go.GetComponent<SmallCardAward>().Init(value);
 		}
 	}
 

@@ -96,9 +96,7 @@ public class TipCardMsg : MonoBehaviour {
 		if(evolveTimes > 0)
 		{
 			m_EvolveTimes.gameObject.SetActive(true);
-			string IntroductionForCard;
-			IntroductionForCard = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("EvolveCardTimes");
-			m_EvolveTimes.text = Common.FillString(IntroductionForCard, evolveTimes.ToString());
+			m_EvolveTimes.text = Common.FillString(Singleton<LanguageSystem>.Instance.IDTable.GetUIString("EvolveCardTimes"), evolveTimes.ToString());
 		}
 
 		CardInfo cardInfo = Singleton<CardDataBase>.Instance.GetCardForID(id);
@@ -236,7 +234,7 @@ public class TipCardMsg : MonoBehaviour {
 			m_Level1_2.spriteName = "num_" + str[1].ToString();
 			// The faction marker is shown only at level 15, and only for races 1 to 4; the
 			// markers were all hidden above.
-			if(15 == level)
+			if(CardInfo.m_cn32MaxLevel == level)
 			{
 				switch(cardInfo.Race)
 				{
@@ -430,9 +428,7 @@ public class TipCardMsg : MonoBehaviour {
         else
         {
             m_Limit.gameObject.SetActive(true);
-            string IntroductionForCard;
-            IntroductionForCard = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("卡牌限制");
-            m_LimitLabel.text = IntroductionForCard + ": " + MaxInDeck;
+            m_LimitLabel.text = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("卡牌限制") + ": " + MaxInDeck;
         }
     }
 
@@ -586,8 +582,7 @@ public class TipCardMsg : MonoBehaviour {
 		string[] strMsg = null;
 		if( ! string.IsNullOrEmpty(cardInfo.Skill))
 		{
-			string curInfo = cardInfo.Skill;
-			strMsg = curInfo.Split('_');
+			strMsg = cardInfo.Skill.Split('_');
 			for(int i = 0 ; i < strMsg.Length ; i++)
 			{
 			   addOutsideSkill(strMsg[i] , 0 , ref height);
@@ -601,7 +596,7 @@ public class TipCardMsg : MonoBehaviour {
 			{
 			   // A value of 0 marks the skill as unlocked. Otherwise the unlock level is passed so
 			   // the element can show it.
-			   addOutsideSkill(strMsg[i] , level >= CardInfo.m_cn32SkillLevel1 ? (0):(int)(CardInfo.m_cn32SkillLevel1) , ref height);
+			   addOutsideSkill(strMsg[i] , level >= CardInfo.m_cn32SkillLevel1 ? (0):(CardInfo.m_cn32SkillLevel1) , ref height);
 			}
 		}
 		
@@ -610,7 +605,7 @@ public class TipCardMsg : MonoBehaviour {
 			strMsg = cardInfo.LockSkill2.Split('_');
 			for(int i = 0 ; i < strMsg.Length ; i++)
 			{
-			   addOutsideSkill(strMsg[i] , level >= CardInfo.m_cn32SkillLevel2 ? (0):(int)(CardInfo.m_cn32SkillLevel2) , ref height);
+			   addOutsideSkill(strMsg[i] , level >= CardInfo.m_cn32SkillLevel2 ? (0):(CardInfo.m_cn32SkillLevel2) , ref height);
 			}
 		}
 
@@ -698,7 +693,7 @@ public class TipCardMsg : MonoBehaviour {
 			strMsg = cardInfo.LockSkill1.Split('_');
 			for(int i = 0 ; i < strMsg.Length ; i++)
 			{
-			   addOutsideSkill(strMsg[i] , level >= CardInfo.m_cn32SkillLevel1 ? (0):(int)(CardInfo.m_cn32SkillLevel1) , ref height);
+			   addOutsideSkill(strMsg[i] , level >= CardInfo.m_cn32SkillLevel1 ? (0):(CardInfo.m_cn32SkillLevel1) , ref height);
 			}
 		}
 		
@@ -707,7 +702,7 @@ public class TipCardMsg : MonoBehaviour {
 			strMsg = cardInfo.LockSkill2.Split('_');
 			for(int i = 0 ; i < strMsg.Length ; i++)
 			{
-			   addOutsideSkill(strMsg[i] , level >= CardInfo.m_cn32SkillLevel2 ? (0):(int)(CardInfo.m_cn32SkillLevel2) , ref height);
+			   addOutsideSkill(strMsg[i] , level >= CardInfo.m_cn32SkillLevel2 ? (0):(CardInfo.m_cn32SkillLevel2) , ref height);
 			}
 		}
 	}
@@ -721,14 +716,14 @@ public class TipCardMsg : MonoBehaviour {
 			tip.transform.localPosition = new Vector3(0,height,0);
 			tip.transform.localScale = Vector3.one;
 			CardSkillTxtElement tipScript = tip.GetComponent<CardSkillTxtElement>();
-			bool IsJudge = false;
+			bool bUnlock = false;
 			// Only lock levels from 5 to 10 pass false to SetSkillEx. A lock level of 0 means
 			// unlocked, and it passes true just like values outside that range.
-			if( nLockLevel < 5 || nLockLevel > 10 )
+			if( nLockLevel < CardInfo.m_cn32SkillLevel1 || nLockLevel > CardInfo.m_cn32SkillLevel2 )
 			{
-				IsJudge = true;
+				bUnlock = true;
 			}
-			tipScript.SetSkillEx(skillData.Name, skillData.Desc , IsJudge);
+			tipScript.SetSkillEx(skillData.Name, skillData.Desc , bUnlock);
 			tipScript.SetLockLevel(nLockLevel);
 			// Elements stack downward: each one moves height below the previous element by its own
 			// height plus m_f32OffHeight. The caller's running total is updated through the ref

@@ -56,9 +56,8 @@ public class TipRuneMsg : MonoBehaviour {
 		setCardSkill(id,level);
 
 		m_labeOutCondition.text = runeInfo.Condition;
-		string Property = runeInfo.Property;
 		string RuneProperty = "g_qua";
-        switch(Property)
+        switch(runeInfo.Property)
 		{
 			case "1":
 				RuneProperty = "g_qua";
@@ -135,7 +134,7 @@ public class TipRuneMsg : MonoBehaviour {
 	/// </summary>
 	private void setCardSkill(string id, int level)
 	{
-		RuneInfo cardInfo = Singleton<RuneDataBase>.Instance.GetRuneForID(id);
+		RuneInfo runeInfo = Singleton<RuneDataBase>.Instance.GetRuneForID(id);
 		for(int i =0;i < m_Skills.transform.childCount ;i++)
 		{
 			Destroy(m_Skills.transform.GetChild(i).gameObject);
@@ -146,54 +145,54 @@ public class TipRuneMsg : MonoBehaviour {
 
 		// Each level shows only its own skill list, from LockSkill1 at level 0 up to LockSkill5 at
 		// level 4. Other levels show no skill.
-		if( level == 0 &&! string.IsNullOrEmpty(cardInfo.LockSkill1))
+		if( level == 0 &&! string.IsNullOrEmpty(runeInfo.LockSkill1))
 		{
-			strMsg = cardInfo.LockSkill1.Split('_');
+			strMsg = runeInfo.LockSkill1.Split('_');
 			for(int i = 0 ; i < strMsg.Length ; i++)
 			{
 			   addSkillIcon(strMsg[i]);
 			   // The labels hold only one skill. If a list has several ids, the last valid one
 			   // overwrites the earlier ones.
-			   setOutside(cardInfo,strMsg[i],level);
+			   setOutside(runeInfo,strMsg[i],level);
 			}
 		}
-		if(  level == 1 && ! string.IsNullOrEmpty(cardInfo.LockSkill2))
+		if(  level == 1 && ! string.IsNullOrEmpty(runeInfo.LockSkill2))
 		{
-			strMsg = cardInfo.LockSkill2.Split('_');
+			strMsg = runeInfo.LockSkill2.Split('_');
 			for(int i = 0 ; i < strMsg.Length ; i++)
 			{
 			   addSkillIcon(strMsg[i]);
-			   setOutside(cardInfo,strMsg[i],level);
+			   setOutside(runeInfo,strMsg[i],level);
 			}
 		}
 		
-		if( level == 2 && ! string.IsNullOrEmpty(cardInfo.LockSkill3))
+		if( level == 2 && ! string.IsNullOrEmpty(runeInfo.LockSkill3))
 		{
-				strMsg = cardInfo.LockSkill3.Split('_');
+				strMsg = runeInfo.LockSkill3.Split('_');
 				for(int i = 0 ; i < strMsg.Length ; i++)
 				{
 			   		addSkillIcon(strMsg[i]);
-					setOutside(cardInfo,strMsg[i],level);
+					setOutside(runeInfo,strMsg[i],level);
 				}
 		}
 
-		if(  level == 3 && ! string.IsNullOrEmpty(cardInfo.LockSkill4))
+		if(  level == 3 && ! string.IsNullOrEmpty(runeInfo.LockSkill4))
 		{
-				strMsg = cardInfo.LockSkill4.Split('_');
+				strMsg = runeInfo.LockSkill4.Split('_');
 				for(int i = 0 ; i < strMsg.Length ; i++)
 				{
 					addSkillIcon(strMsg[i]);
-		            setOutside(cardInfo,strMsg[i],level);
+		            setOutside(runeInfo,strMsg[i],level);
 				}
 		}
 			
-		if( level == 4 && ! string.IsNullOrEmpty(cardInfo.LockSkill5))
+		if( level == 4 && ! string.IsNullOrEmpty(runeInfo.LockSkill5))
 		{
-				strMsg = cardInfo.LockSkill5.Split('_');
+				strMsg = runeInfo.LockSkill5.Split('_');
 				for(int i = 0 ; i < strMsg.Length ; i++)
 				{
 					addSkillIcon(strMsg[i]);
-					setOutside(cardInfo,strMsg[i],level);
+					setOutside(runeInfo,strMsg[i],level);
 				}
 		}
 	}

@@ -94,26 +94,26 @@ public class StrengthenResult : MonoBehaviour
         // AttackArray and HpArray are indexed by level, so both levels must lie inside the arrays.
         setAttack(cardInfo.AttackArray[level1], cardInfo.AttackArray[level2]);
         setHp(cardInfo.HpArray[level1], cardInfo.HpArray[level2]);
-        string skillids = string.Empty;
+        string skillNames = string.Empty;
         // Skills that unlock at 5 and 10 are listed only when this upgrade crosses that level.
-        if (level1 < 5 && level2 >= 5 && !string.IsNullOrEmpty(cardInfo.LockSkill1))
+        if (level1 < CardInfo.m_cn32SkillLevel1 && level2 >= CardInfo.m_cn32SkillLevel1 && !string.IsNullOrEmpty(cardInfo.LockSkill1))
         {
             SkillData skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(cardInfo.LockSkill1);
-            skillids += skilldata.Name;
+            skillNames += skilldata.Name;
         }
-        if (level1 < 10 && level2 >= 10 && !string.IsNullOrEmpty(cardInfo.LockSkill2))
+        if (level1 < CardInfo.m_cn32SkillLevel2 && level2 >= CardInfo.m_cn32SkillLevel2 && !string.IsNullOrEmpty(cardInfo.LockSkill2))
         {
             SkillData skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(cardInfo.LockSkill2);
-            skillids += "    ";
-            skillids += skilldata.Name;
+            skillNames += "    ";
+            skillNames += skilldata.Name;
         }
-        if (string.IsNullOrEmpty(skillids))
+        if (string.IsNullOrEmpty(skillNames))
         {
             m_labelSkill.gameObject.SetActive(false);
         }
         else
         {
-            setSkill(skillids);
+            setSkill(skillNames);
         }
         //设置经验值
         int level = level2 + 1;
@@ -197,13 +197,13 @@ public class StrengthenResult : MonoBehaviour
         RuneInfo runeInfo = Singleton<RuneDataBase>.Instance.GetRuneForID(userRune.RuneId);
         setExp(exp - userRune.Exp);
         setLevel(level1, level2);
-        string skillids = getRuneSkillIdFromLevel(runeInfo, level2);
+        string newSkillId = getRuneSkillIdFromLevel(runeInfo, level2);
         // Only the step starting at old level 0 to 3 is named; when the level did not change both
         // labels show the skill of the old level.
-        if (level1 == 0 && !string.IsNullOrEmpty(runeInfo.LockSkill1) && !string.IsNullOrEmpty(skillids))
+        if (level1 == 0 && !string.IsNullOrEmpty(runeInfo.LockSkill1) && !string.IsNullOrEmpty(newSkillId))
         {
             SkillData skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill1);
-            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(skillids);
+            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
             if (level1 != level2)
             {
                 setRuneSkill(skilldata.Name, skilldata1.Name);
@@ -213,10 +213,10 @@ public class StrengthenResult : MonoBehaviour
                 setRuneSkill(skilldata.Name, skilldata.Name);
             }
         }
-        else if (level1 == 1 && !string.IsNullOrEmpty(runeInfo.LockSkill2) && !string.IsNullOrEmpty(skillids))
+        else if (level1 == 1 && !string.IsNullOrEmpty(runeInfo.LockSkill2) && !string.IsNullOrEmpty(newSkillId))
         {
             SkillData skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill2);
-            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(skillids);
+            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
             if (level1 != level2)
             {
                 setRuneSkill(skilldata.Name, skilldata1.Name);
@@ -226,10 +226,10 @@ public class StrengthenResult : MonoBehaviour
                 setRuneSkill(skilldata.Name, skilldata.Name);
             }
         }
-        else if (level1 == 2 && !string.IsNullOrEmpty(runeInfo.LockSkill3) && !string.IsNullOrEmpty(skillids))
+        else if (level1 == 2 && !string.IsNullOrEmpty(runeInfo.LockSkill3) && !string.IsNullOrEmpty(newSkillId))
         {
             SkillData skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill3);
-            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(skillids);
+            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
             if (level1 != level2)
             {
                 setRuneSkill(skilldata.Name, skilldata1.Name);
@@ -239,10 +239,10 @@ public class StrengthenResult : MonoBehaviour
                 setRuneSkill(skilldata.Name, skilldata.Name);
             }
         }
-        else if (level1 == 3 && !string.IsNullOrEmpty(runeInfo.LockSkill4) && !string.IsNullOrEmpty(skillids))
+        else if (level1 == 3 && !string.IsNullOrEmpty(runeInfo.LockSkill4) && !string.IsNullOrEmpty(newSkillId))
         {
             SkillData skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill4);
-            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(skillids);
+            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
             if (level1 != level2)
             {
                 setRuneSkill(skilldata.Name, skilldata1.Name);
@@ -319,9 +319,9 @@ public class StrengthenResult : MonoBehaviour
         m_labelHp2.text = num2.ToString();
     }
 
-    private void setSkill(string id)
+    private void setSkill(string names)
     {
-        m_labelSkill.text = id;
+        m_labelSkill.text = names;
     }
 
     private void setRuneSkill(string skill1, string skill2)

@@ -87,12 +87,12 @@ public class SellMsg : MonoBehaviour
             resultObj.transform.localScale = Vector3.one;
             PreyCardRune preyCard = resultObj.GetComponent<PreyCardRune>();
             preyCard.SetCard(id);
-            UserCardInfo cInfo = UserData.Instance.Cards.GetUserCardInfo(id);
+            UserCardInfo userCard = UserData.Instance.Cards.GetUserCardInfo(id);
             // An id with no user card still gets a tile but adds nothing to the price.
-            if (cInfo != null)
+            if (userCard != null)
             {
-                CardInfo backCard = Singleton<CardDataBase>.Instance.GetCardForID(cInfo.CardId);
-                m_n32CardPrice += backCard.Price;
+                CardInfo cardInfo = Singleton<CardDataBase>.Instance.GetCardForID(userCard.CardId);
+                m_n32CardPrice += cardInfo.Price;
             }
         }
         SetPrice();
@@ -119,10 +119,10 @@ public class SellMsg : MonoBehaviour
             resultObj.transform.localScale = Vector3.one;
             PreyCardRune preyCard = resultObj.GetComponent<PreyCardRune>();
             preyCard.SetRune(id);
-            UserRuneInfo rInfo = UserData.Instance.Runes.GetUserRuneInfo(id);
-            if (rInfo != null)
+            UserRuneInfo userRune = UserData.Instance.Runes.GetUserRuneInfo(id);
+            if (userRune != null)
             {
-                RuneInfo runeInfo = Singleton<RuneDataBase>.Instance.GetRuneForID(rInfo.RuneId);
+                RuneInfo runeInfo = Singleton<RuneDataBase>.Instance.GetRuneForID(userRune.RuneId);
                 m_n32RunePrice += runeInfo.Price;
             }
         }
@@ -194,8 +194,8 @@ public class SellMsg : MonoBehaviour
     {
         foreach (string id in m_StrengthenOpData.m_strCardMaterial)
         {
-            UserCardInfo cInfo = UserData.Instance.Cards.GetUserCardInfo(id);
-            if (UserData.Instance.cardLockList.ContainsKey(cInfo.UserCardId) == true)
+            UserCardInfo userCard = UserData.Instance.Cards.GetUserCardInfo(id);
+            if (UserData.Instance.cardLockList.ContainsKey(userCard.UserCardId) == true)
             {
                 UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", layer =>
                         {

@@ -215,8 +215,8 @@ public class EvolveMainView : MonoBehaviour
 			// KeyCard holds "<materialCardId>_<count>". Part 0 is the card shown in the material
 			// slot, and part 1 is how many copies of it evolution needs. Both parts must be
 			// present, or the indexing below throws.
-			string[] spStr = baseCardInfo.KeyCard.Split(new char[]{'_'});
-			MaterialCardShowInfo(spStr[0]);
+			string[] keyCardParts = baseCardInfo.KeyCard.Split(new char[]{'_'});
+			MaterialCardShowInfo(keyCardParts[0]);
 			m_Label_CardBaseNeed1.text = m_StrengthenOpData.m_strCardMaterial.Count.ToString();
 			// The base slot needs exactly one card. The count turns red while it is empty.
 			if(m_StrengthenOpData.m_strCardMaterial.Count == 0)
@@ -231,10 +231,10 @@ public class EvolveMainView : MonoBehaviour
 			DealMaterialCard();
 			// Kept as a string and parsed again in OnEvolve and OnEvolveCard, so it has to stay a
 			// valid integer for as long as this card is selected.
-			MetrialCardNum = spStr[1];
+			MetrialCardNum = keyCardParts[1];
 			m_Label_CardMaterialNeed1.text = m_StrengthenOpData.m_strCardNeedMaterial.Count.ToString();
 			// The material count is red unless it matches the required number exactly.
-			if(m_StrengthenOpData.m_strCardNeedMaterial.Count == 0 || m_StrengthenOpData.m_strCardNeedMaterial.Count != int.Parse(spStr[1]))
+			if(m_StrengthenOpData.m_strCardNeedMaterial.Count == 0 || m_StrengthenOpData.m_strCardNeedMaterial.Count != int.Parse(keyCardParts[1]))
 			{
 				m_Label_CardMaterialNeed1.color = new Color(255,0,0);
 			}
@@ -242,7 +242,7 @@ public class EvolveMainView : MonoBehaviour
 			{
 				m_Label_CardMaterialNeed1.color = new Color(255,255,255);
 			}
-			m_Label_CardMaterialNeed2.text = "/" + spStr[1];
+			m_Label_CardMaterialNeed2.text = "/" + keyCardParts[1];
 			DealNeedMaterialCard();
 			ShowSelectedResult ();
 		}
@@ -332,10 +332,10 @@ public class EvolveMainView : MonoBehaviour
 			}
 			// Locked cards block evolution outright. This check runs before the "already evolved"
 			// warning below, so a locked card never reaches a confirm dialog.
-			foreach(string temp in m_StrengthenOpData.m_strCardMaterial)
+			foreach(string userCardId in m_StrengthenOpData.m_strCardMaterial)
 			{
 				
-				UserCardInfo Info = UserData.Instance.Cards.GetUserCardInfo(temp);
+				UserCardInfo Info = UserData.Instance.Cards.GetUserCardInfo(userCardId);
 				if(UserData.Instance.cardLockList.ContainsKey(Info.UserCardId))
 				{
 					UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
@@ -360,9 +360,9 @@ public class EvolveMainView : MonoBehaviour
 					});
 				return;
 			}
-			foreach(string temp in m_StrengthenOpData.m_strCardNeedMaterial)
+			foreach(string userCardId in m_StrengthenOpData.m_strCardNeedMaterial)
 			{
-				UserCardInfo Info = UserData.Instance.Cards.GetUserCardInfo(temp);
+				UserCardInfo Info = UserData.Instance.Cards.GetUserCardInfo(userCardId);
 				if(UserData.Instance.cardLockList.ContainsKey(Info.UserCardId))
 				{
 					UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
@@ -379,9 +379,9 @@ public class EvolveMainView : MonoBehaviour
 		// is shown instead of the normal one. Both dialogs end in OnEvolveCard.
 		if(CurrentSelectedType == 2)
 		{
-			foreach(string temp in m_StrengthenOpData.m_strCardMaterial)
+			foreach(string userCardId in m_StrengthenOpData.m_strCardMaterial)
 			{
-				UserCardInfo info = UserData.Instance.Cards.GetUserCardInfo(temp);
+				UserCardInfo info = UserData.Instance.Cards.GetUserCardInfo(userCardId);
 				if(info.Evolution >= 1)
 				{
 					UISystem.Instance.CreateMessageBox("CommonWindows/Input_Agree_Cancel_MsgBox",
@@ -397,9 +397,9 @@ public class EvolveMainView : MonoBehaviour
 		}
 		else if(CurrentSelectedType == 3)
 		{
-			foreach(string temp in m_StrengthenOpData.m_strCardNeedMaterial)
+			foreach(string userCardId in m_StrengthenOpData.m_strCardNeedMaterial)
 			{
-				UserCardInfo info = UserData.Instance.Cards.GetUserCardInfo(temp);
+				UserCardInfo info = UserData.Instance.Cards.GetUserCardInfo(userCardId);
 				if(info.Evolution >= 1)
 				{
 					UISystem.Instance.CreateMessageBox("CommonWindows/Input_Agree_Cancel_MsgBox",
@@ -481,23 +481,23 @@ public class EvolveMainView : MonoBehaviour
 			// Joins the material ids with '_'. For example, ids A, B, C become "A_B_C": the first
 			// id sets the string, the middle ids append with a trailing '_', and the last appends
 			// without one.
-			string str = "_";
+			string materialIds = "_";
 			for(int i=0;i<m_StrengthenOpData.m_strCardNeedMaterial.Count;i++)
 			{
 				if(i == 0)
 				{
-					str = m_StrengthenOpData.m_strCardNeedMaterial[i] + "_";
+					materialIds = m_StrengthenOpData.m_strCardNeedMaterial[i] + "_";
 				}
 				else if(i == m_StrengthenOpData.m_strCardNeedMaterial.Count - 1)
 				{
-					str += m_StrengthenOpData.m_strCardNeedMaterial[i];
+					materialIds += m_StrengthenOpData.m_strCardNeedMaterial[i];
 				}
 				else
 				{
-					str = str + m_StrengthenOpData.m_strCardNeedMaterial[i] + "_";
+					materialIds = materialIds + m_StrengthenOpData.m_strCardNeedMaterial[i] + "_";
 				}
 			}
-			form.AddField("UserCardId2", str);
+			form.AddField("UserCardId2", materialIds);
 		}
 		// m_SkillId is the skill picked in the grid. It is -1 until the skill list has loaded.
 		form.AddField("SkillId",m_SkillId);
@@ -524,14 +524,14 @@ public class EvolveMainView : MonoBehaviour
 		}
 	}
 
-	private void ShowEvolveResultView(LitJson.JsonData d)
+	private void ShowEvolveResultView(LitJson.JsonData data)
 	{
 		EvolveEffectHide();
 		// "0" stands in for the old skill when the response has no SkillOld field.
 		string skillOld = "0";
-		if(d.Contains("SkillOld"))
+		if(data.Contains("SkillOld"))
 		{
-			skillOld = d["SkillOld"].ToString();
+			skillOld = data["SkillOld"].ToString();
 		}
 		
         UISystem.Instance.CreateLayer("Evolve/EvolveResultView",
@@ -541,7 +541,7 @@ public class EvolveMainView : MonoBehaviour
                 // The true flag marks this as a real evolution. OnEvolveResultBack then receives
                 // true and reloads costs, skills and materials.
                 script.Init(
-                    m_StrengthenOpData.m_strSelectCard, d["Evolution"].ToString(), skillOld, d["SkillNew"].ToString(), true, int.Parse(d["UpdateCardGroup"].ToString()),OnEvolveResultBack);
+                    m_StrengthenOpData.m_strSelectCard, data["Evolution"].ToString(), skillOld, data["SkillNew"].ToString(), true, int.Parse(data["UpdateCardGroup"].ToString()),OnEvolveResultBack);
         });
 
 
@@ -703,7 +703,7 @@ public class EvolveMainView : MonoBehaviour
 			}
 			m_Lable_SkillInfo.text = Common.FillString(Singleton<LanguageSystem>.Instance.IDTable.GetUIString("EvolveSkillInfo"),new string[2]{"1",skillStr.Length.ToString()});
 			// The first skill offered is the default choice until the player clicks another.
-			m_SkillId = int.Parse(skillStr[0].ToString());
+			m_SkillId = int.Parse(skillStr[0]);
 
 			m_Label_CostGold.text = Common.FillString(Singleton<LanguageSystem>.Instance.IDTable.GetUIString("EvolveCostGold"),new string[1]{ret.Data["Coins"].ToString()});
 			// Stored so OnEvolveResult can deduct the same amount locally after a successful

@@ -161,8 +161,7 @@ public class EvolveSelectInterface : MonoBehaviour
             // filters but fail isShowCard are dropped, so no hidden card stays selected.
             if( m_bShowEquipCard && m_bEquipAll )
             {
-                string[] szIDs = null; 
-                szIDs = UserData.Instance.Cards.GetUserCardIDs(); 
+                string[] szIDs = UserData.Instance.Cards.GetUserCardIDs(); 
                
                 for( int i = 0 ; i < szIDs.Length ; ++i )
                 {
@@ -411,8 +410,8 @@ public class EvolveSelectInterface : MonoBehaviour
                 UserCardInfo info = UserData.Instance.Cards.GetUserCardInfo(element.ID);
                 if (info != null)
                 {
-                    CardInfo info2 = Singleton<CardDataBase>.Instance.GetCardForID(info.CardId);
-                    if (info2 != null)
+                    CardInfo cardInfo = Singleton<CardDataBase>.Instance.GetCardForID(info.CardId);
+                    if (cardInfo != null)
                     {
                         TiptopCardDetails.CreateCardID(element.ID);
                     }
@@ -428,8 +427,8 @@ public class EvolveSelectInterface : MonoBehaviour
                 UserRuneInfo info = UserData.Instance.Runes.GetUserRuneInfo(element.ID);
                 if (info != null)
                 {
-                    RuneInfo info2 = Singleton<RuneDataBase>.Instance.GetRuneForID(info.RuneId);
-                    if (info2 != null)
+                    RuneInfo runeInfo = Singleton<RuneDataBase>.Instance.GetRuneForID(info.RuneId);
+                    if (runeInfo != null)
                     {
                         TiptopCardDetails.CreateRuneID(element.ID);
                     }
@@ -446,7 +445,7 @@ public class EvolveSelectInterface : MonoBehaviour
     {
         // Going back runs before the callback, so the callback fires after this screen has been
         // closed.
-        GameObject go = UISystem.Instance.Backward(gameObject);
+        UISystem.Instance.Backward(gameObject);
         m_OnSelectInterfaceEnd(m_StrengthenOpData);
     }
 
@@ -621,21 +620,21 @@ public class EvolveSelectInterface : MonoBehaviour
                 SG.AddElement("all_races", (int)Common.UICardRace.eAllRace);
                 // Race ids are sent as raw numbers that must match CardInfo.Race parsed as an int.
                 // The order shown differs from the numbers: 4 comes before 3.
-                SG.AddElement("kindom", 1);        // 王国
-                SG.AddElement("senlin", 2);        // 森林
-                SG.AddElement("hell", 4);          // 地狱
-                SG.AddElement("manghuan", 3);      // 盲幻
-                SG.AddElement("special_Race", 99);
+                SG.AddElement("kindom", (int)Common.UICardRace.KingdomRace);        // 王国
+                SG.AddElement("senlin", (int)Common.UICardRace.ForestRace);        // 森林
+                SG.AddElement("hell", (int)Common.UICardRace.HellRace);          // 地狱
+                SG.AddElement("manghuan", (int)Common.UICardRace.SavageRace);      // 盲幻
+                SG.AddElement("special_Race", (int)Common.UICardRace.Special);
                 SG.setSelectElement((int)m_StrengthenOpData.m_eCardRace);
                 SG.ShowGroup(OnClickCardRaceElement);
             }
             else
             {
                 SG.AddElement("all_qua", (int)Common.UIRuneProperty.eAllRuneProperty);
-                SG.AddElement("g_qua", 1);
-                SG.AddElement("w_qua", 2);
-                SG.AddElement("wi_qua", 3);
-                SG.AddElement("f_qua", 4);
+                SG.AddElement("g_qua", (int)Common.UIRuneProperty.SoilProperty);
+                SG.AddElement("w_qua", (int)Common.UIRuneProperty.WaterProperty);
+                SG.AddElement("wi_qua", (int)Common.UIRuneProperty.WindProperty);
+                SG.AddElement("f_qua", (int)Common.UIRuneProperty.FireProperty);
                 SG.setSelectElement((int)m_StrengthenOpData.m_eRuneProperty);
                 SG.ShowGroup(OnClickRunePropertyElement);
             }
@@ -712,7 +711,7 @@ public class EvolveSelectInterface : MonoBehaviour
     /// The parameter is a card template id, not a user card id. When isCard is false the result is
     /// always false.
     /// </summary>
-    bool isSelectStar(string userID , bool isCard )
+    bool isSelectStar(string cardId , bool isCard )
 	{
         if (isCard)
         {
@@ -721,7 +720,7 @@ public class EvolveSelectInterface : MonoBehaviour
                 return true;
             }
 
-            CardInfo info = Singleton<CardDataBase>.Instance.GetCardForID( userID );
+            CardInfo info = Singleton<CardDataBase>.Instance.GetCardForID( cardId );
             if( null != info && (int)m_StrengthenOpData.m_eCardStar == info.Star )
             {
                 return true;
@@ -731,14 +730,14 @@ public class EvolveSelectInterface : MonoBehaviour
 	}
 
 
-    bool isSelectRace(string userID)
+    bool isSelectRace(string cardId)
     {
         if (m_StrengthenOpData.m_eCardRace == Common.UICardRace.eAllRace )
         {
             return true;
         }
 
-        CardInfo info = Singleton<CardDataBase>.Instance.GetCardForID(userID);
+        CardInfo info = Singleton<CardDataBase>.Instance.GetCardForID(cardId);
         // Race is stored as a string; a non-numeric value throws FormatException here.
         if (null != info && int.Parse(info.Race) == (int)m_StrengthenOpData.m_eCardRace)
         {
@@ -841,7 +840,7 @@ public class EvolveSelectInterface : MonoBehaviour
 	/// <summary>
 	/// Eligibility for select-all: eCard only, level under 6, star under 5, card template known.
 	/// </summary>
-	bool isAllSelectCard( string userID , int level )
+	bool isAllSelectCard( string cardId , int level )
 	{
         if( m_InterfaceType != InterfaceType.eCard  )
         {
@@ -852,7 +851,7 @@ public class EvolveSelectInterface : MonoBehaviour
         {
             return false;
         }
-        CardInfo info = Singleton<CardDataBase>.Instance.GetCardForID(userID);
+        CardInfo info = Singleton<CardDataBase>.Instance.GetCardForID(cardId);
         if (null == info)
         {
             return false;

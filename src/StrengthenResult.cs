@@ -202,54 +202,54 @@ public class StrengthenResult : MonoBehaviour
         // labels show the skill of the old level.
         if (level1 == 0 && !string.IsNullOrEmpty(runeInfo.LockSkill1) && !string.IsNullOrEmpty(newSkillId))
         {
-            SkillData skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill1);
-            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
+            SkillData oldSkillData = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill1);
+            SkillData newSkillData = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
             if (level1 != level2)
             {
-                setRuneSkill(skilldata.Name, skilldata1.Name);
+                setRuneSkill(oldSkillData.Name, newSkillData.Name);
             }
             else
             {
-                setRuneSkill(skilldata.Name, skilldata.Name);
+                setRuneSkill(oldSkillData.Name, oldSkillData.Name);
             }
         }
         else if (level1 == 1 && !string.IsNullOrEmpty(runeInfo.LockSkill2) && !string.IsNullOrEmpty(newSkillId))
         {
-            SkillData skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill2);
-            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
+            SkillData oldSkillData = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill2);
+            SkillData newSkillData = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
             if (level1 != level2)
             {
-                setRuneSkill(skilldata.Name, skilldata1.Name);
+                setRuneSkill(oldSkillData.Name, newSkillData.Name);
             }
             else
             {
-                setRuneSkill(skilldata.Name, skilldata.Name);
+                setRuneSkill(oldSkillData.Name, oldSkillData.Name);
             }
         }
         else if (level1 == 2 && !string.IsNullOrEmpty(runeInfo.LockSkill3) && !string.IsNullOrEmpty(newSkillId))
         {
-            SkillData skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill3);
-            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
+            SkillData oldSkillData = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill3);
+            SkillData newSkillData = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
             if (level1 != level2)
             {
-                setRuneSkill(skilldata.Name, skilldata1.Name);
+                setRuneSkill(oldSkillData.Name, newSkillData.Name);
             }
             else
             {
-                setRuneSkill(skilldata.Name, skilldata.Name);
+                setRuneSkill(oldSkillData.Name, oldSkillData.Name);
             }
         }
         else if (level1 == 3 && !string.IsNullOrEmpty(runeInfo.LockSkill4) && !string.IsNullOrEmpty(newSkillId))
         {
-            SkillData skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill4);
-            SkillData skilldata1 = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
+            SkillData oldSkillData = Singleton<SkillDataBase>.Instance.GetSkillData(runeInfo.LockSkill4);
+            SkillData newSkillData = Singleton<SkillDataBase>.Instance.GetSkillData(newSkillId);
             if (level1 != level2)
             {
-                setRuneSkill(skilldata.Name, skilldata1.Name);
+                setRuneSkill(oldSkillData.Name, newSkillData.Name);
             }
             else
             {
-                setRuneSkill(skilldata.Name, skilldata.Name);
+                setRuneSkill(oldSkillData.Name, oldSkillData.Name);
             }
         }
         int level = level2 + 1;

@@ -778,19 +778,19 @@ public class EvolveMainView : MonoBehaviour
 	public void OnEvolveClickElement(int id)
 	{
 		m_SkillId = id;
-		string[] str = new string[2];
+		string[] paras = new string[2];
 		// Finds the 1-based position of the id to show "position/total". If the id is not in the
-		// list, str[0] stays null.
+		// list, paras[0] stays null.
 		for(int i =0 ;i < skillStr.Length;i ++)
 		{
 			if(int.Parse(skillStr[i]) == id)
 			{
-				str[0] = (i+1).ToString();
+				paras[0] = (i+1).ToString();
 				break;
 			}
 		}
-		str [1] = skillStr.Length.ToString();
-		m_Lable_SkillInfo.text = Common.FillString(Singleton<LanguageSystem>.Instance.IDTable.GetUIString("EvolveSkillInfo"),str);
+		paras [1] = skillStr.Length.ToString();
+		m_Lable_SkillInfo.text = Common.FillString(Singleton<LanguageSystem>.Instance.IDTable.GetUIString("EvolveSkillInfo"),paras);
 	}
 
 	void OnFinishMove()

@@ -18,7 +18,7 @@ public class EvolveResultView : MonoBehaviour
     private OnEvolveResultBack m_OnOnEvolveResultBack;
     private bool evolveOrPreview = false;
     private int m_n32SkillBefore;
-    public delegate void OnEvolveResultBack(bool b);
+    public delegate void OnEvolveResultBack(bool evolveOrPreview);
     public string time;
     public string newskill;
     public void DefaultView()

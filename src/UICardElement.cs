@@ -128,8 +128,8 @@ public class UICardElement : MonoBehaviour
             DebugLog.LogError("usercardInfo == null---: " + id);
             return;
         }
-        CardInfo temp = Singleton<CardDataBase>.Instance.GetCardForID(myCardInfo.CardId);
-        int count = temp.Cost;
+        CardInfo cardInfo = Singleton<CardDataBase>.Instance.GetCardForID(myCardInfo.CardId);
+        int cost = cardInfo.Cost;
         // Cost bonus by evolution: 1 or 2 add 1, 3 or 4 add 2, 5 adds 3. Values above 5 read "Max"
         // but get no texture change and no bonus. Example: base cost 8 at Evolves 5 gives 11.
         if(Evolves > 0)
@@ -147,29 +147,29 @@ public class UICardElement : MonoBehaviour
             if (Evolves == 5)
             {
                 m_EvolveBG.mainTexture = EvolveMax_Au;
-                count = count + 3;
+                cost = cost + 3;
             }
             else if (Evolves == 4 || Evolves == 3)
             {
                 m_EvolveBG.mainTexture = EvolveMax_Ag;
-                count = count + 2;
+                cost = cost + 2;
             }
             else if (Evolves == 1 || Evolves == 2)
             {
                 m_EvolveBG.mainTexture = EvolveMax_Cu;
-                count++;
+                cost++;
             }
         }
         // Costs up to 9 use one digit sprite. Larger costs use two, taken from the first two
         // characters of the decimal string, so a cost of 100 or more would show only its first
         // two digits.
-        if (count <= 9)
+        if (cost <= 9)
         {
             m_Sprite_cost0.gameObject.SetActive(true);
             m_Sprite_cost1.gameObject.SetActive(false);
             m_Sprite_cost2.gameObject.SetActive(false);
 
-            m_Sprite_cost0.spriteName = "num_" + count;
+            m_Sprite_cost0.spriteName = "num_" + cost;
         }
         else
         {
@@ -177,9 +177,9 @@ public class UICardElement : MonoBehaviour
             m_Sprite_cost1.gameObject.SetActive(true);
             m_Sprite_cost2.gameObject.SetActive(true);
 
-            string strcount = count.ToString();
-            m_Sprite_cost1.spriteName = "num_" + strcount[0];
-            m_Sprite_cost2.spriteName = "num_" + strcount[1];
+            string strCost = cost.ToString();
+            m_Sprite_cost1.spriteName = "num_" + strCost[0];
+            m_Sprite_cost2.spriteName = "num_" + strCost[1];
         }
     }
 
@@ -221,9 +221,9 @@ public class UICardElement : MonoBehaviour
             DebugLog.LogError("usercardInfo == null---: " + id);
             return;
         }
-        // temp is used in this block before the null check further down, so a missing database
+        // cardInfo is used in this block before the null check further down, so a missing database
         // entry fails here rather than at that early return.
-        CardInfo temp = Singleton<CardDataBase>.Instance.GetCardForID(myCardInfo.CardId);
+        CardInfo cardInfo = Singleton<CardDataBase>.Instance.GetCardForID(myCardInfo.CardId);
         m_EvolveTimes.gameObject.SetActive(false);
         m_EvolveBG.gameObject.SetActive(false);
 
@@ -232,7 +232,7 @@ public class UICardElement : MonoBehaviour
             lockSprite.gameObject.SetActive(UserData.Instance.cardLockList.ContainsKey(myCardInfo.UserCardId));
 		}
         //获取当前卡牌实际费用
-        int count = temp.Cost;
+        int cost = cardInfo.Cost;
         // Same bonus table as the four-argument overload: 1 to 2 add 1, 3 to 4 add 2, 5 adds 3.
         if (myCardInfo.Evolution > 0)
         {
@@ -249,30 +249,30 @@ public class UICardElement : MonoBehaviour
             if (myCardInfo.Evolution == 5)
             {
                 m_EvolveBG.mainTexture = EvolveMax_Au;
-                count = count + 3;
+                cost = cost + 3;
             }
             else if (myCardInfo.Evolution == 4 || myCardInfo.Evolution == 3)
             {
                 m_EvolveBG.mainTexture = EvolveMax_Ag;
-                count = count + 2;
+                cost = cost + 2;
             }
             else if (myCardInfo.Evolution == 1 || myCardInfo.Evolution == 2)
             {
                 m_EvolveBG.mainTexture = EvolveMax_Cu;
-                count++;
+                cost++;
             }
         }
         m_n32ID = id;
-        if (temp == null)
+        if (cardInfo == null)
         {
             return;
         }
-        cardId = temp.CardId;
+        cardId = cardInfo.CardId;
         // maxNum is the per-deck copy limit that showLimit reads. MaxInDeck must parse as an
         // integer or int.Parse throws.
-        maxNum = int.Parse(temp.MaxInDeck);
-        m_uisprCardBackground.spriteName = CardDataBase.GetCardFrameMiddle(temp.Race, level);
-        m_labName.text = temp.CardName;
+        maxNum = int.Parse(cardInfo.MaxInDeck);
+        m_uisprCardBackground.spriteName = CardDataBase.GetCardFrameMiddle(cardInfo.Race, level);
+        m_labName.text = cardInfo.CardName;
         // Names longer than 12 characters are cut to the first 11 plus "..". Example: a
         // 15-character name becomes 13 characters.
         if (m_labName.text.Length > 12)
@@ -306,23 +306,23 @@ public class UICardElement : MonoBehaviour
 
         }
 
-        m_labelAttack.text = temp.AttackArray[level].ToString();
-        m_labelHP.text = temp.HpArray[level].ToString();
+        m_labelAttack.text = cardInfo.AttackArray[level].ToString();
+        m_labelHP.text = cardInfo.HpArray[level].ToString();
 
-        // This text is immediately overwritten with count below, so the label ends up showing the
+        // This text is immediately overwritten with cost below, so the label ends up showing the
         // adjusted cost.
-        m_labelCost.text = temp.Cost.ToString();//进化费用
+        m_labelCost.text = cardInfo.Cost.ToString();//进化费用
         m_labelCost.gameObject.SetActive(false);
 
 
-        m_labelCost.text = count.ToString();//实际费用
-        if (count <= 9)
+        m_labelCost.text = cost.ToString();//实际费用
+        if (cost <= 9)
         {
             m_Sprite_cost0.gameObject.SetActive(true);
             m_Sprite_cost1.gameObject.SetActive(false);
             m_Sprite_cost2.gameObject.SetActive(false);
 
-            m_Sprite_cost0.spriteName = "num_" + count;
+            m_Sprite_cost0.spriteName = "num_" + cost;
         }
         else
         {
@@ -330,12 +330,12 @@ public class UICardElement : MonoBehaviour
             m_Sprite_cost1.gameObject.SetActive(true);
             m_Sprite_cost2.gameObject.SetActive(true);
 
-            string strcount = count.ToString();
-            m_Sprite_cost1.spriteName = "num_" + strcount[0];
-            m_Sprite_cost2.spriteName = "num_" + strcount[1];
+            string strCost = cost.ToString();
+            m_Sprite_cost1.spriteName = "num_" + strCost[0];
+            m_Sprite_cost2.spriteName = "num_" + strCost[1];
         }
 
-		m_StarNumManager.setStarNum(temp.Star);
+		m_StarNumManager.setStarNum(cardInfo.Star);
 
 		m_uisprIsSelect.gameObject.SetActive(isSelect);
 
@@ -344,16 +344,16 @@ public class UICardElement : MonoBehaviour
 
 		// The wrapper is taken from the parent only when the parent has a CardLoop. Otherwise any
 		// earlier value is kept.
-		CardLoop _CardLoop = transform.parent.GetComponent<CardLoop>();
+		CardLoop cardLoop = transform.parent.GetComponent<CardLoop>();
 
-		if( _CardLoop != null )
+		if( cardLoop != null )
 		{
-			m_CardLoopIWrapper = _CardLoop.m_CardLoopIWrapper;
+			m_CardLoopIWrapper = cardLoop.m_CardLoopIWrapper;
 		}
 
 		// The texture is assigned in the load callback, so a tile rebound to another card before
 		// the load finishes can receive the earlier card's art.
-		ResourceSystem.Load(Common.GetCardImgPath(temp.CardId), delegate (UnityEngine.Object asset) {
+		ResourceSystem.Load(Common.GetCardImgPath(cardInfo.CardId), delegate (UnityEngine.Object asset) {
 
 			m_uitexCardTex.mainTexture =   asset as Texture;
 		});

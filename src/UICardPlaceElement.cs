@@ -100,32 +100,32 @@ public class UICardPlaceElement : MonoBehaviour
 		{
 			DebugLog.LogError("usercardInfo == null---: " + m_n32ID.ToString());
 		}
-		CardInfo temp = Singleton<CardDataBase>.Instance.GetCardForID(myCardInfo.CardId);
-		BaseCardId = temp.CardId;
+		CardInfo cardInfo = Singleton<CardDataBase>.Instance.GetCardForID(myCardInfo.CardId);
+		BaseCardId = cardInfo.CardId;
         // Cost must match UICardElement's table: +1 at evolution 1 to 2, +2 at 3 to 4, +3 at 5,
         // and none otherwise.
         if (myCardInfo.Evolution == 1 || myCardInfo.Evolution == 2)
         {
-            m_n32Cost = temp.Cost + 1;
+            m_n32Cost = cardInfo.Cost + 1;
         }
         else if (myCardInfo.Evolution == 3 || myCardInfo.Evolution == 4)
         {
-            m_n32Cost = temp.Cost + 2;
+            m_n32Cost = cardInfo.Cost + 2;
         }
         else if (myCardInfo.Evolution == 5)
         {
-            m_n32Cost = temp.Cost + 3;
+            m_n32Cost = cardInfo.Cost + 3;
         }
         else
         {
-            m_n32Cost = temp.Cost;
+            m_n32Cost = cardInfo.Cost;
         }
 		m_StarNumManager.gameObject.SetActive(true);
-		m_StarNumManager.setStarNum(temp.Star);
+		m_StarNumManager.setStarNum(cardInfo.Star);
 
-		m_labelTimeWait.text = temp.Wait;
+		m_labelTimeWait.text = cardInfo.Wait;
 
-		ResourceSystem.Load(Common.GetCardHeadPath(temp.CardId), delegate (UnityEngine.Object asset) {
+		ResourceSystem.Load(Common.GetCardHeadPath(cardInfo.CardId), delegate (UnityEngine.Object asset) {
 
 			m_uitexCardTex.mainTexture = asset as Texture;
 		});

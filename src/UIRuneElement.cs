@@ -32,43 +32,43 @@ public class UIRuneElement : MonoBehaviour {
 	/// </summary>
 	public void setRune(string id, int level, bool isSelect)
 	{
-		UserRuneInfo myCardInfo = null;
+		UserRuneInfo myRuneInfo = null;
 		if (UserData.Instance.Runes != null)
 		{
-			myCardInfo = UserData.Instance.Runes.GetUserRuneInfo(id);
+			myRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(id);
 		}
 		else if (UserData.Instance.CardGroup != null)
 		{
-			myCardInfo = UserData.Instance.CardGroup.GetUserRuneInfo(id);
+			myRuneInfo = UserData.Instance.CardGroup.GetUserRuneInfo(id);
 		}
-		if (myCardInfo == null)
+		if (myRuneInfo == null)
 		{
 			DebugLog.LogError("usercardInfo == null---: " + id);
 			return;
 		}
-		RuneInfo temp = Singleton<RuneDataBase>.Instance.GetRuneForID(myCardInfo.RuneId);
+		RuneInfo runeInfo = Singleton<RuneDataBase>.Instance.GetRuneForID(myRuneInfo.RuneId);
 		m_n32ID = id;
-		if (temp == null)
+		if (runeInfo == null)
 		{
 			return;
 		}
-		m_property.spriteName =	"rune" + temp.Property;
-		m_labName.text = temp.RuneName;
+		m_property.spriteName =	"rune" + runeInfo.Property;
+		m_labName.text = runeInfo.RuneName;
 		m_labelLevel.text = level.ToString();
         m_labelLevel.gameObject.SetActive(false);
         m_Sprite_level0.gameObject.SetActive(true);
         m_Sprite_level0.spriteName = "num_" + level;
 
-		m_StarNumManager.setStarNum(temp.Star);
+		m_StarNumManager.setStarNum(runeInfo.Star);
 		m_uisprIsSelect.gameObject.SetActive(isSelect);
 		m_bIsSelect = isSelect;
-		CardLoop _CardLoop = transform.parent.GetComponent<CardLoop>();
-		if (_CardLoop != null)
+		CardLoop cardLoop = transform.parent.GetComponent<CardLoop>();
+		if (cardLoop != null)
 		{
-			m_CardLoopIWrapper = _CardLoop.m_CardLoopIWrapper;
+			m_CardLoopIWrapper = cardLoop.m_CardLoopIWrapper;
 		}
 		//刷新将魂图片
-		ResourceSystem.Load(Common.GetRuneIconPath(temp.RuneId), delegate (UnityEngine.Object asset) {
+		ResourceSystem.Load(Common.GetRuneIconPath(runeInfo.RuneId), delegate (UnityEngine.Object asset) {
 
 			m_uitexRuneTex.mainTexture =   asset as Texture;
 		});

@@ -121,7 +121,7 @@ public class Menu_Cards : MonoBehaviour
         {
 
             int race = int.Parse(cards[i].Race);
-            if (type == 99)
+            if (type == (int)CardType.CT_SPECIAL)
             {
                 if (race == 99 || race == 96 || race == 95)
                 {
@@ -182,10 +182,10 @@ public class Menu_Cards : MonoBehaviour
 
             string strCardId = int.Parse(info.CardId).ToString("0000000000");
             string cardName = info.Race + "_" + info.Star + "_" + strCardId;
-            Transform tra = m_objGrids.gameObject.transform.FindChild(cardName);
-            if (tra)
+            Transform tile = m_objGrids.gameObject.transform.FindChild(cardName);
+            if (tile)
             {
-                tra.gameObject.GetComponent<CardElement>().Active(info);
+                tile.gameObject.GetComponent<CardElement>().Active(info);
             }
         }
 

@@ -45,28 +45,28 @@ public class Menu_Runes : MonoBehaviour
             return;
         }
 
-        RuneInfo[] arry = RuneDataBase.Instance.GetRunes( RuneMask.All );
-        for ( int i = 0 ; i < arry.Length ; i++ )
+        RuneInfo[] runes = RuneDataBase.Instance.GetRunes( RuneMask.All );
+        for ( int i = 0 ; i < runes.Length ; i++ )
         {
             // Runes whose Property is not 1–4 are left out; a value that isn't a number makes
             // int.Parse throw.
-            if ( ( int.Parse( arry[i].Property ) >= 1 && int.Parse( arry[i].Property ) <= 4 ) == false )
+            if ( ( int.Parse( runes[i].Property ) >= 1 && int.Parse( runes[i].Property ) <= 4 ) == false )
             {
                 continue;
             }
-            GameObject tempObject = GameObject.Instantiate( m_objElementPrefab ) as GameObject;
-            tempObject.transform.parent = m_objGrids.gameObject.transform;
-            tempObject.transform.localPosition = new Vector3( 0, 0, 0 );
-            tempObject.transform.localScale = Vector3.one;
+            GameObject row = GameObject.Instantiate( m_objElementPrefab ) as GameObject;
+            row.transform.parent = m_objGrids.gameObject.transform;
+            row.transform.localPosition = new Vector3( 0, 0, 0 );
+            row.transform.localScale = Vector3.one;
             // The ten-digit padded id makes names unique and sortable; the owned pass below builds
             // the same name to find each row.
-            string num = int.Parse( arry[i].RuneId ).ToString( "0000000000" );
-            tempObject.name = arry[i].Property + "_" + arry[i].Star + "_" + num;
-            RuneElement tempCtrl = tempObject.GetComponent<RuneElement>();
+            string paddedId = int.Parse( runes[i].RuneId ).ToString( "0000000000" );
+            row.name = runes[i].Property + "_" + runes[i].Star + "_" + paddedId;
+            RuneElement element = row.GetComponent<RuneElement>();
             // Every rune first gets the ActiveEx look, which cannot be clicked; only owned runes
             // are then switched by Active.
-            tempCtrl.ActiveEx( arry[i] );
-            m_objRunes[int.Parse( arry[i].Property ) - 1].Add( tempObject );
+            element.ActiveEx( runes[i] );
+            m_objRunes[int.Parse( runes[i].Property ) - 1].Add( row );
         }
 
         for ( int i = 0 ; i < res.Data["RuneIds"].Count ; ++i )
@@ -77,14 +77,14 @@ public class Menu_Runes : MonoBehaviour
                 DebugLog.Log( "don't find cardid " + res.Data["RuneIds"][i].ToString() );
                 continue;
             }
-            string num = int.Parse( runeInfo.RuneId ).ToString( "0000000000" );
-            string Name = runeInfo.Property + "_" + runeInfo.Star + "_" + num;
-            Transform tempObject = m_objGrids.gameObject.transform.FindChild( Name );
+            string paddedId = int.Parse( runeInfo.RuneId ).ToString( "0000000000" );
+            string rowName = runeInfo.Property + "_" + runeInfo.Star + "_" + paddedId;
+            Transform row = m_objGrids.gameObject.transform.FindChild( rowName );
             // Owned ids with no row, such as an element outside 1–4, are skipped.
-            if ( tempObject )
+            if ( row )
             {
-                RuneElement tempCtrl = tempObject.gameObject.GetComponent<RuneElement>();
-                tempCtrl.Active( runeInfo );
+                RuneElement element = row.gameObject.GetComponent<RuneElement>();
+                element.Active( runeInfo );
             }
         }
         m_objGrids.Reposition();

@@ -32,7 +32,7 @@ public class ChangeGroupInterface : MonoBehaviour {
 		string mylegionForce = UserData.Instance.Legions.m_pobjData["MyLegion"]["Force"].ToString();
 		// With one faction skipped, the cells sit at -140, 0 and 140. If Force matches none, four
 		// cells run to 280.
-		int poritx = -140;
+		int posX = -140;
 		for(var i = 1;i <= 4; i++)
 		{
 			if(mylegionForce == i.ToString())
@@ -40,9 +40,9 @@ public class ChangeGroupInterface : MonoBehaviour {
 				
 			GameObject objPrefab = Instantiate(m_objBadgePrefab) as GameObject;
 			objPrefab.transform.parent = m_objGrids.transform;
-			objPrefab.transform.localPosition = new Vector3(poritx, 0, -1);
+			objPrefab.transform.localPosition = new Vector3(posX, 0, -1);
 			objPrefab.transform.localScale = new Vector3(1.3f, 1.3f, 0);
-			poritx += 140;
+			posX += 140;
 			
 			BadgePrefab badge = objPrefab.GetComponent<BadgePrefab>();
 			UISprite objPicSprite = badge.m_objPic.GetComponent<UISprite>();

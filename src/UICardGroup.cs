@@ -254,7 +254,7 @@ public class UICardGroup : MonoBehaviour {
     /// </summary>
     void setCommonGroupData(JsonData data)
     {
-        int count = 0;
+        int defenceIndex = 0;
         if (data.Contains("legionWarGroupId"))
             countryWarGroupId = int.Parse(data["legionWarGroupId"].ToString());
         if (data.Contains("RmbGroupNum"))
@@ -301,7 +301,7 @@ public class UICardGroup : MonoBehaviour {
                 {
                     if (defenceGroupid == int.Parse(data["Groups"][i]["GroupId"].ToString()))
                     {
-                        count = i;
+                        defenceIndex = i;
                         break;
                     }
                 }
@@ -309,9 +309,9 @@ public class UICardGroup : MonoBehaviour {
                 // which closes the gap; the defence group itself is skipped.
                 for (int i = 0; i < data["Groups"].Count; i++)
                 {
-                    if (count > i)
+                    if (defenceIndex > i)
                         GroupData[i] = data["Groups"][i];
-                    else if (count < i)
+                    else if (defenceIndex < i)
                         GroupData[i-1] = data["Groups"][i];
                 }
             }
@@ -361,15 +361,15 @@ public class UICardGroup : MonoBehaviour {
                 {
                     if (defenceGroupid == int.Parse(data["Groups"][i]["GroupId"].ToString()))
                     {
-                        count = i;
+                        defenceIndex = i;
                         break;
                     }
                 }
                 for (int i = 0; i < data["Groups"].Count; i++)
                 {
-                    if (count > i)
+                    if (defenceIndex > i)
                         GroupData[i] = data["Groups"][i];
-                    else if (count < i)
+                    else if (defenceIndex < i)
                         GroupData[i - 1] = data["Groups"][i];
                 }
                 // With a defence group present, the country-war group is moved to the front only
@@ -428,9 +428,9 @@ public class UICardGroup : MonoBehaviour {
         UISystem.Instance.CreateLayer("CardGroup/CardsRunesSet", delegate(GameObject layer)
         {
 
-            UICardsRunesSet uihardRusesSet = layer.GetComponent<UICardsRunesSet>();
-            uihardRusesSet.IsCreateNewGroud = m_bIsCreateNewGroud;
-            uihardRusesSet.Init(bShowCards, this);
+            UICardsRunesSet cardsRunesSet = layer.GetComponent<UICardsRunesSet>();
+            cardsRunesSet.IsCreateNewGroud = m_bIsCreateNewGroud;
+            cardsRunesSet.Init(bShowCards, this);
         });
     }
 
@@ -482,14 +482,14 @@ public class UICardGroup : MonoBehaviour {
             m_UICardMain.ClearInfo();
             return;
         }
-        int count;
+        int parsedId;
         if (!PlayerPrefs.HasKey(groupID))
         {
             m_CardName.text = string.Empty;
             string[] parms = new string[1];
             // The defence group is named by the placeholder "d" or by its real id; TryParse guards
             // the int.Parse for the "g" ids.
-            if (groupID.StartsWith("d") || (int.TryParse(groupID, out count) && int.Parse(groupID) == defenceGroupid))
+            if (groupID.StartsWith("d") || (int.TryParse(groupID, out parsedId) && int.Parse(groupID) == defenceGroupid))
             {
                 m_CardName.text = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("DefineCardName");
             }
@@ -585,21 +585,21 @@ public class UICardGroup : MonoBehaviour {
         {
             UISystem.Instance.BroadcastMessage("UpdateGroupId", "No." + CardGroupIdList[groupID].ToString());
         }
-        string[] card = UserData.Instance.CardGroup.GetUserCardGroup(groupID).GetUserCardIDs();
+        string[] cardIds = UserData.Instance.CardGroup.GetUserCardGroup(groupID).GetUserCardIDs();
         m_UICardMain.Clear();
-        for (int i = 0; i < card.Length; i++)
+        for (int i = 0; i < cardIds.Length; i++)
         {
-            m_UICardMain.EquipCard(card[i]);
+            m_UICardMain.EquipCard(cardIds[i]);
         }
 
 
 
         // Runes are always read from the default group, not from groupID.
-        string[] runeInfo = UserData.Instance.CardGroup.GetUserCardGroup(UserData.Instance.Info.DefaultGroup).GetUserRuneIDs();
+        string[] runeIds = UserData.Instance.CardGroup.GetUserCardGroup(UserData.Instance.Info.DefaultGroup).GetUserRuneIDs();
 
-        for (int i = 0; i < runeInfo.Length; i++)
+        for (int i = 0; i < runeIds.Length; i++)
         {
-            m_UIRuneMain.EquipRune(runeInfo[i]);
+            m_UIRuneMain.EquipRune(runeIds[i]);
         }
         if (groupID == countryWarGroupId.ToString())
         {
@@ -751,9 +751,9 @@ public class UICardGroup : MonoBehaviour {
     /// <summary>
     /// Button index 1 is the confirm choice of the buy dialog.
     /// </summary>
-    void buyCardGroup(int i)
+    void buyCardGroup(int btnIndex)
     {
-        if (i == 1)
+        if (btnIndex == 1)
         {
             UISystem.Instance.ShowLoading(gameObject);
             HttpClient.Instance.Request(Url.NEWCARDGROUP_BUYNEWCARD, null, buyCardGroupBack);

@@ -73,7 +73,7 @@ public class UICardPlaceMain : MonoBehaviour
     /// </summary>
     public int FindCardNum(string id)
     {
-        int i = 0;
+        int count = 0;
         for (int j = 0; j < m_32MaxEquipNum; j++)
         {
 
@@ -81,11 +81,11 @@ public class UICardPlaceMain : MonoBehaviour
             {
                 if (m_UICardPlaceElements[j].BaseCardId == (id).ToString())
                 {
-                    i = i + 1;
+                    count = count + 1;
                 }
             }
         }
-        return i;
+        return count;
     }
 
 	/// <summary>

@@ -177,19 +177,19 @@ public class UICardUserInfo : MonoBehaviour
             {
                 if (value == 1)
                 {
-                    string StringBuffer2 = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("势力战卡组");
-                    this.m_uilabGroupID.text = StringBuffer2;
+                    string groupName = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("势力战卡组");
+                    this.m_uilabGroupID.text = groupName;
                 }
                 else
                 {
-                    string StringBuffer2 = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("第几组");
-                    this.m_uilabGroupID.text = Common.FillString(StringBuffer2, (value - 1).ToString());
+                    string format = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("第几组");
+                    this.m_uilabGroupID.text = Common.FillString(format, (value - 1).ToString());
                 }
             }
             else
             {
-                string StringBuffer2 = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("第几组");
-                this.m_uilabGroupID.text = Common.FillString(StringBuffer2, value.ToString());
+                string format = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("第几组");
+                this.m_uilabGroupID.text = Common.FillString(format, value.ToString());
             }
 			
 		}

@@ -13,7 +13,7 @@ public class UISortTxt : MonoBehaviour
         m_txt = gameObject.GetComponentInChildren<UILabel>();
     }
 
-    void OnGUICardSortTxt(Common.UICardSortType star)
+    void OnGUICardSortTxt(Common.UICardSortType sortType)
     {
         if (m_txt == null)
         {
@@ -21,7 +21,7 @@ public class UISortTxt : MonoBehaviour
         }
     }
 
-    void OnGUIRuneSortTxt(Common.UIRuneSortType star)
+    void OnGUIRuneSortTxt(Common.UIRuneSortType sortType)
     {
         if (m_txt == null)
         {

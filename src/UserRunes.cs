@@ -36,17 +36,17 @@ public class UserRunes
     /// level first, else (and among equals) the oldest first.</summary>
     public string[] GetUserRuneIDs()
     {
-        IEnumerable<UserRuneInfo> byTime = m_objRunes.Values.OrderBy(r => UserCards.IdNumber(r.UserRuneId));
+        IEnumerable<UserRuneInfo> sorted = m_objRunes.Values.OrderBy(r => UserCards.IdNumber(r.UserRuneId));
         switch (m_eSortType)
         {
             case RuneSortType.OrderByStar:
-                byTime = byTime.OrderByDescending(r => Singleton<RuneDataBase>.Instance.GetRuneForID(r.RuneId) == null ? 0 : Singleton<RuneDataBase>.Instance.GetRuneForID(r.RuneId).Star);
+                sorted = sorted.OrderByDescending(r => Singleton<RuneDataBase>.Instance.GetRuneForID(r.RuneId) == null ? 0 : Singleton<RuneDataBase>.Instance.GetRuneForID(r.RuneId).Star);
                 break;
             case RuneSortType.OrderByLevel:
-                byTime = byTime.OrderByDescending(r => r.Level);
+                sorted = sorted.OrderByDescending(r => r.Level);
                 break;
         }
-        return byTime.Select(r => r.UserRuneId).ToArray();
+        return sorted.Select(r => r.UserRuneId).ToArray();
     }
 
     public void SetRunesSortType(RuneSortType type)

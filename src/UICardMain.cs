@@ -13,7 +13,7 @@ public class UICardMain : MonoBehaviour
 	/// cost.
 	/// </summary>
 	public static int m_nowNum = 0;
-	private Dictionary<string, int> m_dicEquipRunes = new Dictionary<string, int>();
+	private Dictionary<string, int> m_dicEquipCards = new Dictionary<string, int>();
 	private int m_32MaxEquipNum;
 	public UICardGroupElement[] m_UICardGroupElements;
 	public UICardUserInfo userInfo;
@@ -41,8 +41,7 @@ public class UICardMain : MonoBehaviour
 	{
 		m_isZero = true;
 		m_nowNum = 0;
-		UserInfo userInfo = UserData.Instance.Info;
-		this.userInfo.Cost = m_nowNum + "/" + userInfo.LeaderShip;
+		userInfo.Cost = m_nowNum + "/" + UserData.Instance.Info.LeaderShip;
 	}
     
     public void EquipCard(string id)
@@ -56,10 +55,9 @@ public class UICardMain : MonoBehaviour
             {
                 m_UICardGroupElements[i].setCardID(id);
                 // A repeated id overwrites its entry, keeping only the latest slot.
-                m_dicEquipRunes[id] = i;
+                m_dicEquipCards[id] = i;
                 m_nowNum += m_UICardGroupElements[i].CardCost;
-                UserInfo userInfo = UserData.Instance.Info;
-                this.userInfo.Cost = m_nowNum + "/" + userInfo.LeaderShip;
+                userInfo.Cost = m_nowNum + "/" + UserData.Instance.Info.LeaderShip;
                 return;
             }
         }
@@ -69,10 +67,10 @@ public class UICardMain : MonoBehaviour
 
     public void UnEquipCard(string id)
     {
-        if (m_dicEquipRunes.ContainsKey(id))
+        if (m_dicEquipCards.ContainsKey(id))
         {
             // Only empties the slot; the map entry stays and m_nowNum is not reduced.
-            m_UICardGroupElements[m_dicEquipRunes[id]].setCardID(null);
+            m_UICardGroupElements[m_dicEquipCards[id]].setCardID(null);
         }
         else
         {

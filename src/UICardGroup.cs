@@ -197,9 +197,9 @@ public class UICardGroup : MonoBehaviour {
             {
                 if (ret.Success)
                 {
-                    m_strNowGroupId = id.ToString();
-                    UserData.Instance.Info.DefaultGroup = id.ToString();
-                    setEquipCardsRunes(id.ToString());
+                    m_strNowGroupId = id;
+                    UserData.Instance.Info.DefaultGroup = id;
+                    setEquipCardsRunes(id);
                     m_UICardUserInfo.updateAck();
                 }
             }
@@ -686,7 +686,7 @@ public class UICardGroup : MonoBehaviour {
         if (CurrentId.StartsWith("g"))
             DealDefaultCardGroup(CardGroupIdIndexList[CardGroupIdList[CurrentId] + 1]);
         else if (CurrentId.StartsWith("d") || int.Parse(CurrentId) == defenceGroupid)
-            DealDefaultCardGroup(CardGroupIdIndexList[0].ToString());
+            DealDefaultCardGroup(CardGroupIdIndexList[0]);
         else
             DealDefaultCardGroup(CardGroupIdIndexList[CardGroupIdList[CurrentId] + 1]);
     }

@@ -75,7 +75,7 @@ public class UICardGroupElement : MonoBehaviour
         m_EvolveBG.gameObject.SetActive(false);
         // The evolution frame is hidden before the lookup so a reused slot never keeps the last
         // card's frame.
-        UserCardInfo userCardInfo = UserData.Instance.CardGroup.GetUserCardInfo(m_n32ID.ToString());
+        UserCardInfo userCardInfo = UserData.Instance.CardGroup.GetUserCardInfo(m_n32ID);
         // With no owned-card record the slot is emptied.
         if (userCardInfo == null)
         {

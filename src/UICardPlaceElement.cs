@@ -90,15 +90,15 @@ public class UICardPlaceElement : MonoBehaviour
 		// missing record is only logged, and myCardInfo is then dereferenced.
 		if (UserData.Instance.CardGroup != null)
 		{
-			myCardInfo = UserData.Instance.CardGroup.GetUserCardInfo(m_n32ID.ToString());
+			myCardInfo = UserData.Instance.CardGroup.GetUserCardInfo(m_n32ID);
         }
 		if (myCardInfo == null && UserData.Instance.Cards != null)
 		{
-			myCardInfo = UserData.Instance.Cards.GetUserCardInfo(m_n32ID.ToString());
+			myCardInfo = UserData.Instance.Cards.GetUserCardInfo(m_n32ID);
 		}
 		if (myCardInfo == null)
 		{
-			DebugLog.LogError("usercardInfo == null---: " + m_n32ID.ToString());
+			DebugLog.LogError("usercardInfo == null---: " + m_n32ID);
 		}
 		CardInfo cardInfo = Singleton<CardDataBase>.Instance.GetCardForID(myCardInfo.CardId);
 		BaseCardId = cardInfo.CardId;
@@ -152,11 +152,11 @@ public class UICardPlaceElement : MonoBehaviour
 			UserCardInfo myCardInfo = null;
 			if (UserData.Instance.Cards != null)
 			{
-				myCardInfo = UserData.Instance.Cards.GetUserCardInfo(m_n32ID.ToString());
+				myCardInfo = UserData.Instance.Cards.GetUserCardInfo(m_n32ID);
 			}
 			else if (UserData.Instance.CardGroup != null)
 			{
-				myCardInfo = UserData.Instance.CardGroup.GetUserCardInfo(m_n32ID.ToString());
+				myCardInfo = UserData.Instance.CardGroup.GetUserCardInfo(m_n32ID);
 			}
 			if (myCardInfo != null)
 			{

@@ -144,13 +144,13 @@ public class UIRunePlaceElement : MonoBehaviour
             UserRuneInfo info = null;
             if (UserData.Instance.Runes != null)
             {
-                info = UserData.Instance.Runes.GetUserRuneInfo(m_n32ID.ToString());
+                info = UserData.Instance.Runes.GetUserRuneInfo(m_n32ID);
             }
             else
             {
                 if (UserData.Instance.CardGroup != null)
                 {
-                    info = UserData.Instance.CardGroup.GetUserRuneInfo(m_n32ID.ToString());
+                    info = UserData.Instance.CardGroup.GetUserRuneInfo(m_n32ID);
                 }
             }
 

@@ -11,10 +11,10 @@ public class HeaderPrefab : MonoBehaviour
     public UISprite m_uitexCardTexSprite;
 
     string m_strID = string.Empty;
-    HeadersInterface ctrl;
-    public void Init( GameObject obj, CardInfo cardInfo,HeadersInterface parents)
+    HeadersInterface headersInterface;
+    public void Init( GameObject obj, CardInfo cardInfo,HeadersInterface headers)
     {
-    	ctrl=parents;
+    	headersInterface=headers;
         m_objMenuSetInterface = obj;
         if ( cardInfo == null )
         {
@@ -79,8 +79,8 @@ public class HeaderPrefab : MonoBehaviour
         {
             return;
         }
-        Menu_SetInterface mCtrl = m_objMenuSetInterface.GetComponent<Menu_SetInterface>();
-        mCtrl.Select( m_strID );
-		ctrl.ChangeView(m_strID);
+        Menu_SetInterface menuSet = m_objMenuSetInterface.GetComponent<Menu_SetInterface>();
+        menuSet.Select( m_strID );
+		headersInterface.ChangeView(m_strID);
     }
 }

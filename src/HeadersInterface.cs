@@ -19,11 +19,11 @@ public class HeadersInterface : MonoBehaviour
     private float GetBottonPostion()
     {
         int n32ObjCount = 0;
-        Transform tranRuneList = ListPostion.GetChild(0);
+        Transform tranHeaderList = ListPostion.GetChild(0);
 
-        for (int n32Index = 0; n32Index < tranRuneList.childCount; n32Index++)
+        for (int n32Index = 0; n32Index < tranHeaderList.childCount; n32Index++)
         {
-            if (tranRuneList.GetChild(n32Index).gameObject.activeSelf == true)
+            if (tranHeaderList.GetChild(n32Index).gameObject.activeSelf == true)
             {
                 n32ObjCount++;
             }
@@ -32,8 +32,8 @@ public class HeadersInterface : MonoBehaviour
         // Four headers fit per row and each row is 140 units tall, so the integer division counts
         // only full rows; 280 is subtracted for the rows already visible. For example, 13 active
         // headers give 140*3-280 = 140, and anything under 12 gives a limit of zero.
-        float f = 140 * (n32ObjCount / 4) - 280;
-        return Mathf.Max(f, 0f);
+        float limit = 140 * (n32ObjCount / 4) - 280;
+        return Mathf.Max(limit, 0f);
     }
 
     /// <summary>
@@ -121,8 +121,8 @@ public class HeadersInterface : MonoBehaviour
                 newobj.transform.localScale = Vector3.one;
                 // The id is zero-padded to ten digits so names sort by race, then star, then id.
                 // This same name is what the FindChild lookup below matches on.
-                string str = int.Parse(infos[i].CardId).ToString("0000000000");
-                newobj.name = infos[i].Race + "_" + infos[i].Star + "_" + str;
+                string cardid = int.Parse(infos[i].CardId).ToString("0000000000");
+                newobj.name = infos[i].Race + "_" + infos[i].Star + "_" + cardid;
                 newobj.GetComponent<HeaderPrefab>().Init(m_objMenuSetInterface, infos[i], this);
             }
         }

@@ -43,9 +43,9 @@ public class AwardTechInfo : MonoBehaviour
             paramList[0] = info.CardName;
             // Stars are turned on from the first child; the star container needs at least as many
             // children as the card's star count.
-            for (int i1 = 0; i1 < info.Star; i1++)
+            for (int star = 0; star < info.Star; star++)
             {
-                stars.GetChild(i1).gameObject.SetActive(true);
+                stars.GetChild(star).gameObject.SetActive(true);
             }
         }
         else

@@ -75,10 +75,6 @@ public class ChangeBadgeInterface : MonoBehaviour {
 		if(res.NetError || !res.Success)
 			return;
 		
-		MyLegionInterface script = m_objMyLegionInterface.GetComponent<MyLegionInterface>();
-		
-		BadgePrefab badge = m_objSelect.GetComponent<BadgePrefab>();
-		
 		UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer){
 			Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
             messageBox.Init("LegionBadgeModifiedSuccess", "dialog_sclose");

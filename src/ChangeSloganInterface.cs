@@ -9,19 +9,19 @@ public class ChangeSloganInterface : MonoBehaviour {
 	public GameObject m_objSlogan;
 	
 	private GameObject m_objMyLegionInterface;
-	public void Init(string Slogan, GameObject myLegionInterface) 
+	public void Init(string slogan, GameObject myLegionInterface) 
 	{
 		m_objMyLegionInterface = myLegionInterface;
 		
 		UILabel labelslogan = m_objSlogan.GetComponent<UILabel>();
-		labelslogan.text = Slogan;
+		labelslogan.text = slogan;
 		
 		// Only sprites from the "ui_text" atlas are snapped to their pixel size.
-		UISprite[] s = transform.gameObject.GetComponentsInChildren<UISprite>();
-		foreach( var x in s ){
-			if(x.atlas.name != "ui_text")
+		UISprite[] sprites = transform.gameObject.GetComponentsInChildren<UISprite>();
+		foreach( var sprite in sprites ){
+			if(sprite.atlas.name != "ui_text")
 				continue;
-			x.MakePixelPerfect();	
+			sprite.MakePixelPerfect();	
 		}	
 		
 	
@@ -66,8 +66,6 @@ public class ChangeSloganInterface : MonoBehaviour {
 			Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
 			messageBox.Init("LegionSloganUpdated", "dialog_sclose");				
 		});
-		
-		UILabel labelslogan = m_objSlogan.GetComponent<UILabel>();
 		
 		Destroy(gameObject);
 	}

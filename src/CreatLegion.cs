@@ -56,19 +56,19 @@ public class CreatLegion : MonoBehaviour
     /// </summary>
     void Update()
     {
-        Vector3 grid1P = transform.localPosition;
+        Vector3 position = transform.localPosition;
         Debug.Log(m_pobjInput2.selected);
         if (m_pobjInput2.selected)
         {
             tabach.SetActive(false);
-            grid1P.y = 200;
+            position.y = 200;
         }
         else
         {
             tabach.SetActive(true);
-            grid1P.y = 0;
+            position.y = 0;
         }
-        transform.localPosition = grid1P;
+        transform.localPosition = position;
     }
     #endregion
 
@@ -168,21 +168,21 @@ public class CreatLegion : MonoBehaviour
         strtext = strtext.Replace("£", "*");
         strtext = strtext.Replace("¢", "*");
 
-        bool retuns = false;
-        char[] strList = strtext.ToCharArray();
-        for (int n = 0; n < strList.Length; n++)
+        bool hasBackslash = false;
+        char[] chars = strtext.ToCharArray();
+        for (int n = 0; n < chars.Length; n++)
         {
-            int num = strList[n];
-            Debug.Log(num.ToString());
-            if (strList[n] == '\\')
+            int charCode = chars[n];
+            Debug.Log(charCode.ToString());
+            if (chars[n] == '\\')
             {
-                retuns = true;
+                hasBackslash = true;
             }
         }
 
         // The name sent to the server is the unchanged label text; this filtered copy is used only
         // for the check.
-        if (strtext.Contains("*") || retuns == true)
+        if (strtext.Contains("*") || hasBackslash == true)
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                     delegate(GameObject layer)
@@ -330,7 +330,7 @@ public class CreatLegion : MonoBehaviour
         {
             return;
         }
-        UserData.Instance.Info.Cash -= int.Parse(Singleton<LegionSetting>.Instance.Gem_Limit().ToString());
+        UserData.Instance.Info.Cash -= Singleton<LegionSetting>.Instance.Gem_Limit();
         LegionTabControl legionTab = UnityEngine.GameObject.Find("LegionTab").GetComponent<LegionTabControl>();
         legionTab.CreateLegionSucess();
     }

@@ -37,18 +37,18 @@ public class LegionApplyInterface : MonoBehaviour
     /// </summary>
     void Update()
     {
-        Vector3 grid1P = transform.localPosition;
+        Vector3 position = transform.localPosition;
         if (m_pobjInput2.selected)
         {
-            grid1P.y = 240;
+            position.y = 240;
             tabach.SetActive(false);
         }
         else
         {
-            grid1P.y = 0;
+            position.y = 0;
             tabach.SetActive(true);
         }
-        transform.localPosition = grid1P;
+        transform.localPosition = position;
     }
     #endregion
 

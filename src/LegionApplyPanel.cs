@@ -46,17 +46,17 @@ public class LegionApplyPanel : MonoBehaviour
             }
         );
 
-        UILabel label_name = m_objName.GetComponent<UILabel>();
-        label_name.text = data["NickName"].ToString();
+        UILabel label = m_objName.GetComponent<UILabel>();
+        label.text = data["NickName"].ToString();
 
-        label_name = m_objLevel.GetComponent<UILabel>();
-        label_name.text = data["Level"].ToString();
+        label = m_objLevel.GetComponent<UILabel>();
+        label.text = data["Level"].ToString();
 
-        label_name = m_objLoginData.GetComponent<UILabel>();
-        label_name.text = data["LastLoginDate"].ToString();
+        label = m_objLoginData.GetComponent<UILabel>();
+        label.text = data["LastLoginDate"].ToString();
 
-        label_name = m_objRank.GetComponent<UILabel>();
-        label_name.text = data["Rank"].ToString();
+        label = m_objRank.GetComponent<UILabel>();
+        label.text = data["Rank"].ToString();
     }
 
 

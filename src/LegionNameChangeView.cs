@@ -54,7 +54,7 @@ public class LegionNameChangeView : MonoBehaviour {
 		{
             // The filter works on a copy. The request sends the untouched newname.text, not
             // chatstr.
-            string chatstr = (string)newname.text;
+            string chatstr = newname.text;
             // Existing <br> tags become "*" first. Each newline then becomes "<br>", which the
             // later "<" and ">" replacements turn into "*", so any tag or newline rejects the name.
             chatstr = chatstr.Replace("<br>", "*");
@@ -120,16 +120,16 @@ public class LegionNameChangeView : MonoBehaviour {
             chatstr = chatstr.Replace("™", "*");
             chatstr = chatstr.Replace("¿", "*");
             // Backslash is checked separately and also rejects the name.
-            var flagp = false;
-            var ccc = chatstr.ToCharArray();
-            for (int i = 0; i < ccc.Length; i++)
+            var hasBackslash = false;
+            var chars = chatstr.ToCharArray();
+            for (int i = 0; i < chars.Length; i++)
             {
-                if (ccc[i] == '\\')
-                    flagp = true;
+                if (chars[i] == '\\')
+                    hasBackslash = true;
             }
 
             // Rejected names never reach the server.
-            if (chatstr.Contains("*") || flagp)
+            if (chatstr.Contains("*") || hasBackslash)
             {
                 UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
                 {

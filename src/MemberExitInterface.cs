@@ -55,11 +55,11 @@ public class MemberExitInterface : MonoBehaviour {
 	
 	private void OnClickSave() {		
 		// No form is sent; the request names no member.
-		HttpClient.Instance.Request("legion.php?do=Exit", null,OnAckEmblem);		
+		HttpClient.Instance.Request("legion.php?do=Exit", null,OnAckExit);		
 		
 		UISystem.Instance.ShowLoading(m_objTabControl);		
 	}
-	private void OnAckEmblem(Response res) {
+	private void OnAckExit(Response res) {
 		UISystem.Instance.OnLoadOK(m_objTabControl);
 		if(res.NetError || !res.Success)
 			return;
@@ -67,13 +67,13 @@ public class MemberExitInterface : MonoBehaviour {
         UserData.Instance.RequestLegion();
 		// Needs an active object named "LegionTab". After leaving, it switches to the list and
 		// leaves only the create button visible.
-		LegionTabControl script = GameObject.Find("LegionTab").GetComponent<LegionTabControl>();
-		script.OnList();
-		script.m_objLegionCreatButton.SetActive(true);
-		script.m_objMyLegionButton. SetActive (false);
-		script.m_objLegionMemberButton.SetActive (false);
-		script.m_objApplyButton.SetActive (false);
-		script.m_objTechButton.SetActive (false);
+		LegionTabControl legionTab = GameObject.Find("LegionTab").GetComponent<LegionTabControl>();
+		legionTab.OnList();
+		legionTab.m_objLegionCreatButton.SetActive(true);
+		legionTab.m_objMyLegionButton. SetActive (false);
+		legionTab.m_objLegionMemberButton.SetActive (false);
+		legionTab.m_objApplyButton.SetActive (false);
+		legionTab.m_objTechButton.SetActive (false);
 		
 
 		 OnClickBack();

@@ -17,14 +17,14 @@ public class MemberKickChangeInterface : MonoBehaviour {
 	/// <summary>
 	/// Uid is the target member. It is sent as OutUid for Kick and as TransferUid for Change.
 	/// </summary>
-	public void Init(MemberViewInterface parentscript,  string Uid, string Namee,string type) {
+	public void Init(MemberViewInterface parentscript,  string Uid, string nickName,string type) {
 		this.parentscript = parentscript;
 		this.type = type;
 		this.Uid = Uid;
 		if(type == "Kick"){
 			Info.stringID = "blackTip";
-			// Namee fills the placeholder in the tip.
-			Info.Format(new string[]{Namee});
+			// nickName fills the placeholder in the tip.
+			Info.Format(new string[]{nickName});
 			if(LanguageSystem.Instance.CurrentLanguage == "ZH_CN"){
 				Debug.LogError("++++++++++++++++CN");
 				// ZH_CN text is enlarged to 40 on both axes.
@@ -35,7 +35,7 @@ public class MemberKickChangeInterface : MonoBehaviour {
 		}else if(type == "Change"){
 			
 			Info.stringID = "resellTip";
-			Info.Format(new string[]{Namee});
+			Info.Format(new string[]{nickName});
 			if(LanguageSystem.Instance.CurrentLanguage == "ZH_CN"){
 				Debug.LogError("++++++++++++++++CN");
 				Info.FontSize = new Vector2(40,40);

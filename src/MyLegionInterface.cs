@@ -91,13 +91,13 @@ public class MyLegionInterface : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        ResourceSystem.Load(m_strSetLegionNameViewPrefab, delegate(Object texture)
+        ResourceSystem.Load(m_strSetLegionNameViewPrefab, delegate(Object asset)
         {
-            ChangeNameView = texture as GameObject;
+            ChangeNameView = asset as GameObject;
         });
-        ResourceSystem.Load(m_strSetLegionNameBtnViewPrefab, delegate(Object texture)
+        ResourceSystem.Load(m_strSetLegionNameBtnViewPrefab, delegate(Object asset)
         {
-            ChangeNameBtnView = texture as GameObject;
+            ChangeNameBtnView = asset as GameObject;
         });
     }
 
@@ -267,10 +267,10 @@ public class MyLegionInterface : MonoBehaviour
             // The text is kept here because the response callback needs the submitted notice.
             m_strMsg = label.text;
 
-            WWWForm from = new WWWForm();
-            from.AddField("Content", label.text);
-            from.AddField("Type", "2");
-            HttpClient.Instance.Request("legion.php?do=SetInfo", from, getInfoHandle);
+            WWWForm form = new WWWForm();
+            form.AddField("Content", label.text);
+            form.AddField("Type", "2");
+            HttpClient.Instance.Request("legion.php?do=SetInfo", form, getInfoHandle);
 
             m_objMessageInfoTxt.SetActive(true);
             UISystem.Instance.ShowLoading(this.gameObject);
@@ -321,8 +321,8 @@ public class MyLegionInterface : MonoBehaviour
     public void ClickChangePower()
     {
         _opType = 1;
-        WWWForm www = new WWWForm();
-        HttpClient.Instance.Request("forcefight.php?do=GetChangeStatus", www, OnAckChangeCapital);
+        WWWForm form = new WWWForm();
+        HttpClient.Instance.Request("forcefight.php?do=GetChangeStatus", form, OnAckChangeCapital);
     }
 
     void OnAckChangeCapital(Response res)
@@ -331,13 +331,13 @@ public class MyLegionInterface : MonoBehaviour
 
         if (res.NetError || !res.Success) return;
 
-        bool isfirst = false;
+        bool canChange = false;
         print(res.CurrentStatus);
         // CurrentStatus "3" is the only value that allows opening the faction change screen; any
         // other shows a refusal message.
         if (res.CurrentStatus == "3")
         {
-            isfirst = true;
+            canChange = true;
         }
 
         if (res.Status == 1)
@@ -345,7 +345,7 @@ public class MyLegionInterface : MonoBehaviour
             switch (_opType)
             {
                 case 1:
-                    if (isfirst == true)
+                    if (canChange == true)
                     {
                         GameObject obj = Instantiate(m_objChangeGroupPrefab) as GameObject;
                         obj.transform.parent = gameObject.transform.parent;

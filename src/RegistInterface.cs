@@ -70,7 +70,7 @@ public class RegistInterface : MonoBehaviour
             UISystem.Instance.OnLoadOK(m_objTabControl);
             return;
         }
-        // The entry cost is kept in paramList so OnAckEmblem can subtract it from the shown
+        // The entry cost is kept in paramList so OnAckEntryFight can subtract it from the shown
         // resources.
         paramList = new string[1];
         paramList[0] = res.Data["MyLegion"]["join_legion_fight"].ToString();
@@ -87,7 +87,7 @@ public class RegistInterface : MonoBehaviour
         if (type == "baoming")
         {
             UISystem.Instance.ShowLoading(m_objTabControl);
-            HttpClient.Instance.Request("legion.php?do=EntryFight", null, OnAckEmblem);
+            HttpClient.Instance.Request("legion.php?do=EntryFight", null, OnAckEntryFight);
         }
         if (type == "shengji")
         {
@@ -96,7 +96,7 @@ public class RegistInterface : MonoBehaviour
         }
     }
 
-    private void OnAckEmblem(Response res)
+    private void OnAckEntryFight(Response res)
     {
         UISystem.Instance.OnLoadOK(m_objTabControl);
         if (res.NetError || !res.Success)
@@ -107,7 +107,7 @@ public class RegistInterface : MonoBehaviour
         //报名成功
         m_objMyLegionInterface.GetComponent<MyLegionInterface>().BaoMing("4");
 
-        UILabel Money = m_objMyLegionInterface.GetComponent<MyLegionInterface>().m_objLegionMoney.GetComponentInChildren<UILabel>();
+        UILabel money = m_objMyLegionInterface.GetComponent<MyLegionInterface>().m_objLegionMoney.GetComponentInChildren<UILabel>();
         UISprite spr = m_objMyLegionInterface.GetComponent<MyLegionInterface>().m_objResign.GetComponentInChildren<UISprite>();
 
         spr.transform.parent.collider.enabled = false;
@@ -115,7 +115,7 @@ public class RegistInterface : MonoBehaviour
         spr.spriteName = "round_cansai_hui";
 
         // Without the cost reply, the cost of the legion list loaded with the screen is used.
-        Money.text = (int.Parse(Money.text) - int.Parse(paramList != null ? paramList[0] : UserData.Instance.Legions.m_pobjData["MyLegion"]["join_legion_fight"].ToString())).ToString();
+        money.text = (int.Parse(money.text) - int.Parse(paramList != null ? paramList[0] : UserData.Instance.Legions.m_pobjData["MyLegion"]["join_legion_fight"].ToString())).ToString();
 
         Destroy(this.gameObject);
     }

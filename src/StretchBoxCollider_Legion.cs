@@ -10,7 +10,6 @@ public class StretchBoxCollider_Legion : MonoBehaviour
     void Update()
     {
 
-        UIStretch obj = gameObject.GetComponent<UIStretch>();
         BoxCollider boxcollider = gameObject.transform.parent.GetComponent<BoxCollider>();
         boxcollider.size = new Vector3(gameObject.transform.localScale.x, gameObject.transform.localScale.y + 30, boxcollider.size.z);
         boxcollider.center = new Vector3(gameObject.transform.localScale.x / 2, boxcollider.center.y, boxcollider.center.z);

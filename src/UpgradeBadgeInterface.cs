@@ -40,10 +40,10 @@ public class UpgradeBadgeInterface : MonoBehaviour
         newEmblem.spriteName = pic;
 
         //change old and new frame
-        UISprite sprite1 = m_objOldFrame.GetComponent<UISprite>();
-        UISprite sprite2 = m_objNewFrame.GetComponent<UISprite>();
+        UISprite oldFrame = m_objOldFrame.GetComponent<UISprite>();
+        UISprite newFrame = m_objNewFrame.GetComponent<UISprite>();
 
-        sprite1.spriteName = "legion_frame0" + res["MyLegion"]["EmblemLevel"].ToString();
+        oldFrame.spriteName = "legion_frame0" + res["MyLegion"]["EmblemLevel"].ToString();
         DebugLog.Log(int.Parse(res["MyLegion"]["EmblemLevel"].ToString()));
         DebugLog.Log(Singleton<LegionSetting>.Instance.m_objData["Emblem"].Count);
 
@@ -60,13 +60,13 @@ public class UpgradeBadgeInterface : MonoBehaviour
 
             m_objButtonUpgrade.SetActive(false);
 
-            sprite2.spriteName = sprite1.spriteName;
+            newFrame.spriteName = oldFrame.spriteName;
 
             return;
         }
 
-        sprite2 = m_objNewFrame.GetComponent<UISprite>();
-        sprite2.spriteName = "legion_frame0" + (int.Parse(res["MyLegion"]["EmblemLevel"].ToString()) + 1).ToString();
+        newFrame = m_objNewFrame.GetComponent<UISprite>();
+        newFrame.spriteName = "legion_frame0" + (int.Parse(res["MyLegion"]["EmblemLevel"].ToString()) + 1).ToString();
 
         //change lines
         string[] paramList = new string[1];
@@ -84,11 +84,11 @@ public class UpgradeBadgeInterface : MonoBehaviour
         StringIDLabel label2 = m_objLine2.GetComponent<StringIDLabel>();
         label2.Format(paramList1);
         // Only sprites from the "ui_text" atlas are resized to their pixel size.
-        UISprite[] text = gameObject.transform.GetComponentsInChildren<UISprite>();
-        foreach (UISprite text1 in text)
+        UISprite[] sprites = gameObject.transform.GetComponentsInChildren<UISprite>();
+        foreach (UISprite sprite in sprites)
         {
-            if (text1.atlas.name != "ui_text") continue;
-            text1.MakePixelPerfect();
+            if (sprite.atlas.name != "ui_text") continue;
+            sprite.MakePixelPerfect();
         }
     }
 
@@ -99,14 +99,14 @@ public class UpgradeBadgeInterface : MonoBehaviour
     void change()
     {
         //change old and new frame
-        UISprite sprite2 = m_objNewFrame.GetComponent<UISprite>();
-        UISprite sprite1 = m_objOldFrame.GetComponent<UISprite>();
+        UISprite newFrame = m_objNewFrame.GetComponent<UISprite>();
+        UISprite oldFrame = m_objOldFrame.GetComponent<UISprite>();
 
-        sprite1.spriteName = sprite2.spriteName;
+        oldFrame.spriteName = newFrame.spriteName;
 
         // Level is read from the last character of the name, so it only works for levels 0 to 9;
         // "legion_frame03" gives 3.
-        int level = int.Parse(sprite1.spriteName.ToCharArray()[sprite1.spriteName.Length - 1].ToString());
+        int level = int.Parse(oldFrame.spriteName.ToCharArray()[oldFrame.spriteName.Length - 1].ToString());
 
         if (level == Singleton<LegionSetting>.Instance.m_objData["Emblem"].Count + 1)
         {
@@ -120,7 +120,7 @@ public class UpgradeBadgeInterface : MonoBehaviour
             m_objButtonUpgrade.SetActive(false);
             return;
         }
-        sprite2.spriteName = "legion_frame0" + (level + 1).ToString();
+        newFrame.spriteName = "legion_frame0" + (level + 1).ToString();
 
         //change lines
         string[] paramList = new string[1];
@@ -170,10 +170,9 @@ public class UpgradeBadgeInterface : MonoBehaviour
         UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
         delegate(GameObject layer)
         {
-            Alpha_MsgBox objScript = layer.GetComponent<Alpha_MsgBox>();
-            objScript.Init("LegionBadgeUpdated", "dialog_sclose");
+            Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+            messageBox.Init("LegionBadgeUpdated", "dialog_sclose");
         });            
-        LegionTabControl obj = m_objTabControl.GetComponent<LegionTabControl>();
         // The cash spent is taken from the response and subtracted locally.
         UserData.Instance.Info.Cash = UserData.Instance.Info.Cash - int.Parse(res.Data["Cash"].ToString());
         UserData.Instance.RequestLegionList();

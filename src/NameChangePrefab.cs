@@ -108,11 +108,11 @@ public class NameChangePrefab : MonoBehaviour
             strChatString = strChatString.Replace("™", "*");
             strChatString = strChatString.Replace("¿", "*");
             bool isBackslash = false;
-            char[] data = strChatString.ToCharArray();
+            char[] chars = strChatString.ToCharArray();
             // This sets the flag if any backslash is present.
-            for (int j = 0; j < data.Length; j++)
+            for (int j = 0; j < chars.Length; j++)
             {
-                if (data[j] == '\\')
+                if (chars[j] == '\\')
                     isBackslash = true;
             }
             if (strChatString.Contains("*") || isBackslash)

@@ -38,10 +38,10 @@ public class SetNickInterface : MonoBehaviour
 
     void OnLoad(UISystem.LoadOperation op)
     {
-        GameObject ac = GameObject.Find("AccountLogin_Register");
-        if (ac != null)
+        GameObject registerScreen = GameObject.Find("AccountLogin_Register");
+        if (registerScreen != null)
         {
-            ac.SetActive(false);
+            registerScreen.SetActive(false);
         }
 
         // Default invite code. It is also sent when the field is empty and restored after a failed
@@ -76,10 +76,10 @@ public class SetNickInterface : MonoBehaviour
             {
                 return;
             }
-            TextAsset ta = asset as TextAsset;
+            TextAsset textAsset = asset as TextAsset;
 
-            m_objLastNameTable = JsonMapper.ToObject(ta.text);
-            Resources.UnloadAsset(ta);
+            m_objLastNameTable = JsonMapper.ToObject(textAsset.text);
+            Resources.UnloadAsset(textAsset);
             filename = "man_name_" + Singleton<LanguageSystem>.Instance.CurrentLanguage;
             datafile = "Language/" + filename;
 
@@ -89,10 +89,10 @@ public class SetNickInterface : MonoBehaviour
                 {
                     return;
                 }
-                ta = asset1 as TextAsset;
+                textAsset = asset1 as TextAsset;
 
-                m_objManNameTable = JsonMapper.ToObject(ta.text);
-                Resources.UnloadAsset(ta);
+                m_objManNameTable = JsonMapper.ToObject(textAsset.text);
+                Resources.UnloadAsset(textAsset);
                 filename = "woman_name_" + Singleton<LanguageSystem>.Instance.CurrentLanguage;
                 datafile = "Language/" + filename;
 
@@ -102,10 +102,10 @@ public class SetNickInterface : MonoBehaviour
                     {
                         return;
                     }
-                    ta = asset2 as TextAsset;
+                    textAsset = asset2 as TextAsset;
 
-                    m_objWomanNameTable = JsonMapper.ToObject(ta.text);
-                    Resources.UnloadAsset(ta);
+                    m_objWomanNameTable = JsonMapper.ToObject(textAsset.text);
+                    Resources.UnloadAsset(textAsset);
                 });
             });
         });
@@ -202,22 +202,22 @@ public class SetNickInterface : MonoBehaviour
         str = str.Replace("™", "*");        
         str = str.Replace("¿", "*");
         // Any backslash also rejects the name.
-        bool has_18 = false;
+        bool hasBackslash = false;
 
         char[] chars = str.ToCharArray();
         for (int index = 0; index < chars.Length; index++)
         {
             if (chars[index] == '\\')
             {
-                has_18 = true;
+                hasBackslash = true;
             }
         }
 
-        if (str.Contains("*") || has_18)
+        if (str.Contains("*") || hasBackslash)
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", (layer) => {
-                Alpha_MsgBox sc = layer.GetComponent<Alpha_MsgBox>();
-                sc.Init("敏感字", "dialog_sclose");
+                Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                messageBox.Init("敏感字", "dialog_sclose");
 
             });
         }
@@ -298,18 +298,18 @@ public class SetNickInterface : MonoBehaviour
     /// </summary>
     void OnClickRandom()
     {
-        String n1 = m_objLastNameTable["name"][UnityEngine.Random.Range(0, m_objLastNameTable["name"].Count)].ToString();
-        String n2;
+        String lastName = m_objLastNameTable["name"][UnityEngine.Random.Range(0, m_objLastNameTable["name"].Count)].ToString();
+        String givenName;
         if (m_n32Sex == 0)
         {
-            n2 = m_objManNameTable["name"][UnityEngine.Random.Range(0, m_objManNameTable["name"].Count)].ToString();
+            givenName = m_objManNameTable["name"][UnityEngine.Random.Range(0, m_objManNameTable["name"].Count)].ToString();
         }
         else
         {
-            n2 = m_objWomanNameTable["name"][UnityEngine.Random.Range(0, m_objWomanNameTable["name"].Count)].ToString();
+            givenName = m_objWomanNameTable["name"][UnityEngine.Random.Range(0, m_objWomanNameTable["name"].Count)].ToString();
         }
 
-        m_objName.text = n1 + n2;
+        m_objName.text = lastName + givenName;
     }
 
     void OnClickMan()

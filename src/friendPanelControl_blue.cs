@@ -66,8 +66,7 @@ public class friendPanelControl_blue : MonoBehaviour
         // from it.
         Friend friend = UserData.Instance.Friends.GetFriend(id);
         UITexture objTexture = m_objHeaderPic.GetComponent<UITexture>();
-        String path = String.Empty;
-        path = Common.GetCardHeadPath(friend.Avatar, friend.Sex);
+        String path = Common.GetCardHeadPath(friend.Avatar, friend.Sex);
         // The head texture is set whenever the load callback fires, which may be after Init has
         // returned.
         ResourceSystem.Load(path,
@@ -128,11 +127,11 @@ public class friendPanelControl_blue : MonoBehaviour
         // Only sprites from the "ui_text" atlas are reset to native pixel size, so their text art
         // is not stretched by the card layout.
         UISprite[] sprites = gameObject.transform.GetComponentsInChildren<UISprite>();
-        foreach (UISprite s in sprites)
+        foreach (UISprite sprite in sprites)
         {
-            if (s.atlas.name == "ui_text")
+            if (sprite.atlas.name == "ui_text")
             {
-                s.MakePixelPerfect();
+                sprite.MakePixelPerfect();
             }
         }
     }

@@ -197,8 +197,8 @@ public class friendSearchInterface : MonoBehaviour
         }
         // On success, the previous screen's list is marked for refresh and the selection is
         // dropped.
-        friendList _class = m_objLastInterface.GetComponent<friendList>();
-        _class.setRefresh(true);
+        friendList list = m_objLastInterface.GetComponent<friendList>();
+        list.setRefresh(true);
         m_strSelectFriend = null;
         m_objSelectGameObject = null;
         UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",

@@ -77,7 +77,7 @@ public class MyLegionInterface : MonoBehaviour
         return m_objTabControl;
     }
     GameObject changeNameBtn;
-    GameObject changeNameBtnView;
+    GameObject nameChangeView;
 
     // Use this for initialization
     void Start()
@@ -466,11 +466,11 @@ public class MyLegionInterface : MonoBehaviour
         Debug.Log("xxxxxxxxxxxxxxxxxxxxxxx");
         if (ChangeNameView != null)
         {
-            changeNameBtnView = Instantiate(ChangeNameView) as GameObject;
-            changeNameBtnView.transform.parent = this.gameObject.transform;
-            changeNameBtnView.transform.localScale = Vector3.one;
-            changeNameBtnView.transform.localPosition = new Vector3(0f, 0f, -20f);
-            changeNameBtnView.GetComponent<LegionNameChangeView>().Init(this.gameObject);
+            nameChangeView = Instantiate(ChangeNameView) as GameObject;
+            nameChangeView.transform.parent = this.gameObject.transform;
+            nameChangeView.transform.localScale = Vector3.one;
+            nameChangeView.transform.localPosition = new Vector3(0f, 0f, -20f);
+            nameChangeView.GetComponent<LegionNameChangeView>().Init(this.gameObject);
         }
     }
 

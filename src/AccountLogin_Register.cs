@@ -180,13 +180,13 @@ public class AccountLogin_Register : MonoBehaviour {
 						string jsonObj = callback.data["returnObjs"]["GAME_SERVER"].ToString();
 						// GAME_SERVER arrives as a JSON string nested in the reply, so it is
 						// parsed a second time here.
-						JsonData temp = JsonMapper.ToObject(jsonObj);
+						JsonData gameServers = JsonMapper.ToObject(jsonObj);
 
 						// Entries are appended, so a second GetLoginGameServers on the same
 						// instance would add the servers twice.
-						for (int n = 0; n < temp.Count; n++)
+						for (int n = 0; n < gameServers.Count; n++)
 						{
-							GameServer pGameServer_Save = new GameServer(temp[n]);
+							GameServer pGameServer_Save = new GameServer(gameServers[n]);
 							m_GameServers.Add(pGameServer_Save);
 						}
 

@@ -86,9 +86,9 @@ public class AccountLogin_ServerList : MonoBehaviour {
 		pElement.transform.localPosition = Vector3.zero;
 		pElement.transform.localScale = Vector3.one;
 		pElement.name = "ServerElement_" + index.ToString();
-		LoginServerElement pSC = pElement.GetComponent<LoginServerElement>();
+		LoginServerElement pServerElement = pElement.GetComponent<LoginServerElement>();
 		// Highlighted only when its id equals the id given to SetSelect before Init.
-		pSC.setServer(index, id, name, id.Equals(m_strSelectID));
+		pServerElement.setServer(index, id, name, id.Equals(m_strSelectID));
 	}
 	
 	/// <summary>

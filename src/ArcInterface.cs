@@ -159,8 +159,8 @@ public class ArcInterface : MonoBehaviour
         Debug.Log("inviteResult: " + userInfo);
         UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", (layer) =>
         {
-            Alpha_MsgBox sc = layer.GetComponent<Alpha_MsgBox>();
-            sc.Init("Sharesend", "dialog_sclose");
+            Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+            messageBox.Init("Sharesend", "dialog_sclose");
 
         });
         

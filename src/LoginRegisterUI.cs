@@ -191,8 +191,8 @@ public class LoginRegisterUI: MonoBehaviour
                     ShowBox();
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
                     {
-                        Alpha_MsgBox sc = layer.GetComponent<Alpha_MsgBox>();
-                        sc.Init("http_io", "dialog_sclose");
+                        Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                        messageBox.Init("http_io", "dialog_sclose");
                     });
                 }
             });
@@ -286,9 +286,9 @@ public class LoginRegisterUI: MonoBehaviour
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Agree_Cancel_MsgBox", delegate(GameObject layer)
             {
-                Agree_Cancel_MsgBox sc = layer.GetComponent<Agree_Cancel_MsgBox>();
-                sc.Init("policy_age");
-                sc.SetCallback(delegate(int ret)
+                Agree_Cancel_MsgBox messageBox = layer.GetComponent<Agree_Cancel_MsgBox>();
+                messageBox.Init("policy_age");
+                messageBox.SetCallback(delegate(int ret)
                 {
                     if (ret == 1)
                     {
@@ -311,9 +311,9 @@ public class LoginRegisterUI: MonoBehaviour
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Agree_Cancel_MsgBoxIOS", delegate(GameObject layer)
             {
-                Agree_Cancel_MsgBox sc = layer.GetComponent<Agree_Cancel_MsgBox>();
-                sc.InitIosPrivte();
-                sc.SetCallback(delegate(int ret)
+                Agree_Cancel_MsgBox messageBox = layer.GetComponent<Agree_Cancel_MsgBox>();
+                messageBox.InitIosPrivte();
+                messageBox.SetCallback(delegate(int ret)
                 {
                     if (ret == 1)
                     {

@@ -6,7 +6,7 @@ using ClientCommon;
 /// </summary>
 public class LegionNameChangeView : MonoBehaviour {
 
-	private GameObject m_objMenuSetInterface;
+	private GameObject m_objMyLegionInterface;
 
 	public UILabel oldName;
 	public UILabel  newname;
@@ -21,7 +21,7 @@ public class LegionNameChangeView : MonoBehaviour {
     {
 		NameInfo = string.Empty;
 		oldName.text =UserData.Instance.Legions.m_pobjData["MyLegion"]["Name"].ToString();
-		m_objMenuSetInterface = obj;
+		m_objMyLegionInterface = obj;
         // Name length cap by client language: 12 for EN, 6 for ZH_CN, 28 for any other.
         if (GameClient.Instance.m_strLanguage == "EN")
         {

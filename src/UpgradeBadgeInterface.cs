@@ -75,14 +75,14 @@ public class UpgradeBadgeInterface : MonoBehaviour
         StringIDLabel label1 = m_objLine1.GetComponent<StringIDLabel>();
         label1.Format(paramList);
 
-        string[] paramList1 = new string[4];
-        paramList1[0] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][res["MyLegion"]["EmblemLevel"].ToString()]["Cash"].ToString();
-        paramList1[1] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][res["MyLegion"]["EmblemLevel"].ToString()]["Member"].ToString();
-        paramList1[2] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][res["MyLegion"]["EmblemLevel"].ToString()]["Contribute"].ToString();
-        paramList1[3] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][res["MyLegion"]["EmblemLevel"].ToString()]["Honor"].ToString();
+        string[] costParams = new string[4];
+        costParams[0] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][res["MyLegion"]["EmblemLevel"].ToString()]["Cash"].ToString();
+        costParams[1] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][res["MyLegion"]["EmblemLevel"].ToString()]["Member"].ToString();
+        costParams[2] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][res["MyLegion"]["EmblemLevel"].ToString()]["Contribute"].ToString();
+        costParams[3] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][res["MyLegion"]["EmblemLevel"].ToString()]["Honor"].ToString();
 
         StringIDLabel label2 = m_objLine2.GetComponent<StringIDLabel>();
-        label2.Format(paramList1);
+        label2.Format(costParams);
         // Only sprites from the "ui_text" atlas are resized to their pixel size.
         UISprite[] sprites = gameObject.transform.GetComponentsInChildren<UISprite>();
         foreach (UISprite sprite in sprites)
@@ -131,14 +131,14 @@ public class UpgradeBadgeInterface : MonoBehaviour
 
         // The cost of the level reached, as in Init (the emblem levels' costs are keyed by the level
         // they leave; the top level has none).
-        string[] paramList1 = new string[4];
-        paramList1[0] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Cash"].ToString();
-        paramList1[1] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Member"].ToString();
-        paramList1[2] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Contribute"].ToString();
-        paramList1[3] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Honor"].ToString();
+        string[] costParams = new string[4];
+        costParams[0] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Cash"].ToString();
+        costParams[1] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Member"].ToString();
+        costParams[2] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Contribute"].ToString();
+        costParams[3] = Singleton<LegionSetting>.Instance.m_objData["Emblem"][level.ToString()]["Honor"].ToString();
 
         StringIDLabel label2 = m_objLine2.GetComponent<StringIDLabel>();
-        label2.Format(paramList1);
+        label2.Format(costParams);
 
     }
 

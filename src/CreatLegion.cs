@@ -187,8 +187,8 @@ public class CreatLegion : MonoBehaviour
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                     delegate(GameObject layer)
                     {
-                        Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                        tmpInterface.Init("敏感字", "dialog_sclose");
+                        Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                        messageBox.Init("敏感字", "dialog_sclose");
                     }
             );
             return;
@@ -197,9 +197,9 @@ public class CreatLegion : MonoBehaviour
         UISystem.Instance.CreateMessageBox("CommonWindows/Agree_Cancel_MsgBox",
           delegate(GameObject layer)
           {
-              Agree_Cancel_MsgBox tmpInterface = layer.GetComponent<Agree_Cancel_MsgBox>();
-              tmpInterface.Init("createLegionConfirm");
-              tmpInterface.SetCallback(CreatLegionFun);
+              Agree_Cancel_MsgBox messageBox = layer.GetComponent<Agree_Cancel_MsgBox>();
+              messageBox.Init("createLegionConfirm");
+              messageBox.SetCallback(CreatLegionFun);
           }
         );
     }
@@ -249,8 +249,8 @@ public class CreatLegion : MonoBehaviour
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                         delegate(GameObject layer)
                         {
-                            Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                            tmpInterface.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
+                            Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                            messageBox.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
                         }
                     );
                 }
@@ -269,8 +269,8 @@ public class CreatLegion : MonoBehaviour
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                         delegate(GameObject layer)
                         {
-                            Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                            tmpInterface.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
+                            Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                            messageBox.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
                         }
                     );
                 }
@@ -289,8 +289,8 @@ public class CreatLegion : MonoBehaviour
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                         delegate(GameObject layer)
                         {
-                            Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                            tmpInterface.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
+                            Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                            messageBox.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
                         }
                     );
                 }
@@ -309,8 +309,8 @@ public class CreatLegion : MonoBehaviour
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                         delegate(GameObject layer)
                         {
-                            Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                            tmpInterface.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
+                            Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                            messageBox.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
                         }
                     );
                 }

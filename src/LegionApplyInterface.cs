@@ -72,8 +72,8 @@ public class LegionApplyInterface : MonoBehaviour
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                 delegate(GameObject layer)
                 {
-                    Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                    tmpInterface.Init("mailInfoTxt", "dialog_sclose");
+                    Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                    messageBox.Init("mailInfoTxt", "dialog_sclose");
                 }
             );
             return;
@@ -101,8 +101,8 @@ public class LegionApplyInterface : MonoBehaviour
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                 delegate(GameObject layer)
                 {
-                    Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                    tmpInterface.Init("legionEmailSendSuccess", "dialog_sclose");
+                    Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                    messageBox.Init("legionEmailSendSuccess", "dialog_sclose");
                 }
             );
         }

@@ -181,8 +181,8 @@ public class friendPanelControl_blue : MonoBehaviour
     {
         UISystem.Instance.CreateLayer("Society/friend/FriendDetailInterface", delegate(GameObject layer)
                 {
-                    FriendDetailInfo tmpInterface = layer.GetComponent<FriendDetailInfo>();
-                    tmpInterface.Init(m_objInterface, m_strFriendId);
+                    FriendDetailInfo detail = layer.GetComponent<FriendDetailInfo>();
+                    detail.Init(m_objInterface, m_strFriendId);
                 }
         );
     }

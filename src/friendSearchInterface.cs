@@ -133,8 +133,8 @@ public class friendSearchInterface : MonoBehaviour
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                 delegate(GameObject layer)
                 {
-                    Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                    tmpInterface.Init("CannotAddSelf", "dialog_sclose");
+                    Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                    messageBox.Init("CannotAddSelf", "dialog_sclose");
                 }
             );
             return;
@@ -155,8 +155,8 @@ public class friendSearchInterface : MonoBehaviour
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                     delegate(GameObject layer)
                     {
-                        Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                        tmpInterface.Init("Record_Friend", "dialog_sclose");
+                        Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                        messageBox.Init("Record_Friend", "dialog_sclose");
                     }
             );
         }
@@ -204,8 +204,8 @@ public class friendSearchInterface : MonoBehaviour
         UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
             delegate(GameObject layer)
             {
-                Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                tmpInterface.Init("已发送好友申请", "dialog_sclose");
+                Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                messageBox.Init("已发送好友申请", "dialog_sclose");
             }
         );
     }

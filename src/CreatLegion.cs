@@ -56,19 +56,19 @@ public class CreatLegion : MonoBehaviour
     /// </summary>
     void Update()
     {
-        Vector3 grid1P = transform.localPosition;
+        Vector3 position = transform.localPosition;
         Debug.Log(m_pobjInput2.selected);
         if (m_pobjInput2.selected)
         {
             tabach.SetActive(false);
-            grid1P.y = 200;
+            position.y = 200;
         }
         else
         {
             tabach.SetActive(true);
-            grid1P.y = 0;
+            position.y = 0;
         }
-        transform.localPosition = grid1P;
+        transform.localPosition = position;
     }
     #endregion
 
@@ -168,27 +168,27 @@ public class CreatLegion : MonoBehaviour
         strtext = strtext.Replace("£", "*");
         strtext = strtext.Replace("¢", "*");
 
-        bool retuns = false;
-        char[] strList = strtext.ToCharArray();
-        for (int n = 0; n < strList.Length; n++)
+        bool hasBackslash = false;
+        char[] chars = strtext.ToCharArray();
+        for (int n = 0; n < chars.Length; n++)
         {
-            int num = strList[n];
-            Debug.Log(num.ToString());
-            if (strList[n] == '\\')
+            int charCode = chars[n];
+            Debug.Log(charCode.ToString());
+            if (chars[n] == '\\')
             {
-                retuns = true;
+                hasBackslash = true;
             }
         }
 
         // The name sent to the server is the unchanged label text; this filtered copy is used only
         // for the check.
-        if (strtext.Contains("*") || retuns == true)
+        if (strtext.Contains("*") || hasBackslash == true)
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                     delegate(GameObject layer)
                     {
-                        Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                        tmpInterface.Init("敏感字", "dialog_sclose");
+                        Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                        messageBox.Init("敏感字", "dialog_sclose");
                     }
             );
             return;
@@ -197,9 +197,9 @@ public class CreatLegion : MonoBehaviour
         UISystem.Instance.CreateMessageBox("CommonWindows/Agree_Cancel_MsgBox",
           delegate(GameObject layer)
           {
-              Agree_Cancel_MsgBox tmpInterface = layer.GetComponent<Agree_Cancel_MsgBox>();
-              tmpInterface.Init("createLegionConfirm");
-              tmpInterface.SetCallback(CreatLegionFun);
+              Agree_Cancel_MsgBox messageBox = layer.GetComponent<Agree_Cancel_MsgBox>();
+              messageBox.Init("createLegionConfirm");
+              messageBox.SetCallback(CreatLegionFun);
           }
         );
     }
@@ -249,8 +249,8 @@ public class CreatLegion : MonoBehaviour
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                         delegate(GameObject layer)
                         {
-                            Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                            tmpInterface.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
+                            Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                            messageBox.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
                         }
                     );
                 }
@@ -269,8 +269,8 @@ public class CreatLegion : MonoBehaviour
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                         delegate(GameObject layer)
                         {
-                            Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                            tmpInterface.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
+                            Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                            messageBox.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
                         }
                     );
                 }
@@ -289,8 +289,8 @@ public class CreatLegion : MonoBehaviour
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                         delegate(GameObject layer)
                         {
-                            Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                            tmpInterface.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
+                            Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                            messageBox.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
                         }
                     );
                 }
@@ -309,8 +309,8 @@ public class CreatLegion : MonoBehaviour
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                         delegate(GameObject layer)
                         {
-                            Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                            tmpInterface.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
+                            Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                            messageBox.Init("ThisCountryPeopleTooMuch", "dialog_sclose");
                         }
                     );
                 }
@@ -330,7 +330,7 @@ public class CreatLegion : MonoBehaviour
         {
             return;
         }
-        UserData.Instance.Info.Cash -= int.Parse(Singleton<LegionSetting>.Instance.Gem_Limit().ToString());
+        UserData.Instance.Info.Cash -= Singleton<LegionSetting>.Instance.Gem_Limit();
         LegionTabControl legionTab = UnityEngine.GameObject.Find("LegionTab").GetComponent<LegionTabControl>();
         legionTab.CreateLegionSucess();
     }

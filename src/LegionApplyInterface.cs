@@ -37,18 +37,18 @@ public class LegionApplyInterface : MonoBehaviour
     /// </summary>
     void Update()
     {
-        Vector3 grid1P = transform.localPosition;
+        Vector3 position = transform.localPosition;
         if (m_pobjInput2.selected)
         {
-            grid1P.y = 240;
+            position.y = 240;
             tabach.SetActive(false);
         }
         else
         {
-            grid1P.y = 0;
+            position.y = 0;
             tabach.SetActive(true);
         }
-        transform.localPosition = grid1P;
+        transform.localPosition = position;
     }
     #endregion
 
@@ -72,8 +72,8 @@ public class LegionApplyInterface : MonoBehaviour
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                 delegate(GameObject layer)
                 {
-                    Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                    tmpInterface.Init("mailInfoTxt", "dialog_sclose");
+                    Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                    messageBox.Init("mailInfoTxt", "dialog_sclose");
                 }
             );
             return;
@@ -101,8 +101,8 @@ public class LegionApplyInterface : MonoBehaviour
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox",
                 delegate(GameObject layer)
                 {
-                    Alpha_MsgBox tmpInterface = layer.GetComponent<Alpha_MsgBox>();
-                    tmpInterface.Init("legionEmailSendSuccess", "dialog_sclose");
+                    Alpha_MsgBox messageBox = layer.GetComponent<Alpha_MsgBox>();
+                    messageBox.Init("legionEmailSendSuccess", "dialog_sclose");
                 }
             );
         }
